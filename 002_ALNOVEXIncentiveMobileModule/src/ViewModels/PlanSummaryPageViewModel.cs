@@ -1,0 +1,150 @@
+using ALNOVEX.Incentive.Mobile.Module.Services;
+using ALNOVEX.Mobile.Common.Services.Services.Interfaces;
+using ALNOVEX.Mobile.Events;
+using ALNOVEX.Mobile.Mvvm;
+using Prism.AppModel;
+using Prism.Commands;
+using Prism.Events;
+using Prism.Logging;
+using Prism.Navigation;
+using Prism.Services;
+using System.Windows.Input;
+using System.Threading;
+using System.ComponentModel;
+using Xamarin.Forms;
+using Xam.Plugin.WebView.Abstractions;
+using Xam.Plugin.WebView.Abstractions.Delegates;
+using Prism;
+
+namespace ALNOVEX.Incentive.Mobile.Module.ViewModels
+{
+    public class PlanSummaryPageViewModel : ViewModelBase, IInitialize
+    {
+        /// <summary>
+        /// In a format string, doubled braces become single braces. With token abc, the script sets
+        /// $$apiToken = 'abc' and calls PLAN_SUMMARY_PAGE.start(). It does nothing if the page has
+        /// not defined PLAN_SUMMARY_PAGE.
+        /// </summary>
+        private const string ON_LOADED_SCRIPT_TEMPLATE = @"if(typeof PLAN_SUMMARY_PAGE != 'undefined') {{
+            var $$apiToken = '{0}';
+            PLAN_SUMMARY_PAGE.start();
+        }}";
+
+        private readonly IIncentiveApiService _incentiveApiService;
+
+        private string _sourceUrl;
+        public string SourceUrl
+        {
+            get { return _sourceUrl; }
+            set { SetProperty(ref _sourceUrl, value); }
+        }
+
+        private string _scriptSource;
+        public string ScriptSource
+        {
+            get { return _scriptSource; }
+            set { SetProperty(ref _scriptSource, value); }
+        }
+
+        /// <summary>
+        /// Starts empty, so the first arrival loads the page unless the account token is itself
+        /// empty.
+        /// </summary>
+        private string CurrentAccessToken { get; set; } = string.Empty;
+
+        private readonly IApplicationStore _applicationStore;
+        private readonly IAccountContext _accountContext;
+
+
+        public PlanSummaryPageViewModel(
+            INavigationService navigationService,
+            ILoggerFacade logger,
+            IEventAggregator eventAggregator,
+            IPageDialogService pageDialogService,
+            IAccountContext accountContext,
+            IApplicationStore applicationStore) : base(navigationService, logger, eventAggregator, pageDialogService)
+        {
+            _applicationStore = applicationStore;
+            _accountContext = accountContext;
+        }
+
+        public override void OnNavigatingTo(NavigationParameters parameters)
+        {
+            base.OnNavigatedTo(parameters);
+            // Set on every arrival, whether or not the page is reloaded.
+            IsNavigating = true;
+            // The script and URL are reset only when the token has changed since the last load.
+            // Coming back with the same token keeps the page already loaded.
+            if (!CurrentAccessToken.Equals(_accountContext.AccessToken))
+            {
+                ScriptSource = string.Format(ON_LOADED_SCRIPT_TEMPLATE, _accountContext.AccessToken);
+                // The store must hold PLANSUMMARYPAGE_SOURCE_URL with a non-null value, because
+                // ToString is called on it.
+                SourceUrl = _applicationStore.Properties["PLANSUMMARYPAGE_SOURCE_URL"].ToString(); 
+                CurrentAccessToken = _accountContext.AccessToken;
+            }
+           
+        }
+
+        /// <summary>
+        /// Prism calls this on first navigation to this view model. It applies the same token check
+        /// as OnNavigatingTo.
+        /// </summary>
+        public void Initialize(INavigationParameters parameters)
+        {
+            IsNavigating = true;
+            if (!CurrentAccessToken.Equals(_accountContext.AccessToken))
+            {
+                ScriptSource = string.Format(ON_LOADED_SCRIPT_TEMPLATE, _accountContext.AccessToken);
+                SourceUrl = _applicationStore.Properties["PLANSUMMARYPAGE_SOURCE_URL"].ToString();
+                CurrentAccessToken = _accountContext.AccessToken;
+            }
+        }
+
+        private ICommand _navigationStartedCommand;
+        /// <summary>
+        /// Built once on first read and reused. The decision handler is left untouched.
+        /// </summary>
+        public ICommand NavigationStartedCommand => _navigationStartedCommand ??
+            (_navigationStartedCommand = new DelegateCommand<DecisionHandlerDelegate>(decisionHandler =>
+            {
+
+            }));
+
+        private ICommand _handlePageNavEventCommand;
+        public ICommand HandlePageNavEventCommand => _handlePageNavEventCommand ??
+            (_handlePageNavEventCommand = new DelegateCommand<PageNavigationEventArg>(
+                (x) =>
+                {
+                    _logger.Log($"{x.PageName} - {x.EventName}", Category.Debug, Priority.High);
+
+                }));
+
+        private bool _isNavigating;
+        public bool IsNavigating
+        {
+            get { return _isNavigating; }
+            set { SetProperty(ref _isNavigating, value); }
+        }
+
+        private ICommand _hideNativeLoaderCommand;
+        /// <summary>
+        /// Clears IsNavigating 200 ms after the command runs. The wait runs on a pool thread so the
+        /// UI thread is not blocked. The bound property is then set back on the main thread.
+        /// </summary>
+        public ICommand HideNativeLoaderCommand => _hideNativeLoaderCommand ??
+            (_hideNativeLoaderCommand = new DelegateCommand<string>(
+                (x) =>
+                {
+                    ThreadPool.QueueUserWorkItem((y) =>
+                    {
+                        Thread.Sleep(200);
+
+                        Device.BeginInvokeOnMainThread(() =>
+                        {
+                            IsNavigating = false;
+                        });
+                    });
+                }));
+    }
+}

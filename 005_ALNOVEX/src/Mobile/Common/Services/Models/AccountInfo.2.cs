@@ -1,0 +1,16 @@
+using Xamarin.Auth;
+using System;
+
+namespace ALNOVEX.Mobile.Common.Services.Models
+{
+    public class AccountInfo : Account, IEquatable<AccountInfo>
+    {
+        /// <summary>
+        /// Two accounts are equal only when both Username and Provider match ordinally.
+        /// </summary>
+        public bool Equals(AccountInfo accounInfo)
+        {
+            return (this.Username.Equals(accounInfo.Username) && this.Provider.Equals(accounInfo.Provider) ) ? true : false;
+        }
+    }
+}

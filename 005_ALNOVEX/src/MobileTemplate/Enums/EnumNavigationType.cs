@@ -1,0 +1,11 @@
+namespace ALNOVEX.MobileTemplate.Enums
+{
+    /// <summary>
+    /// NavigateToKey is the zero value, so it is the default navigation type.
+    /// </summary>
+    public enum EnumNavigationType
+    {
+        NavigateToKey,
+        NavigateGoBack
+    }
+}

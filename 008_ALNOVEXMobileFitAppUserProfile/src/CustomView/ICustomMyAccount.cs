@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+
+namespace ALNOVEX.Mobile.FitApp.UserProfile.CustomView
+{
+    /// <summary>
+    /// Contract behind the account page's name header and menu rows.
+    /// </summary>
+    public interface ICustomMyAccount
+    {
+        string GetUserFirstName();
+        string GetUserFirstNameInitial();
+        List<InfoLabel> InfoLabelList { get; set; }
+        void SetInfoLabelsList();
+    }
+}

@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+
+namespace ALNOVEX.Mobile.FitApp.UserProfile.CustomView.Interfaces
+{
+    /// <summary>
+    /// SetInfoLabelsList fills InfoLabelList with the information menu rows.
+    /// </summary>
+    public interface ICustomMyInformation
+    {
+        List<InfoLabel> InfoLabelList { get; set; }
+        void SetInfoLabelsList();
+    }
+}

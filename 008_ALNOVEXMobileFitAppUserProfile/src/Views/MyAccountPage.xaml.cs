@@ -1,0 +1,18 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace ALNOVEX.Mobile.FitApp.UserProfile.Views
+{
+    public partial class MyAccountPage : ContentPage
+    {
+        #region Constructors
+
+        public MyAccountPage()
+        {
+            // Loads the page's XAML; named controls stay null until this runs.
+            InitializeComponent();
+        }
+
+        #endregion
+    }
+}

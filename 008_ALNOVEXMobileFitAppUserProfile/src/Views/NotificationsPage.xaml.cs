@@ -1,0 +1,17 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace ALNOVEX.Mobile.FitApp.UserProfile.Views
+{
+    public partial class NotificationsPage : ContentPage
+    {
+        #region Constructors
+
+        public NotificationsPage()
+        {
+            // Loads the page's XAML; named controls stay null until this runs.
+            InitializeComponent();
+        }
+        #endregion
+    }
+}

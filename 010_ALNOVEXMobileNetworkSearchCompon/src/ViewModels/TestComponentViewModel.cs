@@ -1,0 +1,15 @@
+using ALNOVEX.Mobile.NetworkSearch.Core.Infrastructure;
+
+namespace ALNOVEX.Mobile.NetworkSearch.Components.ViewModels
+{
+    /// <summary>
+    /// Has no state or behavior of its own beyond BaseViewModel.
+    /// </summary>
+    public class TestComponentViewModel : BaseViewModel
+    {
+        public TestComponentViewModel()
+        {
+            
+        }
+    }
+}

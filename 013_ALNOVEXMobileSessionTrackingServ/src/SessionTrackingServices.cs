@@ -1,0 +1,30 @@
+using System.Globalization;
+using Prism.Ioc;
+using Prism.Modularity;
+using ALNOVEX.Mobile.SessionTracking.Services.Views;
+using System;
+using ALNOVEX.Mobile.SessionTracking.Services.Resources;
+using Plugin.Multilingual;
+
+namespace ALNOVEX.Mobile.SessionTracking.Services
+{
+    public class SessionTrackingServices : IModule
+    {
+        public void OnInitialized(IContainerProvider containerProvider)
+        {
+            try
+            {
+                AppResources.Culture = CrossMultilingual.Current.DeviceCultureInfo;
+            }
+            catch (NotImplementedException)
+            {
+                AppResources.Culture = new CultureInfo("en");
+            }
+        }
+
+        public void RegisterTypes(IContainerRegistry containerRegistry)
+        {
+            containerRegistry.RegisterForNavigation<ViewA>();
+        }
+    }
+}

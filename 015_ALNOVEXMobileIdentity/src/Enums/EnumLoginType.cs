@@ -1,0 +1,11 @@
+namespace ALNOVEX.MobileIdentity.Enums
+{
+    /// <summary>
+    /// Credential is the zero value, so an unset login type reads as Credential.
+    /// </summary>
+    public enum EnumLoginType
+    {
+        Credential,
+        BiometricId
+    }
+}

@@ -1,0 +1,26 @@
+using Android.Content;
+using ALNOVEX.Shell.Helpers;
+
+namespace ALNOVEX.Shell.Droid
+{
+    /// <summary>
+    /// Init must be called before convertPxToDp, which dereferences the static context.
+    /// </summary>
+    public class DeviceDisplay_Android : IDeviceDisplay
+    {
+        private static Context _context;
+
+        public static void Init(Context context)
+        {
+            _context = context;
+        }
+
+        public int convertPxToDp(double pixelValue)
+        {
+            // Dividing by density and truncating gives dp, not pixels per inch. For example, 100
+            // px at density 2.75 gives 36.
+            var pixelsPerInch = (int)(pixelValue / _context.Resources.DisplayMetrics.Density);
+            return pixelsPerInch;
+        }
+    }
+}
