@@ -116,7 +116,7 @@ namespace ALNOVEX.Mobile.AppVersionChecker.Services
                 {
                     return AppVersionType.Major;
                 }
-                else if (Convert.ToDouble(latestMinorAppVersion, CultureInfo.InvariantCulture) > Convert.ToDouble(installedMinorAppVersion, CultureInfo.InvariantCulture))
+                else if (new Version(latestMinorAppVersion + ".0") > new Version(installedMinorAppVersion + ".0"))
                 {
                     return AppVersionType.Minor;
                 }

@@ -2,6 +2,8 @@ using System.Globalization;
 using Prism.Ioc;
 using Prism.Modularity;
 using ALNOVEX.Mobile.SessionTracking.Services.Views;
+using ALNOVEX.Mobile.SessionTracking.Services.Helpers;
+using ALNOVEX.Mobile.SessionTracking.Services.Services;
 using System;
 using ALNOVEX.Mobile.SessionTracking.Services.Resources;
 using Plugin.Multilingual;
@@ -25,6 +27,11 @@ namespace ALNOVEX.Mobile.SessionTracking.Services
         public void RegisterTypes(IContainerRegistry containerRegistry)
         {
             containerRegistry.RegisterForNavigation<ViewA>();
+            containerRegistry.RegisterForNavigation<CustomPage>();
+            containerRegistry.RegisterForNavigation<CustomNavigationPage>();
+            containerRegistry.RegisterSingleton<IFileLoggerFactory, FileLoggerFactory>();
+            containerRegistry.RegisterSingleton<IFileLoggerService, FileLoggerService>();
+            containerRegistry.RegisterSingleton<IAnalyticsService, AnalyticsService>();
         }
     }
 }

@@ -7,6 +7,10 @@ using ALNOVEX.MobileIdentity.Resources;
 using ALNOVEX.MobileIdentity.Services.Implementations;
 using ALNOVEX.MobileIdentity.Services.Interfaces;
 using ALNOVEX.MobileIdentity.Shared;
+using ALNOVEX.MobileIdentity.ViewModels;
+using ALNOVEX.MobileIdentity.Views;
+using Plugin.Fingerprint;
+using Plugin.Messaging;
 using Plugin.Multilingual;
 using Prism.Ioc;
 using Prism.Modularity;
@@ -64,6 +68,23 @@ namespace ALNOVEX.MobileIdentity
             containerRegistry.RegisterSingleton<IIdentityModuleConfig, IdentityModuleConfig>();
             containerRegistry.RegisterSingleton<IUserService, UserService>();
             containerRegistry.RegisterSingleton<IToastMessage, ToastMessage>();
+            containerRegistry.RegisterSingleton<IConnectivityService, ConnectivityService>();
+            containerRegistry.RegisterInstance(CrossFingerprint.Current);
+            containerRegistry.RegisterInstance(CrossMessaging.Current);
+
+            // Every page of this part, under its class name.
+            containerRegistry.RegisterForNavigation<LoginPage, LoginPageViewModelV2>();
+            containerRegistry.RegisterForNavigation<DefaultLoginPage, LoginPageViewModelV2>();
+            containerRegistry.RegisterForNavigation<RegistrationPageOne, RegistrationPageOneViewModel>();
+            containerRegistry.RegisterForNavigation<Registration_EligibilityId, Registration_EligibilityIdViewModel>();
+            containerRegistry.RegisterForNavigation<Registration_Email, Registration_EmailViewModel>();
+            containerRegistry.RegisterForNavigation<Registration_SecurityQuestion, Registration_SecurityQuestionViewModel>();
+            containerRegistry.RegisterForNavigation<EnforcePasswordPage, EnforcePasswordPageViewModel>();
+            containerRegistry.RegisterForNavigation<EnforceSecurityQuestionPage, EnforceSecurityQuestionPageViewModel>();
+            containerRegistry.RegisterForNavigation<ChangePasswordPage, ChangePasswordPageViewModel>();
+            containerRegistry.RegisterForNavigation<ChangeEmailPage, ChangeEmailPageViewModel>();
+            containerRegistry.RegisterForNavigation<EmailVerificationPage, EmailVerificationPageViewModel>();
+            containerRegistry.RegisterForNavigation<EmailVerificationResendPage, EmailVerificationResendPageViewModel>();
 
             //Fetch config for other libraries
             containerRegistry.RegisterInstance(GetIdentityModuleConfig());

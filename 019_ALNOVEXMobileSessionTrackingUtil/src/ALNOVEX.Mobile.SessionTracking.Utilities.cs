@@ -1,4 +1,3 @@
-using ALNOVEX.Mobile.Common.Services.IOService;
 using ALNOVEX.Mobile.Common.Services.Services.Interfaces;
 using ALNOVEX.Mobile.Mvvm;
 using ALNOVEX.Mobile.SessionTracking.Utilities.DataAccess;
@@ -43,6 +42,15 @@ namespace ALNOVEX.Mobile.SessionTracking.Utilities
             {
                 AppResources.Culture = new CultureInfo("en");
             }
+        }
+
+        public void RegisterTypes(IContainerRegistry containerRegistry)
+        {
+            containerRegistry.RegisterSingleton<IPropertyStorageRepository, PropertyStorageRepository>();
+            containerRegistry.RegisterSingleton<IImageLogoRepository, ImageLogoRepository>();
+            containerRegistry.RegisterSingleton<IRequestService, RequestService>();
+            containerRegistry.RegisterSingleton<IImageLogoService, ImageLogoService>();
+            containerRegistry.RegisterSingleton<IAccountContextService, AccountContextService>();
         }
     }
 

@@ -20,7 +20,10 @@ namespace ALNOVEX.Mobile.SessionTracking.Utilities
             Local, 
             URL,
             Svg,
-            DbBase64
+            DbBase64,
+            Embedded,
+            FitnessCobrandApi,
+            None
         }
 	}
 }

@@ -2,12 +2,12 @@ namespace ALNOVEX.Mobile
 {
 	internal static class Constants
 	{
-		internal const string ResolutionGroupName = "SampleVendorEffects";
+		internal const string ResolutionGroupName = "ALNOVEX.Mobile";
 		internal const string DisableAutoCorrectEffect = nameof(DisableAutoCorrectEffect);
 		
 		/// <summary>
 		/// With DisableAutoCorrectEffect, this returns
-		/// "SampleVendorEffects.DisableAutoCorrectEffect".
+		/// "ALNOVEX.Mobile.DisableAutoCorrectEffect".
 		/// </summary>
 		internal static string GetEffectName(string effect) => $"{ResolutionGroupName}.{effect}";
 	}

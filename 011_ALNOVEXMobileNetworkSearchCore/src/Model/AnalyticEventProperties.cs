@@ -264,14 +264,18 @@ namespace ALNOVEX.Mobile.NetworkSearch.Core.Model
 
         /// <summary>
         /// Event kind passed to the analytics service. The first two are actions, the last two mark
-        /// page navigation.
+        /// page navigation. The names the pages use are other names of the same four kinds.
         /// </summary>
         public enum EnumAnalyticEvent
         {
             UserAction,
             AppAction,
             NavigatedTo,
-            NavigatingFrom
+            NavigatingFrom,
+            PageView = NavigatedTo, PageAppearing = NavigatedTo, Page_Start = NavigatedTo, Pageload = NavigatedTo,
+            Exit = NavigatingFrom, PageDisappearing = NavigatingFrom, Page_End = NavigatingFrom,
+            Tap = UserAction, CLICK_TAP = UserAction, NAVIGATION = UserAction, Click = UserAction, TrackEvent = UserAction,
+            BackButton = UserAction
         }
     }
 }

@@ -17,6 +17,7 @@ namespace ALNOVEX.Mobile.SessionTracking.Services.Helpers
 	    {
 		    view.SetValue(BarBackgroundColorProperty, value);
 	    }
+        public CustomNavigationPage() { }
         public CustomNavigationPage(Page page) : base(page) { }
     }
 }

@@ -29,7 +29,7 @@ namespace ALNOVEX.Mobile.SessionTracking.Services.Helpers
 
             var fileTarget = new FileTarget();
 
-            var fileName = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
+            var fileName = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments, Environment.SpecialFolderOption.Create);
             fileTarget.FileName = Path.Combine(fileName, "Log.txt");
 
             // Rolls to a date-numbered archive daily and keeps at most four archives besides the
@@ -64,7 +64,7 @@ namespace ALNOVEX.Mobile.SessionTracking.Services.Helpers
         public string GetLogPath()
         {
             // Must stay in step with the FileName built in the constructor.
-            var path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "Log.txt");
+            var path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments, Environment.SpecialFolderOption.Create), "Log.txt");
             return path;
         }
     }

@@ -45,7 +45,7 @@ namespace ALNOVEX.Mobile.SessionTracking.Services.Model
             /// <summary>
             /// Pairs with SessionPausedKey and SessionEndedKey below.
             /// </summary>
-            public enum ActionTypes { Pause, End }
+            public enum ActionTypes { Pause, End, PauseButton = Pause, EndButton = End }
 
             public static readonly string PageName = "SessionTimerPage";
             public static readonly string SessionPausedKey = "Session Paused";
@@ -303,14 +303,21 @@ namespace ALNOVEX.Mobile.SessionTracking.Services.Model
 
         /// <summary>
         /// Event kind passed to SendEvent. UserAction and AppAction share names with the category
-        /// structs above.
+        /// structs above. The names the pages use are other names of the same four kinds.
         /// </summary>
         public enum EnumAnalyticEvent
         {
             UserAction,
             AppAction,
             NavigatedTo,
-            NavigatingFrom
+            NavigatingFrom,
+            PageView = NavigatedTo, PageViewed = NavigatedTo, PageLoaded = NavigatedTo, PageHit = NavigatedTo,
+            ViewPage = NavigatedTo, Loaded = NavigatedTo, ViewItem = NavigatedTo, ExperienceOnBoarding = NavigatedTo,
+            PageExit = NavigatingFrom, PageExited = NavigatingFrom, PageUnLoaded = NavigatingFrom, EndPageView = NavigatingFrom,
+            Idle = NavigatingFrom, Exit = NavigatingFrom, SelectContent = NavigatingFrom, Navigation = NavigatingFrom,
+            ExperienceOnBoardingCompleted = NavigatingFrom,
+            ButtonTapped = UserAction, ButtonTap = UserAction, Selected = UserAction, Click = UserAction, SelectItem = UserAction,
+            AppActionOccurred = AppAction, Display = AppAction, EmptySessionHistory = AppAction
         }
     }
 }

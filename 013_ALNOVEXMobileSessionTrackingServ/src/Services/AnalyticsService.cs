@@ -5,7 +5,7 @@ using Prism.Events;
 using System.Collections.Generic;
 using System;
 using ALNOVEX.Mobile.Common.Services.Models.Events;
-using ALNOVEX.Mobile.SessionTracking.Services.Model.AnalyticEventProperties;
+using static ALNOVEX.Mobile.SessionTracking.Services.Model.AnalyticEventProperties;
 
 namespace ALNOVEX.Mobile.SessionTracking.Services.Services
 {
@@ -57,7 +57,7 @@ namespace ALNOVEX.Mobile.SessionTracking.Services.Services
             PageName = pageName;
         }
 
-        public void SendEvent(EnumAnalyticEvent enumAnalyticEvent, Dictionary<string, string> properties)
+        public void SendEvent(EnumAnalyticEvent enumAnalyticEvent, Dictionary<string, string> properties = null)
         {
             string category = "";
 

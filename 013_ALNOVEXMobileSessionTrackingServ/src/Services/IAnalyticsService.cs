@@ -1,5 +1,5 @@
 using ALNOVEX.Mobile.Common.Services.Models.Events;
-using ALNOVEX.Mobile.SessionTracking.Services.Model.AnalyticEventProperties;
+using static ALNOVEX.Mobile.SessionTracking.Services.Model.AnalyticEventProperties;
 using System;
 using System.Collections.Generic;
 
@@ -21,7 +21,7 @@ namespace ALNOVEX.Mobile.SessionTracking.Services.Services
 
         void SetPageName(string pageName);
 
-        void SendEvent(EnumAnalyticEvent enumAnalyticEvent, Dictionary<string, string> properties);
+        void SendEvent(EnumAnalyticEvent enumAnalyticEvent, Dictionary<string, string> properties = null);
 
         /// <summary>
         /// A null properties dictionary reports the error without extra properties.

@@ -6,6 +6,7 @@ namespace ALNOVEX.MobileIdentity.Enums
     public enum EnumLoginType
     {
         Credential,
-        BiometricId
+        BiometricId,
+        Password
     }
 }

@@ -1,4 +1,3 @@
-using ALNOVEX.Mobile.Common.Utils;
 using ALNOVEX.MobileIdentity;
 using ALNOVEX.MobileIdentity.Helpers;
 using System.Net.Http;

@@ -17,7 +17,6 @@ using Prism.AppModel;
 using ALNOVEX.Mobile.Common.Services.Services.Interfaces;
 using System.Collections.Generic;
 using System;
-using ALNOVEX.MobileIdentity.ViewModels.Base;
 using ALNOVEX.Mobile.Mvvm;
 
 namespace ALNOVEX.MobileIdentity.ViewModels

@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 using ALNOVEX.Mobile.Validation.Validators;
 using ALNOVEX.MobileIdentity.Shared;
-using ALNOVEX.MobileIdentity.EventModels;
 using ALNOVEX.Mobile.Views.CustomEntryView;
 using ALNOVEX.Mobile.Common.Services.Services.Interfaces;
 

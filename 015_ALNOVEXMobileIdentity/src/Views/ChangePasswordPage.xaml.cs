@@ -4,15 +4,12 @@ using System.Threading.Tasks;
 using ALNOVEX.Mobile.Common.Services.Models.DeviceInfoService;
 using ALNOVEX.Mobile.Common.Services.Services.Interfaces;
 using ALNOVEX.Mobile.Views.CustomEntryView;
-using ALNOVEX.MobileIdentity.CustomTexts;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Prism.Events;
 using ALNOVEX.Mobile.Views.InputFieldView;
 using ALNOVEX.MobileIdentity.Validation;
-using ALNOVEX.Mobile.Behaviors.Cancellation;
 using FormsControls.Base;
-using ALNOVEX.Mobile.Common.Services.Services.Localization;
 using ALNOVEX.MobileIdentity.Models.Configuration;
 
 namespace ALNOVEX.MobileIdentity.Views

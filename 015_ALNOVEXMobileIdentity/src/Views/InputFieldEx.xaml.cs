@@ -5,7 +5,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Forms;
-using static ALNOVEX.Mobile.Views.InputFieldView;
+using ALNOVEX.Mobile.Views.InputFieldView;
 
 namespace ALNOVEX.MobileIdentity.Views
 {
@@ -100,9 +100,9 @@ namespace ALNOVEX.MobileIdentity.Views
               defaultValue: false,
               defaultBindingMode: BindingMode.TwoWay
           );
-        public object IsValidEntry
+        public bool IsValidEntry
         {
-            get => GetValue(IsValidEntryProperty);
+            get => (bool)GetValue(IsValidEntryProperty);
             set => SetValue(IsValidEntryProperty, value);
         }
 
@@ -156,6 +156,7 @@ namespace ALNOVEX.MobileIdentity.Views
                defaultBindingMode: BindingMode.TwoWay,
                propertyChanged: ErrorMessageChanged
            );
+        public static readonly BindableProperty ErrorMessageProperty = ErrorMessagePropoerty;
         public object ErrorMessage
         {
             get => GetValue(ErrorMessagePropoerty);
@@ -348,6 +349,7 @@ namespace ALNOVEX.MobileIdentity.Views
                defaultValue: null,
                defaultBindingMode: BindingMode.TwoWay
            );
+        public static readonly BindableProperty EntryTextProperty = EntryTextPropoerty;
         public object EntryText
         {
             get => GetValue(EntryTextPropoerty);
@@ -359,7 +361,7 @@ namespace ALNOVEX.MobileIdentity.Views
                propertyName: "ValidationState",
                returnType: typeof(ValidationStates),
                declaringType: typeof(InputFieldEx),
-               defaultValue: ValidationStates.Reseset,
+               defaultValue: ValidationStates.NoValidationYet,
                defaultBindingMode: BindingMode.TwoWay,
                propertyChanged: ValidationStateChanged
            );
@@ -369,14 +371,14 @@ namespace ALNOVEX.MobileIdentity.Views
             set => SetValue(ValidationStatePropoerty, value);
         }
         /// <summary>
-        /// Only Reseset triggers work here. The other states are written by the handlers below to
+        /// Only NoValidationYet triggers work here. The other states are written by the handlers below to
         /// report progress, not to drive the view.
         /// </summary>
         static private void ValidationStateChanged(BindableObject obj, object oldVal, object newVal)
         {
             ValidationStates newState = (ValidationStates)newVal;
             InputFieldEx thisInputField = (InputFieldEx)obj;
-            if (newState == ValidationStates.Reseset)
+            if (newState == ValidationStates.NoValidationYet)
                 thisInputField.ResetInputHandler();
         }
 
@@ -483,11 +485,11 @@ namespace ALNOVEX.MobileIdentity.Views
 
         /// <summary>
         /// True only while a reset clears the entry. ResetInputHandler sets ValidationState to
-        /// Reseset before it empties the text, so the TextChanged raised by that clearing is
+        /// NoValidationYet before it empties the text, so the TextChanged raised by that clearing is
         /// skipped instead of reporting an "Empty" error. Typing into a reset field gives non-empty
         /// text, so that text is validated normally.
         /// </summary>
-        public bool IsReseting { get => ((ValidationStates)ValidationState == ValidationStates.Reseset
+        public bool IsReseting { get => ((ValidationStates)ValidationState == ValidationStates.NoValidationYet
                             && string.IsNullOrEmpty(InputField_Entry.Text)); }
 
         #region Callbacks
@@ -506,10 +508,10 @@ namespace ALNOVEX.MobileIdentity.Views
                 UnsuccessInputHandler("Empty");
             else if (_entryInputValidator != null)
             {
-                // The state is held at Validating and not valid for the whole delay, so bindings
+                // The state is held at Pending and not valid for the whole delay, so bindings
                 // never see the previous result while newer text is pending.
-                ValidationState = ValidationStates.Validating;
-                IsValidEntry = (object)false;
+                ValidationState = ValidationStates.Pending;
+                IsValidEntry = false;
 
                 if (_validationDelayTimer == null)
                     await ValidateAsync(e.NewTextValue);
@@ -585,9 +587,9 @@ namespace ALNOVEX.MobileIdentity.Views
                 IsValidEntry = false;
                 InputField_Separator.Opacity = 0.2;
                 // This must come before the text is cleared on the next line (see IsReseting).
-                // When Reset() started this, the state is already Reseset, and a bindable property
+                // When Reset() started this, the state is already NoValidationYet, and a bindable property
                 // raises no change for an equal value, so ResetInputHandler is not called again.
-                ValidationState = ValidationStates.Reseset;
+                ValidationState = ValidationStates.NoValidationYet;
                 InputField_Entry.Text = string.Empty;
             });
 
@@ -603,13 +605,13 @@ namespace ALNOVEX.MobileIdentity.Views
                 IsValidEntry = true;
                 InputField_Error.IsVisible = false;
                 InputField_Separator.Opacity = 0.2;
-                ValidationState = ValidationStates.ValidationPassed;
+                ValidationState = ValidationStates.Valid;
             });
 
         }
         /// <summary>
         /// Each handler does nothing when its image path is unset, so ValidationState and
-        /// IsValidEntry then stay as they were, for instance Validating. All UI and state changes
+        /// IsValidEntry then stay as they were, for instance Pending. All UI and state changes
         /// are posted to the main thread because callers may run on the timer thread.
         /// </summary>
         private void UnsuccessInputHandler(string errorCode)
@@ -627,18 +629,18 @@ namespace ALNOVEX.MobileIdentity.Views
                 InputField_VResult.Source = ImageSource.FromFile(InvalidResultImagePath.ToString());
                 IsValidEntry = false;
                 InputField_Error.IsVisible = true;
-                ValidationState = ValidationStates.ValidationError;
+                ValidationState = ValidationStates.Invalid;
             });
 
         }
 
         /// <summary>
         /// This goes through ValidationStateChanged, so nothing happens when the state is already
-        /// Reseset or when ResetResultImagePath is unset.
+        /// NoValidationYet or when ResetResultImagePath is unset.
         /// </summary>
         public void Reset()
         {
-            ValidationState = ValidationStates.Reseset;
+            ValidationState = ValidationStates.NoValidationYet;
         }
         #endregion
     }

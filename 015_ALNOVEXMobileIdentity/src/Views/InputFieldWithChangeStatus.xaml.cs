@@ -4,7 +4,7 @@ using Xamarin.Forms.Xaml;
 using FluentValidation;
 using System.Threading.Tasks;
 using System.Collections.Generic;
-using ALNOVEX.Mobile.Views;
+using InputFieldView = ALNOVEX.Mobile.Views.InputFieldView;
 using ALNOVEX.Mobile.Effects;
 
 namespace ALNOVEX.MobileIdentity.Views
@@ -258,7 +258,7 @@ namespace ALNOVEX.MobileIdentity.Views
             {
                 // True only while no state is set and the entry is empty, which is the state
                 // ResetInputHandler leaves when it clears the text.
-                if ((InputFieldView.ValidationStates)ValidationState == InputFieldView.ValidationStates.NotSet
+                if ((InputFieldView.ValidationStates)ValidationState == InputFieldView.ValidationStates.NoValidationYet
                     && string.IsNullOrEmpty(InputField_Entry.Text))
                 {
                     return true;
@@ -290,9 +290,9 @@ namespace ALNOVEX.MobileIdentity.Views
 
             if (this._entryInputValidator != null)
             {
-                // Checking and a false IsValidEntry are set before any delay, so the host never
+                // Pending and a false IsValidEntry are set before any delay, so the host never
                 // takes the previous result as current while validation is pending.
-                this.ValidationState = InputFieldView.ValidationStates.Checking;
+                this.ValidationState = InputFieldView.ValidationStates.Pending;
                 this.IsValidEntry = false;
                 if (_validationDelayTimer == null)
                 {
@@ -426,11 +426,11 @@ namespace ALNOVEX.MobileIdentity.Views
                     IsValidEntry = false;
                     InputField_Error.IsVisible = false;
                     InputField_Separator.Opacity = 0.2;
-                    // NotSet is set before the text is cleared so that IsReseting is already true
+                    // NoValidationYet is set before the text is cleared so that IsReseting is already true
                     // when the resulting TextChanged arrives. If the state was something else,
                     // this also re-enters through ValidationStateChanged and queues one more pass.
                     // That pass stops because its assignment no longer changes the value.
-                    ValidationState = InputFieldView.ValidationStates.NotSet;
+                    ValidationState = InputFieldView.ValidationStates.NoValidationYet;
                     this.InputField_Entry.Text = ShouldClearFieldAfterUpdate ? string.Empty : this.InputField_Entry.Text;
                 });
             }
@@ -440,7 +440,7 @@ namespace ALNOVEX.MobileIdentity.Views
         private void SuccessInputHandler()
         {
             // Without ValidResultImagePath nothing here runs, and ValidationState stays at
-            // Checking.
+            // Pending.
             if (ValidResultImagePath != null)
             {
                 Device.BeginInvokeOnMainThread(() =>
@@ -450,7 +450,7 @@ namespace ALNOVEX.MobileIdentity.Views
                     IsValidEntry = true;
                     InputField_Error.IsVisible = false;
                     InputField_Separator.Opacity = 0.2;
-                    ValidationState = InputFieldView.ValidationStates.Validated;
+                    ValidationState = InputFieldView.ValidationStates.Valid;
                 });
             }
         }
@@ -471,7 +471,7 @@ namespace ALNOVEX.MobileIdentity.Views
                     // status picks its own message.
                     ErrorMessage = errorDics[(FieldChangeStatus)FieldUpdateStatus];
                     InputField_Error.IsVisible = true;
-                    ValidationState = InputFieldView.ValidationStates.Error;
+                    ValidationState = InputFieldView.ValidationStates.Invalid;
                 });
             }
         }
@@ -570,9 +570,9 @@ namespace ALNOVEX.MobileIdentity.Views
         {
             var vState = (InputFieldView.ValidationStates)newVal;
             var _this = (InputFieldWithChangeStatus)obj;
-            // Only NotSet triggers a reset. Checking, Validated and Error are drawn by the success
+            // Only NoValidationYet triggers a reset. Pending, Valid and Invalid are drawn by the success
             // and error handlers.
-            if (vState == InputFieldView.ValidationStates.NotSet)
+            if (vState == InputFieldView.ValidationStates.NoValidationYet)
                 _this.ResetInputHandler();
         }
 
@@ -657,9 +657,9 @@ namespace ALNOVEX.MobileIdentity.Views
         // Public Methods
         public void Reset()
         {
-            // Does nothing when the state is already NotSet, because the changed callback fires
+            // Does nothing when the state is already NoValidationYet, because the changed callback fires
             // only on a real change.
-            ValidationState = InputFieldView.ValidationStates.NotSet;
+            ValidationState = InputFieldView.ValidationStates.NoValidationYet;
         }
 
         // Bindable Properties
@@ -670,7 +670,7 @@ namespace ALNOVEX.MobileIdentity.Views
             BindableProperty.Create("LabelText", typeof(string), typeof(InputFieldWithChangeStatus), null, BindingMode.OneWay, null, LabelTextChanged);
 
         public static readonly BindableProperty IsValidEntryProperty =
-            BindableProperty.Create("IsValidEntry", typeof(bool), typeof(bool), false, BindingMode.OneWay, null, null);
+            BindableProperty.Create("IsValidEntry", typeof(bool), typeof(bool), false, BindingMode.TwoWay, null, null);
 
         /// <summary>
         /// With reset as the default, a new control starts with no status styling and raises no
@@ -687,6 +687,7 @@ namespace ALNOVEX.MobileIdentity.Views
 
         public static readonly BindableProperty ErrorMessagePropoerty =
             BindableProperty.Create("ErrorMessage", typeof(string), typeof(InputFieldWithChangeStatus), null, BindingMode.OneWay, null, ErrorMessageChanged);
+        public static readonly BindableProperty ErrorMessageProperty = ErrorMessagePropoerty;
 
         public static readonly BindableProperty EntryValidatorPropoerty =
             BindableProperty.Create("EntryValidator", typeof(AbstractValidator<string>), typeof(InputFieldWithChangeStatus), null, BindingMode.OneWay, null, EntryValidatorChanged);
@@ -713,7 +714,7 @@ namespace ALNOVEX.MobileIdentity.Views
             BindableProperty.Create("EntryText", typeof(string), typeof(InputFieldWithChangeStatus), null, BindingMode.OneWay, null, null);
 
         public static readonly BindableProperty ValidationStatePropoerty =
-            BindableProperty.Create("ValidationState", typeof(InputFieldView.ValidationStates), typeof(InputFieldWithChangeStatus), InputFieldView.ValidationStates.NotSet, BindingMode.OneWay, null, ValidationStateChanged);
+            BindableProperty.Create("ValidationState", typeof(InputFieldView.ValidationStates), typeof(InputFieldWithChangeStatus), InputFieldView.ValidationStates.NoValidationYet, BindingMode.OneWay, null, ValidationStateChanged);
 
         public static readonly BindableProperty EntryCompletedPropoerty =
             BindableProperty.Create("EntryText", typeof(EventHandler), typeof(InputFieldWithChangeStatus), null, BindingMode.OneWay, null, EntryCompletedChanged);

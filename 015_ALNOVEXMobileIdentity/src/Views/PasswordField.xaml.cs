@@ -48,7 +48,8 @@ namespace ALNOVEX.MobileIdentity.Views
 			   "IsValidEntry",
 			   typeof(bool),
 			   typeof(PasswordField),
-			   false
+			   false,
+			   BindingMode.TwoWay
 		   );
 
 		/// <summary>
@@ -185,7 +186,7 @@ namespace ALNOVEX.MobileIdentity.Views
 				"ValidationState",
 				typeof(ValidationStates),
 				typeof(PasswordField),
-				ValidationStates.reset
+				ValidationStates.NoValidationYet
 			);
 
 		/// <summary>
@@ -412,7 +413,7 @@ namespace ALNOVEX.MobileIdentity.Views
 			{
 				// Reset state with empty text means the control is clearing itself, and text
 				// changes are then ignored.
-				if ((ValidationStates)ValidationState == ValidationStates.reset && String.IsNullOrEmpty(InputField_Entry.Text)) { return true; }
+				if ((ValidationStates)ValidationState == ValidationStates.NoValidationYet && String.IsNullOrEmpty(InputField_Entry.Text)) { return true; }
 				return false;
 			}
 		}
@@ -560,7 +561,7 @@ namespace ALNOVEX.MobileIdentity.Views
 			{
 				// While the check is pending, the field is shown as neither passed nor failed, and
 				// IsValidEntry stays false until ValidateAsync sets a status.
-				ValidationState = ValidationStates.normal;
+				ValidationState = ValidationStates.Pending;
 				IsValidEntry = false;
 				if (_validationDelayTimer == null)
 				{
@@ -668,7 +669,7 @@ namespace ALNOVEX.MobileIdentity.Views
 					IsValidEntry = true;
 					InputField_Error.IsVisible = false;
 					InputField_Separator.Opacity = 0.2;
-					ValidationState = ValidationStates.sucess;
+					ValidationState = ValidationStates.Valid;
 				});
 			}
 		}
@@ -689,7 +690,7 @@ namespace ALNOVEX.MobileIdentity.Views
 					IsValidEntry = false;
 					InputField_Error.IsVisible = false;
 					InputField_Separator.Opacity = 0.2;
-					ValidationState = ValidationStates.reset;
+					ValidationState = ValidationStates.NoValidationYet;
 					// Cleared last, after the state becomes reset, so the TextChanged it raises is
 					// ignored by IsReseting.
 					InputField_Entry.Text = string.Empty;
@@ -714,7 +715,7 @@ namespace ALNOVEX.MobileIdentity.Views
 					// which may differ from the status that queued it.
 					ErrorMessage = errorDics[(EnumPasswordFieldStatus)PasswordStatus];
 					InputField_Error.IsVisible = true;
-					ValidationState = ValidationStates.fail;
+					ValidationState = ValidationStates.Invalid;
 				});
 			}
 		}

@@ -17,10 +17,11 @@ namespace ALNOVEX.Mobile.SessionTracking.Utilities.Services
         }
 
         /// <summary>
-        /// Loads the first saved account only when the context has no access token. Returns 2 when
-        /// done, whether or not an account was found, and 1 when an exception was caught.
+        /// Loads the first saved account only when the context has no access token. Returns
+        /// Authenticated (2) when done, whether or not an account was found, and Error (1) when an
+        /// exception was caught.
         /// </summary>
-        public async Task<byte> RenewAccountContextAsync()
+        public async Task<AccountContextState> RenewAccountContextAsync()
         {
             try
             {
@@ -44,11 +45,11 @@ namespace ALNOVEX.Mobile.SessionTracking.Utilities.Services
                     }
                 }
 
-                return 2;
+                return AccountContextState.Authenticated;
             }
             catch (Exception)
             {
-                return 1;
+                return AccountContextState.Error;
             }
         }
     }

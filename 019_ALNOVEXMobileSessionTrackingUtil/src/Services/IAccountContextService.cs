@@ -5,8 +5,8 @@ namespace ALNOVEX.Mobile.SessionTracking.Utilities.Services
     public interface IAccountContextService
     {
         /// <summary>
-        /// The byte result is expected to carry a Constants.AccountContextResults value.
+        /// The result carries a Constants.AccountContextResults value as an AccountContextState.
         /// </summary>
-        Task<byte> RenewAccountContextAsync();
+        Task<AccountContextState> RenewAccountContextAsync();
     }
 }

@@ -5,6 +5,7 @@ using Newtonsoft.Json;
 using Prism.AppModel;
 using System;
 using System.IO;
+using System.Linq;
 using Xamarin.Forms;
 
 namespace ALNOVEX.Mobile.SessionTracking.Utilities.Services
@@ -181,8 +182,9 @@ namespace ALNOVEX.Mobile.SessionTracking.Utilities.Services
         }
         /// <summary>
         /// Converts a stored source by type. None passes the string through, Svg parses SVG text,
-        /// URL loads an SVG from the address, and DbBase64 decodes bytes. Any other type yields an
-        /// empty source. Invalid Base64 throws FormatException here.
+        /// URL loads an SVG from the address, DbBase64 decodes bytes, and Embedded reads the SVG
+        /// file of that name embedded in the app's assembly. Any other type, or an embedded name
+        /// not found, yields an empty source. Invalid Base64 throws FormatException here.
         /// </summary>
         public ImageSource GetImageAsString(Constants.ImageSourceType sourceType, string imageSource)
         {
@@ -205,6 +207,18 @@ namespace ALNOVEX.Mobile.SessionTracking.Utilities.Services
                 // The bytes are decoded once; each call of the factory gets a fresh stream over
                 // them.
                 return ImageSource.FromStream(() => new MemoryStream(imageBytes));
+            }
+            if (sourceType == Constants.ImageSourceType.Embedded)
+            {
+                var assembly = Application.Current.GetType().Assembly;
+                var resourceName = assembly.GetManifestResourceNames().FirstOrDefault(n => n.EndsWith("." + imageSource));
+                if (resourceName != null)
+                {
+                    using (var reader = new StreamReader(assembly.GetManifestResourceStream(resourceName)))
+                    {
+                        return FFImageLoading.Svg.Forms.SvgImageSource.FromSvgString(reader.ReadToEnd());
+                    }
+                }
             }
             return string.Empty;
         }

@@ -138,6 +138,8 @@ namespace ALNOVEX.MobileTemplate.ViewModels
             IsBiometricIdToggled = false;
         }
 
+        public DeviceInfo DeviceInfo => _deviceInfo;
+
         public string ModelName
         {
             get { return _modelName; }

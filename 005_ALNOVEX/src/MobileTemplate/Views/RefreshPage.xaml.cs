@@ -1,4 +1,3 @@
-using Android.Telecom;
 using ALNOVEX.Mobile.Common.Services.Models.DeviceInfoService;
 using ALNOVEX.MobileTemplate.ViewModels;
 using Prism.Events;

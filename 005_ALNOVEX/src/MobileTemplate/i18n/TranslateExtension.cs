@@ -1,4 +1,3 @@
-using ALNOVEX.MobileTemplate.Resources;
 using Plugin.Multilingual;
 using System;
 using System.Reflection;

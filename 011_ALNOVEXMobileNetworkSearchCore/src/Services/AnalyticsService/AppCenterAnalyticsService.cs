@@ -1,5 +1,5 @@
 using ALNOVEX.Mobile.Common.Services.Models.Events;
-using ALNOVEX.Mobile.NetworkSearch.Core.Model.AnalyticEventProperties;
+using static ALNOVEX.Mobile.NetworkSearch.Core.Model.AnalyticEventProperties;
 using Microsoft.AppCenter.Analytics;
 using Prism.AppModel;
 using Prism.Events;
@@ -46,7 +46,7 @@ namespace ALNOVEX.Mobile.NetworkSearch.Core.Services.AnalyticsService
         }
 
         //Send Event to App center
-        public void SendEvent(Model.AnalyticEventProperties.EnumAnalyticEvent enumAnalyticEvent, Dictionary<string, string> properties)
+        public void SendEvent(Model.AnalyticEventProperties.EnumAnalyticEvent enumAnalyticEvent, Dictionary<string, string> properties = null)
         {
             // Outside PROD nothing is sent. Events arriving through EventHandler bypass this
             // check.

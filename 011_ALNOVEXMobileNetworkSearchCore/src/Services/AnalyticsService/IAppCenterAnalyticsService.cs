@@ -33,7 +33,7 @@ namespace ALNOVEX.Mobile.NetworkSearch.Core.Services.AnalyticsService
         /// </summary>
         /// <param name="enumAnalyticEvent">Type of AnalyticsEvent enum</param>
         /// <param name="properties">Additionals properties to send with the event in a Dictionary Object</param>
-        void SendEvent(AnalyticEventProperties.EnumAnalyticEvent enumAnalyticEvent, Dictionary<string, string> properties);
+        void SendEvent(AnalyticEventProperties.EnumAnalyticEvent enumAnalyticEvent, Dictionary<string, string> properties = null);
 
     }
 }

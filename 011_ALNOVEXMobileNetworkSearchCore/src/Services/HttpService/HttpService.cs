@@ -111,9 +111,8 @@ namespace ALNOVEX.Mobile.NetworkSearch.Core.Services.HttpService
 
             if (excludeZeros)
             {
-                // This is a substring test on the whole pair, so "Distance=0.5", "PageNum=05" or
-                // an encoded value starting with 0 are dropped too, not just exact zeros.
-                parameters = parameters.Where(p => !p.Contains("=0")).ToList();
+                // Only pairs whose whole value is 0 are dropped; "Distance=0.5" is kept.
+                parameters = parameters.Where(p => !p.EndsWith("=0")).ToList();
             }
 
             var result = string.Join("&", parameters.ToArray());

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading.Tasks;
 using ALNOVEX.Mobile.Common.Services.Services.Interfaces;
+using ILogger = ALNOVEX.Mobile.NetworkSearch.Core.Logging.ILogger;
 
 namespace ALNOVEX.Mobile.NetworkSearch.Core.Services.NetworkSearchApi
 {
@@ -42,7 +43,7 @@ namespace ALNOVEX.Mobile.NetworkSearch.Core.Services.NetworkSearchApi
                 // path segment before "locations" is appended.
                 var baseUri = new Uri(_ApplicationStore.FindString("NETWORK_SEARCH_API_BASE_ADDRESS"));
 
-                // Passing true strips every pair whose text contains "=0", so zero paging, tier or
+                // Passing true strips every pair whose value is 0, so zero paging, tier or
                 // code values are never sent.
                 var parameters = _HttpService.CreateQueryString(locationsRequest, true);
                 var path = "locations?" + parameters;

@@ -4,7 +4,7 @@ using ALNOVEX.Mobile.Common.Services.Models.Enums;
 using ALNOVEX.Mobile.Common.Services.Models.Events;
 using ALNOVEX.Mobile.Common.Services.Services.Interfaces;
 using ALNOVEX.MobileIdentity.IdentityProviders;
-using ALNOVEX.MobileIdentity.Models.APIRequestModels;
+using APIMobileIdentity = ALNOVEX.MobileIdentity.Models.APIRequestModels.APIMobileIdentity;
 using ALNOVEX.MobileIdentity.Models.Configuration;
 using ALNOVEX.MobileIdentity.Models.Enums;
 using ALNOVEX.MobileIdentity.Models.IdentityProvider;
@@ -286,7 +286,7 @@ namespace ALNOVEX.MobileIdentity.Services.Implementations
                 var response = await _aPIRequestService.PostAsync<APIMobileIdentity.LoginResponse, APIMobileIdentity.LoginRequest>(
                     requestUrl,
                     new APIMobileIdentity.LoginRequest() { Username = username, Password = password },
-                    headerstings: Headers);
+                    headers: Headers);
 
 
                 switch (response.Status)
@@ -409,7 +409,7 @@ namespace ALNOVEX.MobileIdentity.Services.Implementations
                         NewPassword = newPassword,
                         ConfirmPassword = confirmPassword,
                         Token = alnovexToken,
-                    }, headerstings: Headers);
+                    }, headers: Headers);
 
                 if (r.Status == EnforcePasswordStatus.LoggedIn)
                 {
@@ -464,7 +464,7 @@ namespace ALNOVEX.MobileIdentity.Services.Implementations
                         SecurityAnswer = answer,
                         SecurityQuestion = question,
                         Token = token
-                    }, headerstings: Headers);
+                    }, headers: Headers);
 
                 if (response.Status == EnforceSecurityQStatus.LoggedIn)
                 {
@@ -663,7 +663,7 @@ namespace ALNOVEX.MobileIdentity.Services.Implementations
                     return new SecurityQuestionsResult(new Mobile.Common.Services.Models.ResponseStatus { ErrorCode = "No Internet" }, HttpStatusCode.NotFound);
                 }
 
-                var response = await _aPIRequestService.GetAsync<APIMobileIdentity.SecurityQuestionsResponse>(requestUrl, headerstings: Headers);
+                var response = await _aPIRequestService.GetAsync<APIMobileIdentity.SecurityQuestionsResponse>(requestUrl, headers: Headers);
 
                 if (response.SecurityQuestions != null && response.SecurityQuestions.Count > 0)
                 {

@@ -70,18 +70,7 @@ namespace ALNOVEX.MobileIdentity.Services.Implementations
             {
                 UserVerification = context,
             };
-            // A failure of this first post, of any exception type, is swallowed, and execution
-            // always continues to the second post.
-            try
-            {
-                await _aPIRequestService.PostAsync<PostUserVerificationDto, PostUserVerificationRequestDto>(requestUrl, eligibilityRequest, null, headers);
-            }
-            catch (Exception)
-            {
-
-            }
-            // Sends the same verification request a second time; only this call's result or
-            // exception reaches the caller, so the first call's outcome is always discarded.
+            // Sent once; its result or exception reaches the caller.
             return await _aPIRequestService.PostAsync<PostUserVerificationDto, PostUserVerificationRequestDto>(requestUrl, eligibilityRequest, null, headers);
 
         }

@@ -128,7 +128,7 @@ namespace ALNOVEX.Mobile.Views.InputFieldView
         public static readonly BindableProperty IsValidEntryProperty = BindableProperty.Create(
             nameof(IsValidEntry),
             typeof(bool),
-            typeof(bool),
+            typeof(InputField),
             defaultValue: false);
 
         /// <summary>
@@ -229,7 +229,7 @@ namespace ALNOVEX.Mobile.Views.InputFieldView
         #region EntryKeyboard
 
         public static readonly BindableProperty EntryKeyboardPropoerty = BindableProperty.Create(
-            nameof(EntryValidator),
+            nameof(EntryKeyboard),
             typeof(string),
             typeof(InputField),
             defaultValue: "Default",
@@ -599,7 +599,7 @@ namespace ALNOVEX.Mobile.Views.InputFieldView
         #region EntryCompleted
 
         public static readonly BindableProperty EntryCompletedPropoerty = BindableProperty.Create(
-            nameof(EntryText),
+            nameof(EntryCompleted),
             typeof(EventHandler),
             typeof(InputField),
             defaultValue: null,
@@ -635,7 +635,7 @@ namespace ALNOVEX.Mobile.Views.InputFieldView
         #region EntryFocused
 
         public static readonly BindableProperty EntryFocusedPropoerty = BindableProperty.Create(
-            nameof(EntryText),
+            nameof(EntryFocused),
             typeof(EventHandler<FocusEventArgs>),
             typeof(InputField),
             defaultValue: null,

@@ -28,8 +28,11 @@ namespace ALNOVEX.MobileTemplate.CustomViews.SlideMenu
         public NavItemAdHocView(NavItemAdHoc navItem)
         {
             InitializeComponent();
+            // An empty or null id from the item keeps the generated id.
+            if (!string.IsNullOrEmpty(navItem.AutomationId))
+                NavGrid.AutomationId = navItem.AutomationId;
             // The generated test id goes through the attached property, which fills AutomationId
-            // only if it is empty; the explicit id below assigns AutomationId directly, so it wins
+            // only if it is empty; the explicit id above assigns AutomationId directly, so it wins
             // whenever it is given.
             AutomationBinding.SetAutomationId(NavGrid, ViewHelper.GenerateViewAutomationId("NavItemAdHocView", "Grid", navItem.Title));
             BindingContext = this;
@@ -46,9 +49,6 @@ namespace ALNOVEX.MobileTemplate.CustomViews.SlideMenu
             {
                 labelAdHocText.Text = navItem.NavItemAdHocText; ;
             }
-            // An empty or null id from the item keeps the generated id.
-            if (!string.IsNullOrEmpty(navItem.AutomationId))
-                NavGrid.AutomationId = navItem.AutomationId;
         }
 
         /// <summary>

@@ -28,8 +28,11 @@ namespace ALNOVEX.MobileTemplate.CustomViews.SlideMenu
         public NavItemBrowserView(NavItemAdHoc navItem)
         {
             InitializeComponent();
-            // Same ordering as the ad-hoc item: the generated id comes first, and the item's
-            // explicit id replaces it below when one is given.
+            // Only a non-empty id is set here; otherwise the generated one below fills in.
+            if (!string.IsNullOrEmpty(navItem.AutomationId))
+                NavGrid.AutomationId = navItem.AutomationId;
+            // Same ordering as the ad-hoc item: the item's explicit id comes first, and the
+            // generated id fills in only when none was given.
             AutomationBinding.SetAutomationId(NavGrid, ViewHelper.GenerateViewAutomationId("NavItemBrowserView", "Grid", navItem.Title));
             BindingContext = this;
             NavItemTitle = navItem.Title;
@@ -37,10 +40,6 @@ namespace ALNOVEX.MobileTemplate.CustomViews.SlideMenu
             // Without a command the tap does nothing, because the property stays null.
             if (navItem.TabOnItemCommand != null)
                 TapOnItemCommand = navItem.TabOnItemCommand;
-
-            // Only a non-empty id replaces the generated one.
-            if (!string.IsNullOrEmpty(navItem.AutomationId))
-                NavGrid.AutomationId = navItem.AutomationId;
         }
 
         /// <summary>

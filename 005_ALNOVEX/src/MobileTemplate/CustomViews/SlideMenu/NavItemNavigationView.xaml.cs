@@ -2,8 +2,6 @@ using ALNOVEX.MobileTemplate.Enums;
 using ALNOVEX.MobileTemplate.Helpers;
 using ALNOVEX.MobileTemplate.Models;
 using ALNOVEX.MobileTemplate.Models.Events;
-using ALNOVEX.MobileTemplate.ViewModels.Base;
-using MobileTemplate.Services.Interfaces;
 using Prism.Commands;
 using Prism.Events;
 using Prism.Ioc;
@@ -62,6 +60,31 @@ namespace ALNOVEX.MobileTemplate.CustomViews.SlideMenu
 
             NavItemTitle = navItem.Title;
             NavigationUrl = navItem.Url;
+        }
+
+        /// <summary>
+        /// For an item declared in XAML (SlideMenu.xaml) with Title, ImageResource and
+        /// NavigationPage; it publishes through the aggregator DelegateContainer holds.
+        /// </summary>
+        public NavItemNavigationView()
+        {
+            InitializeComponent();
+            BindingContext = this;
+            _eventAggregator = DelegateContainer.EventAggregator;
+        }
+
+        public string Title
+        {
+            get => NavItemTitle as string;
+            set => NavItemTitle = value;
+        }
+
+        public string ImageResource { get; set; }
+
+        public string NavigationPage
+        {
+            get => NavigationUrl as string;
+            set => NavigationUrl = value;
         }
 
         public object NavigationUrl

@@ -49,7 +49,7 @@ namespace ALNOVEX.MobileTemplate.Templates.PageHeader
         /// </summary>
         public void AddViews(View leftView, View midView, View rightView)
         {
-            DeviceInfoService.DeviceInfo deviceInfo = _deviceInfoService.GetDeviceInfo();
+            var deviceInfo = _deviceInfoService.GetDeviceInfo();
             if (leftView != null)
             {
                 _mainGrid.Children.Add(leftView, 0, 1, 1, 2);

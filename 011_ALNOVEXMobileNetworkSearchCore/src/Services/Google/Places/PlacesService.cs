@@ -45,8 +45,7 @@ namespace ALNOVEX.Mobile.NetworkSearch.Core.Services.Google.Places
             // not null. A null response from the HTTP layer passes through unchanged.
             if (response != null && response.Status != "OK" && response.Status != "ZERO_RESULTS")
             {
-                _Logger.Log($"Geocoder Service returned invalid status: {response.Status}", Category.Warn, Priority.Medium);
-                // The logged message says Geocoder, although this is the Places lookup.
+                _Logger.Log($"Places Service returned invalid status: {response.Status}", Category.Warn, Priority.Medium);
                 return null; // error
             }
 

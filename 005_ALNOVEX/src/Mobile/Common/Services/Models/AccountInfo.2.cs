@@ -3,8 +3,10 @@ using System;
 
 namespace ALNOVEX.Mobile.Common.Services.Models
 {
-    public class AccountInfo : Account, IEquatable<AccountInfo>
+    public partial class AccountInfo : Account, IEquatable<AccountInfo>
     {
+        public string Provider { get; set; }
+
         /// <summary>
         /// Two accounts are equal only when both Username and Provider match ordinally.
         /// </summary>

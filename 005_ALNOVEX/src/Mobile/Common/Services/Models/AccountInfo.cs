@@ -7,9 +7,9 @@ namespace ALNOVEX.Mobile.Common.Services.Models
     /// Reads known keys out of the stored properties; a missing key leaves its property at the
     /// default value. A null dictionary throws.
     /// </summary>
-    public class AccountInfo
+    public partial class AccountInfo
     {
-        public AccountInfo(string username, Dictionary<string, string> properties)
+        public AccountInfo(string username, Dictionary<string, string> properties) : base(username)
         {
             Username = username;
             Properties = properties;

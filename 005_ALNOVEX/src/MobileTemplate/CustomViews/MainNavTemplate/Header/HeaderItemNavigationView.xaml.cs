@@ -3,8 +3,6 @@ using ALNOVEX.MobileTemplate.Helpers;
 using ALNOVEX.MobileTemplate.Models;
 using ALNOVEX.MobileTemplate.Models.Events;
 using ALNOVEX.MobileTemplate.Models.HeaderItems;
-using ALNOVEX.MobileTemplate.ViewModels.Base;
-using MobileTemplate.Services.Interfaces;
 using Prism.Commands;
 using Prism.Events;
 using Prism.Ioc;

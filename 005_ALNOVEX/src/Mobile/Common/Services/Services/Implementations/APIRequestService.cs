@@ -171,9 +171,9 @@ namespace ALNOVEX.Mobile.Common.Services.Services.Implementations
         }
 
         /// <summary>
-        /// Retries once with a new token, and only when an UnauthorizedAccessException escapes the
-        /// first send; any other exception, including HttpRequestExceptionEx for a 401, goes
-        /// straight to the caller. A second failure is not caught.
+        /// Retries once with a new token, and only when the first send fails with 401
+        /// Unauthorized; any other exception goes straight to the caller. A second failure is not
+        /// caught.
         /// </summary>
         public async Task<TResult> GetAsyncDelegate<TResult>(string uri, string apiToken = null, IDictionary<string, string> headers = null, Func<Task<string>> authorizationHandler = null)
         {
@@ -181,7 +181,7 @@ namespace ALNOVEX.Mobile.Common.Services.Services.Implementations
             {
                 return await SendAsync<TResult>(uri, HttpMethod.Get, apiToken, headers);
             }
-            catch (UnauthorizedAccessException)
+            catch (HttpRequestExceptionEx ex) when (ex.HttpStatusCode == System.Net.HttpStatusCode.Unauthorized)
             {
                 if (authorizationHandler != null)
                 {
@@ -236,7 +236,7 @@ namespace ALNOVEX.Mobile.Common.Services.Services.Implementations
             {
                 return await SendAsync<TResult>(uri, HttpMethod.Put, token, headers, content);
             }
-            catch (UnauthorizedAccessException)
+            catch (HttpRequestExceptionEx ex) when (ex.HttpStatusCode == System.Net.HttpStatusCode.Unauthorized)
             {
                 if (authorizationHandler != null)
                 {

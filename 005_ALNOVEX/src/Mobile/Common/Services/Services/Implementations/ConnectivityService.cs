@@ -3,7 +3,7 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using ALNOVEX.Mobile.Common.Services.Services.Interfaces;
-using ALNOVEX.Mobile.Common.Services.Views;
+using RefreshView = ALNOVEX.Mobile.Common.Services.Views.RefreshView;
 
 namespace ALNOVEX.Mobile.Common.Services.Services.Implementations
 {

@@ -1,0 +1,9 @@
+namespace ALNOVEX.Mobile.Validation
+{
+    /// <summary>
+    /// One entry of an ObservableErrorCollection.
+    /// </summary>
+    public class ValidationError
+    {
+    }
+}

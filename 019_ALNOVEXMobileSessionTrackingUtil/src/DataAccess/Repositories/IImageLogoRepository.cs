@@ -1,0 +1,6 @@
+namespace ALNOVEX.Mobile.SessionTracking.Utilities.DataAccess.Repositories
+{
+    public interface IImageLogoRepository : IGenericRepository<ImageLogoEntity>
+    {
+    }
+}

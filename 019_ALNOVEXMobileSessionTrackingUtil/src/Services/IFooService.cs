@@ -1,0 +1,6 @@
+namespace ALNOVEX.Mobile.SessionTracking.Utilities.Services
+{
+    public interface IFooService
+    {
+    }
+}
