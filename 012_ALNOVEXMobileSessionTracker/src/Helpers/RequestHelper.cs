@@ -169,7 +169,7 @@ namespace ALNOVEX.Mobile.SessionTracker.Helpers
                 clientUpdateSessionRequest.AddParameter("Duration", new TimeSpan(duration.Hours, duration.Minutes, duration.Seconds));
                 // The server receives 1 only for an exit entry, meaning the session is finished;
                 // any other entry type keeps it open.
-                clientUpdateSessionRequest.AddParameter("IsSessionDone", session.EntryType == EntryTypes.ExitEntries ? 1 : 0);
+                clientUpdateSessionRequest.AddParameter("IsSessionDone", session.EntryType == EntryType.ClosedByUser ? 1 : 0);
                 clientUpdateSessionRequest.AddParameter("MemberLatitude", session.Latitude);
                 clientUpdateSessionRequest.AddParameter("MemberLongitude", session.Longitude);
                 clientUpdateSessionRequest.AddParameter("DistanceFromFacility", distanceFromFacility);

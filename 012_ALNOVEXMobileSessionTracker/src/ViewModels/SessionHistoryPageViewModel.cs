@@ -606,7 +606,7 @@ namespace ALNOVEX.Mobile.SessionTracker.ViewModels
             monthlyWorkoutCount = WorkoutCount;
             ListIsEmpty = !ListIsPopulated;
             SpinnerVisible = false;
-            GoalMetCount = weeklyGoalsMet;
+            GoalMetCount = monthlyGoalsMet;
             DataList = _monthlyList;
             RaisePropertyChanged(nameof(ListIsPopulated));
             RaisePropertyChanged(nameof(DataList));

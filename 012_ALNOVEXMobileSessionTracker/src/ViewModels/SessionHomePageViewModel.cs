@@ -433,7 +433,7 @@ namespace ALNOVEX.Mobile.SessionTracker.ViewModels
                 var facility = _facilityInfoService.GetLast();
                 // The existing SessionGroupId is kept, so StartWorkout neither re-creates the
                 // session on the server nor saves it again locally.
-                await StartWorkout(new ActiveSession { SessionGroupId = latestSession.SessionGroupId, EntryTime = DateTime.Now, EntryType = (int)SessionEntry.Restored }, facility);
+                await StartWorkout(new ActiveSession { SessionGroupId = latestSession.SessionGroupId, EntryTime = DateTime.Now, EntryType = EntryType.Restored }, facility);
             }
             else
             {
@@ -452,7 +452,7 @@ namespace ALNOVEX.Mobile.SessionTracker.ViewModels
             _fileLoggerService.Info("Manually starting new session");
             _analyticsService.SendEvent(EnumAnalyticEvent.ButtonTapped, GetSessionStartRange());
 
-            await StartWorkout(new ActiveSession { EntryTime = DateTime.Now, EntryType = (int)SessionEntry.Manual }, null);
+            await StartWorkout(new ActiveSession { EntryTime = DateTime.Now, EntryType = EntryType.OpenedByUser }, null);
         }
 
         // Method calculates the distance between two locations

@@ -5,7 +5,6 @@ using ALNOVEX.Mobile.SessionTracker.Helpers;
 using ALNOVEX.Mobile.SessionTracker.Models;
 using ALNOVEX.Mobile.SessionTracker.Models.Events;
 using ALNOVEX.Mobile.SessionTracker.Services.Interfaces;
-using ALNOVEX.Mobile.SessionTracker.Urls;
 using ALNOVEX.Mobile.SessionTracking.Services.Model;
 using ALNOVEX.Mobile.SessionTracking.Services.Services;
 using ALNOVEX.Mobile.SessionTracking.Utilities.Services;
@@ -183,8 +182,8 @@ namespace ALNOVEX.Mobile.SessionTracker.ViewModels
             if (SessionStillPaused && !isTimerRunning)
             {
                 isTimerRunning = true;
-                // A zero interval makes the timer fire again as soon as each tick returns true.
-                Device.StartTimer(TimeSpan.FromSeconds(0), OnPauseSessionTick);
+                // Ticks once a second while each tick returns true.
+                Device.StartTimer(TimeSpan.FromSeconds(1), OnPauseSessionTick);
             }
         }
 
@@ -233,6 +232,7 @@ namespace ALNOVEX.Mobile.SessionTracker.ViewModels
                 var navParams = new NavigationParameters();
                 navParams.Add("pageId", "SessionHistoryPage");
                 navParams.Add("sessionTime", _sessionTime);
+                navParams.Add("sessionDuration", _sessionHelperService.EndSession(new ActiveSession { EntryTime = DateTime.Now, EntryType = EntryType.ClosedByUser, FacilityId = _pausedSession.FacilityId, Latitude = _pausedSession.Latitude, Longitude = _pausedSession.Longitude, SessionGroupId = _pausedSession.SessionGroupId }));
 
                 _pageDialogService.DisplayAlertAsync("Session Expired", "Your workout ended because the pause timer expired.", "OK");
 
@@ -290,7 +290,7 @@ namespace ALNOVEX.Mobile.SessionTracker.ViewModels
             var session = new ActiveSession
             {
                 EntryTime = DateTime.Now,
-                EntryType = (int)Strings.EntryTypes.WorkoutResumed,
+                EntryType = EntryType.WorkoutResumed,
                 FacilityId = _pausedSession.FacilityId,
                 Latitude = lastKnownLocation.Latitude,
                 Longitude = lastKnownLocation.Longitude,
@@ -318,7 +318,7 @@ namespace ALNOVEX.Mobile.SessionTracker.ViewModels
                 session,
                 TimeSpan.FromMilliseconds(sessionTotalDuration),
                 distanceFromFacility,
-                "In Progress");
+                "In Progress", default);
 
             _activeSessionService.SaveActiveSession(session);
 
@@ -343,7 +343,7 @@ namespace ALNOVEX.Mobile.SessionTracker.ViewModels
         private void SessionStateChangeHandler(ActiveSession session)
         {
             _pausedSession = session;
-            if (_pausedSession?.EntryType == (int)Strings.EntryTypes.WorkoutPaused)
+            if (_pausedSession?.EntryType == EntryType.WorkoutPaused)
             {
                 UpdatePauseState();
                 return;

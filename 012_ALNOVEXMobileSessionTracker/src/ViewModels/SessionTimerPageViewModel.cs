@@ -188,7 +188,7 @@ namespace ALNOVEX.Mobile.SessionTracker.ViewModels
                 DisplayTime = parameters.GetValue<string>("sessionTime");
             }
 
-            bool isNewSession = parameters.ContainsKey("newSession");
+            bool isNewSession = parameters.ContainsKey("newSession") && activeSession.EntryType == EntryType.OpenedByUser;
 
             InitializeSession(isNewSession);
             ValidateSessionState(activeSession);
@@ -278,7 +278,7 @@ namespace ALNOVEX.Mobile.SessionTracker.ViewModels
             ActiveSession session = new ActiveSession
             {
                 EntryTime = DateTime.Now,
-                EntryType = (int)TrackerStatus.USER_REQUESTED,
+                EntryType = EntryType.WorkoutPaused,
                 FacilityId = activeSession.FacilityId,
                 Latitude = _location.Latitude,
                 Longitude = _location.Longitude,
@@ -302,7 +302,7 @@ namespace ALNOVEX.Mobile.SessionTracker.ViewModels
             session.Synced = await _requestHelper
                 .UpdateSession(session,
                     TimeSpan.FromMilliseconds(timerDuration),
-                    distance_from_facility);
+                    distance_from_facility, "In Progress", CancellationToken.None);
 
             _activeSessionService.SaveActiveSession(session);
 
@@ -316,7 +316,7 @@ namespace ALNOVEX.Mobile.SessionTracker.ViewModels
         /// <param name="session"></param>
         private void PauseSession(ActiveSession session)
         {
-            if (session.EntryType != (int)TrackerStatus.USER_REQUESTED)
+            if (session.EntryType != EntryType.WorkoutPaused)
             {
                 return;
             }
@@ -392,7 +392,7 @@ namespace ALNOVEX.Mobile.SessionTracker.ViewModels
             ActiveSession session = new ActiveSession
             {
                 EntryTime = DateTime.Now,
-                EntryType = (int)ManualStatus.USER_SESSION_ENDED,
+                EntryType = EntryType.ClosedByUser,
                 FacilityId = activeSession.FacilityId,
                 Latitude = activeSession.Latitude,
                 Longitude = activeSession.Longitude,
@@ -407,13 +407,13 @@ namespace ALNOVEX.Mobile.SessionTracker.ViewModels
 
         /// <summary>
         /// With confirmationRequired false, as in the time-limit path, no dialog is shown and
-        /// sessionCompleted stays false.
+        /// sessionCompleted is true, since the time limit is past the goal.
         /// </summary>
         private async Task EndSessionHandler(bool confirmationRequired = true)
         {
             String message = "";
             String title = "";
-            bool sessionCompleted = false;
+            bool sessionCompleted = !confirmationRequired;
 
             if (confirmationRequired)
             {
@@ -615,7 +615,7 @@ namespace ALNOVEX.Mobile.SessionTracker.ViewModels
                     {
                         SessionGroupId = session.SessionGroupId,
                         EntryTime = DateTime.Now,
-                        EntryType = (int)TrackerStatus.AUTO_RESUMED,
+                        EntryType = EntryType.AutoResumed,
                         Latitude = location.Latitude,
                         Longitude = location.Longitude,
                         FacilityId = _facility.FacilityId

@@ -4,14 +4,9 @@ using Xamarin.Forms;
 using Xamarin.Forms.StyleSheets;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms.Maps;
-using ALNOVEX.Mobile.Common.Extensions;
-using ALNOVEX.Mobile.Common.Exceptions;
 using ALNOVEX.Mobile.Common.Services.Services.Interfaces;
 using ALNOVEX.Mobile.SessionTracker.ViewModels;
-using ALNOVEX.Mobile.SessionTracker.Infrastructure;
-using ALNOVEX.Mobile.SessionTracker.Models.Dtos;
 using Plugin.Connectivity;
-using ALNOVEX.Mobile.Common.Utilities;
 using System.Linq;
 
 namespace ALNOVEX.Mobile.SessionTracker.Views

@@ -46,7 +46,7 @@ namespace ALNOVEX.Shell.Droid.Services
                 var triggeredGeofenceList = geofenceEvent.TriggeringGeofences;
                 System.Console.WriteLine("Android: Session Tracker: Geofence Event Details: " + GetGeofenceTransitionDetails(CrossCurrentActivity.Current.AppContext, geofenceTransition, triggeredGeofenceList));
                 // The processor gets the triggering device location, not the geofence centre.
-                _beaconProcessor.ProcessBeacon(geofenceEvent.TriggeringLocation.Latitude, geofenceEvent.TriggeringLocation.Longitude);
+                _beaconProcessor.ProcessBeacon(geofenceEvent.TriggeringLocation.Latitude, geofenceEvent.TriggeringLocation.Longitude, default);
             }
         }
 
