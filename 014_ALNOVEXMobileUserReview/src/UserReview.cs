@@ -5,6 +5,9 @@ using Prism.Ioc;
 using Prism.Modularity;
 
 using ALNOVEX.Mobile.UserReview.Resources;
+using ALNOVEX.Mobile.UserReview.Services;
+using ALNOVEX.Mobile.UserReview.ViewModels;
+using ALNOVEX.Mobile.UserReview.Views;
 
 using Plugin.Multilingual;
 
@@ -24,6 +27,14 @@ namespace ALNOVEX.Mobile.UserReview
             {
                 AppResources.Culture = new CultureInfo("en");
             }
+        }
+
+        public void RegisterTypes(IContainerRegistry containerRegistry)
+        {
+            // One review service, since it keeps the member id between the prompt and the posts.
+            containerRegistry.RegisterSingleton<IReviewService, ReviewService>();
+            containerRegistry.RegisterForNavigation<UserFeedbackPage, UserFeedbackPageViewModel>();
+            containerRegistry.RegisterDialog<ReviewPrompt, ReviewPromptViewModel>();
         }
     }
 }

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Input;
 using ALNOVEX.Mobile.HealthDataManager.DataSources.Interfaces;
 using ALNOVEX.Mobile.HealthDataManager.Models;
-using ALNOVEX.Mobile.I18n;
 using ALNOVEX.Mobile.Mvvm;
 using ALNOVEX.Mobile.SessionTracking.Services.Model;
 using ALNOVEX.Mobile.SessionTracking.Services.Services;

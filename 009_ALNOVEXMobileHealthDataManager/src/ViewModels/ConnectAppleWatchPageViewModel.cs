@@ -1,7 +1,6 @@
 using System.Windows.Input;
 using ALNOVEX.Mobile.HealthDataManager.Models.Events;
 using ALNOVEX.Mobile.HealthDataManager.Services.Interfaces;
-using ALNOVEX.Mobile.I18n;
 using ALNOVEX.Mobile.Mvvm;
 using ALNOVEX.Mobile.SessionTracking.Services.Model;
 using ALNOVEX.Mobile.SessionTracking.Services.Services;

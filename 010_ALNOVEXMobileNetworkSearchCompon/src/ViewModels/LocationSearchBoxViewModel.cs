@@ -1,5 +1,6 @@
 using ALNOVEX.Mobile.NetworkSearch.Components.Models.LocationSearchBox;
 using ALNOVEX.Mobile.NetworkSearch.Core.Infrastructure;
+using MvvmHelpers;
 using ALNOVEX.Mobile.NetworkSearch.Core.Services.Google.Geocoder;
 using ALNOVEX.Mobile.NetworkSearch.Core.Services.Google.Places;
 using Prism.Logging;

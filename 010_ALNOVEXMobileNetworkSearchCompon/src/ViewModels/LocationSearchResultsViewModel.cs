@@ -1,6 +1,7 @@
 using ALNOVEX.Connect.Models.Models.API.Search;
 using ALNOVEX.Mobile.NetworkSearch.Components.Models.LocationSearchBox;
 using ALNOVEX.Mobile.NetworkSearch.Core.Infrastructure;
+using MvvmHelpers;
 using ALNOVEX.Mobile.NetworkSearch.Core.Services.NetworkSearchApi;
 using ALNOVEX.Mobile.NetworkSearch.Core.Services.NetworkSearchApi.Requests;
 using System;
@@ -24,8 +25,8 @@ namespace ALNOVEX.Mobile.NetworkSearch.Components.ViewModels
         {
             _NetworkSearchApi = networkSearchApi;
             // MessagingCenter matches on sender type as well as message name. Only messages sent
-            // by a LocationSearchViewModel reach this handler.
-            MessagingCenter.Subscribe<LocationSearchViewModel, SearchExecutedEventArgs>(this, Services.Shared.PubSubConstants.SearchEventArgs, async (locationSearchViewModel, eventArgs) =>
+            // by a LocationSearchBoxViewModel (the search box placed on the dashboard) reach this handler.
+            MessagingCenter.Subscribe<LocationSearchBoxViewModel, SearchExecutedEventArgs>(this, Services.Shared.PubSubConstants.SearchEventArgs, async (locationSearchViewModel, eventArgs) =>
             {
                 if (eventArgs != null && eventArgs.HasResult)
                 {
@@ -56,7 +57,7 @@ namespace ALNOVEX.Mobile.NetworkSearch.Components.ViewModels
             };
             Locations locations = await _NetworkSearchApi.GetLocations(request);
             // Assigning a new collection makes the Locations setter raise PropertyChanged.
-            Locations = new ObservableCollection<Location>(locations.List);
+            Locations = new ObservableCollection<Location>(locations?.List ?? new List<Location>());
         }
 
         private void LoadTestLocations()

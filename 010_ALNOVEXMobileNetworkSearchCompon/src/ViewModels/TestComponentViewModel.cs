@@ -1,4 +1,5 @@
 using ALNOVEX.Mobile.NetworkSearch.Core.Infrastructure;
+using MvvmHelpers;
 
 namespace ALNOVEX.Mobile.NetworkSearch.Components.ViewModels
 {

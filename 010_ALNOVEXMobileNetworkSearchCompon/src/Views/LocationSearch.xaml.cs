@@ -8,8 +8,6 @@ using ALNOVEX.Mobile.NetworkSearch.Core.Services.Google.Places;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Prism.Behaviors;
-using ALNOVEX.Connect.Search.Model;
-using ALNOVEX.Connect.Models.Search;
 
 namespace ALNOVEX.Mobile.NetworkSearch.Components.Views
 {

@@ -1,4 +1,5 @@
 using Xamarin.Forms;
+using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using System;
 using Xamarin.Forms.StyleSheets;

@@ -1,11 +1,13 @@
 using ALNOVEX.Mobile.Common.Services.Services.Interfaces;
 using ALNOVEX.Mobile.HealthDataManager.Models;
+using ALNOVEX.Mobile.HealthDataManager.Services.Interfaces;
 using ALNOVEX.Mobile.SessionTracking.Services.Services;
 using ALNOVEX.Mobile.SessionTracking.Utilities.Services;
 using Prism.AppModel;
 using RestSharp;
 using System;
 using System.Threading.Tasks;
+using IAccountContextService = ALNOVEX.Mobile.SessionTracking.Utilities.Services.IAccountContextService;
 
 namespace ALNOVEX.Mobile.HealthDataManager.Services.Implementations
 {

@@ -36,7 +36,7 @@ namespace ALNOVEX.Mobile.HealthDataManager.Android.Services.Implementations
 
 		Task<bool> IVLDSessionManagerService.StartVLDSession()
 		{
-			return null;
+			return Task.FromResult(false);
 		}
 		
     }

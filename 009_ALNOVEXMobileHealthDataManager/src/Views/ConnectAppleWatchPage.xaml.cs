@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace ALNOVEX.Mobile.HealthDataManager.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ConnectAppleWatchPage : ContentPage
+    {
+        public ConnectAppleWatchPage()
+        {
+            InitializeComponent();
+        }
+    }
+}
