@@ -17,6 +17,7 @@ namespace ALNOVEX.Mobile.CustomerService
         /// </summary>
         public void OnInitialized(IContainerProvider containerProvider)
         {
+            containerProvider.Resolve<Common.Services.Services.Interfaces.IUserActionRequirementService>().AddRequirement(containerProvider.Resolve<Services.UserAgreementRequirement>());
             // Only NotImplementedException is caught, so any other failure still propagates.
             try
             {

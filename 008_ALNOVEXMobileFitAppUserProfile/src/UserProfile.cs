@@ -7,7 +7,7 @@ using Xamarin.Forms;
 
 namespace ALNOVEX.Mobile.FitApp.UserProfile
 {
-    public class UserProfile : IModule
+    public partial class UserProfile : IModule
     {
         public void OnInitialized(IContainerProvider containerProvider)
         {

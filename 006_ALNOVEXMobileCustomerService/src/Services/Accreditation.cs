@@ -23,8 +23,8 @@ namespace ALNOVEX.Mobile.CustomerService.Services
             _apiRequestService = apiRequestService ?? throw new ArgumentNullException("apiRequestService");
             _appStore = appStore ?? throw new ArgumentNullException("appStore");
             _logger = logger ?? throw new ArgumentNullException("logger");
-            _customerServiceUrl = _appStore.Properties["CUSTOMER_SERVICE_URL"].ToString().TrimEnd('/') + "/site-content/accreditation";
-            _tridionCode = _appStore.Properties["TRIDION_CODE"].ToString();
+            _customerServiceUrl = _appStore.Properties["TERMS_CUSTOMER_SERVICE_URL"].ToString().TrimEnd('/') + "/site-content/accreditation";
+            _tridionCode = _appStore.Properties["TERMS_TRIDION_RESOURCE_PARAMETER"].ToString();
         }
 
         private string memberRights { get; set; }

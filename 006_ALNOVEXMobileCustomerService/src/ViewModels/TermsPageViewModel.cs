@@ -1,4 +1,3 @@
-using ALNOVEX.Mobile.Common.Services.Models.Config;
 using ALNOVEX.Mobile.Common.Services.Models.Events;
 using ALNOVEX.Mobile.Common.Services.Services.Interfaces;
 using ALNOVEX.Mobile.CustomerService.Models;

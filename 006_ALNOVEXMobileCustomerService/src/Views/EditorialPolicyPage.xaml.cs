@@ -19,12 +19,14 @@ namespace ALNOVEX.Mobile.CustomerService.Views
 
             // Add back button
 
+            var backButton = new Button() { AutomationId = "btn-back", ImageSource = "back", BackgroundColor = Color.Transparent };
+            backButton.SetBinding(Button.CommandProperty, "BackCommand");
+            var staffButton = new Button() { AutomationId = "btn-back", ImageSource = "group", BackgroundColor = Color.Transparent };
+            staffButton.SetBinding(Button.CommandProperty, "StaffListCommand");
             globalPageHeaderLayout.AddViews(
-                new Button() { AutomationId = "btn-back", ImageSource = "back", BackgroundColor = Color.Transparent }
-                    .SetBinding(Button.CommandProperty, "BackCommand"),
+                backButton,
                 new Label() { AutomationId = "label-policy", FontSize = 16, Text = "Editorial Policy", FontFamily = "Karla", FontAttributes = FontAttributes.Bold, TextColor = Color.White, LineBreakMode = LineBreakMode.NoWrap },
-                 new Button() { AutomationId = "btn-back", ImageSource = "group", BackgroundColor = Color.Transparent }
-                    .SetBinding(Button.CommandProperty, "StaffListCommand")
+                staffButton
                 );
         }
 

@@ -49,7 +49,7 @@ namespace ALNOVEX.Mobile.CustomerService.Views
 
             titleLabel.SetBinding(Label.TextProperty, nameof(PrivacyStatementPageViewModel.Title));
             
-            globalPageHeaderLayout.AddViews(backButton, titleLabel);
+            globalPageHeaderLayout.AddViews(backButton, titleLabel, null);
         }
 
         #region IAnimationPage implementation

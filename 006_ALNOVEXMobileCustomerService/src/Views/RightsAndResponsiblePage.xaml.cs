@@ -44,7 +44,7 @@ namespace ALNOVEX.Mobile.CustomerService.Views
                 LineBreakMode = LineBreakMode.NoWrap,
             };
             
-            globalPageHeaderLayout.AddViews(backButton, titleLabel);
+            globalPageHeaderLayout.AddViews(backButton, titleLabel, null);
         }
 
         #region IAnimationPage implementation

@@ -40,7 +40,7 @@ namespace ALNOVEX.Mobile.CustomerService.Views
                 LineBreakMode = LineBreakMode.NoWrap
             };
 
-            globalPageHeaderLayout.AddViews(backButton, titleLabel);
+            globalPageHeaderLayout.AddViews(backButton, titleLabel, null);
         }
 
         /// <summary>

@@ -13,6 +13,7 @@ using Prism.Navigation;
 using Prism.Services;
 using System;
 using System.Linq;
+using IImageService = ALNOVEX.LogoModule.Services.Interfaces.IImageService;
 
 namespace ALNOVEX.Mobile.FitApp.OnBoarding.ViewModels
 {

@@ -3,6 +3,7 @@ using ALNOVEX.Mobile.Common.Services.Services.Interfaces;
 using System;
 using System.Reflection;
 using Xamarin.Essentials;
+using DeviceInfo = ALNOVEX.Mobile.Common.Services.Models.DeviceInfoService.DeviceInfo;
 using Xamarin.Forms;
 using Xamarin.Forms.StyleSheets;
 using Xamarin.Forms.Xaml;

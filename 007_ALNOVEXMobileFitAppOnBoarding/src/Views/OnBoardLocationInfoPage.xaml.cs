@@ -7,6 +7,7 @@ using Prism.Ioc;
 using System;
 using System.Reflection;
 using Xamarin.Essentials;
+using DeviceInfo = ALNOVEX.Mobile.Common.Services.Models.DeviceInfoService.DeviceInfo;
 using Xamarin.Forms;
 using Xamarin.Forms.StyleSheets;
 using Xamarin.Forms.Xaml;

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Prism.AppModel;
 using ALNOVEX.Mobile.Common.Services.Services.Interfaces;
+using InfoLabel = ALNOVEX.Mobile.SessionTracking.Utilities.ViewModels.InfoLabel;
 
 
 namespace ALNOVEX.Mobile.FitApp.UserProfile.CustomView

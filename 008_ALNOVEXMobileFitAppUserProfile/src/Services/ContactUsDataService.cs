@@ -65,6 +65,12 @@ namespace ALNOVEX.Mobile.FitApp.UserProfile.Services
                           _applicationStore.Properties["DEFAULT_CONTACT_US_URL"].ToString(), _bearerToken, parameters);
                 }
 
+                // A failed request comes back without BusinessInfo; the empty details below stand in.
+                if (contactUsDetailResponse?.BusinessInfo == null)
+                {
+                    throw new InvalidOperationException("No business info");
+                }
+
                 _fileLoggerService.Info($"Retrieved Contact Us details from api");
                 return contactUsDetailResponse;
             }

@@ -20,6 +20,7 @@ using Prism.Navigation;
 using Prism.Services;
 using ALNOVEX.LogoModule.Services.Interfaces;
 using ALNOVEX.LogoModule.ViewModels;
+using InfoLabel = ALNOVEX.Mobile.SessionTracking.Utilities.ViewModels.InfoLabel;
 
 namespace ALNOVEX.Mobile.FitApp.UserProfile.ViewModels
 {

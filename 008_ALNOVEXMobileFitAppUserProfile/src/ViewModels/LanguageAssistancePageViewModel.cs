@@ -14,7 +14,7 @@ using ALNOVEX.Mobile.FitApp.UserProfile.Resources;
 using ALNOVEX.Mobile.NetworkSearch.Core.Services.AnalyticsService;
 using ALNOVEX.Mobile.NetworkSearch.Core.Model;
 using ALNOVEX.Mobile.FitApp.UserProfile.Models;
-using ALNOVEX.Mobile.NetworkSearch.Core.Infrastructure;
+using Prism.AppModel;
 
 namespace ALNOVEX.Mobile.FitApp.UserProfile.ViewModels
 {

@@ -69,7 +69,7 @@ namespace ALNOVEX.Mobile.FitApp.UserProfile.ViewModels
         {
             var programInfo = new ProgramInfo();
             String targetControl = "";
-            bool hasIncentive = _applicationStore.Properties.ContainsKey("HAS_INCENTIVES") ? Convert.ToBoolean(_applicationStore.Properties["HAS_INCENTIVES"].ToString()) : false;
+            bool hasIncentive = _applicationStore.Properties.ContainsKey("HAS_INCENTIVES") ? Convert.ToBoolean(_applicationStore.Properties["HAS_INCENTIVES"]?.ToString()) : false;
 
             switch (benefitType)
             {

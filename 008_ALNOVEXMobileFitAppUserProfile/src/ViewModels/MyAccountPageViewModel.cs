@@ -16,6 +16,7 @@ using ALNOVEX.Mobile.SessionTracking.Services.Services;
 using ALNOVEX.Mobile.SessionTracking.Utilities.Services;
 using ALNOVEX.LogoModule.Services.Interfaces;
 using ALNOVEX.Mobile.Mvvm;
+using InfoLabel = ALNOVEX.Mobile.SessionTracking.Utilities.ViewModels.InfoLabel;
 
 namespace ALNOVEX.Mobile.FitApp.UserProfile.ViewModels
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using ALNOVEX.Mobile.FitApp.UserProfile.CustomView.Interfaces;
 using ALNOVEX.Mobile.Common.Services.Services.Interfaces;
 using ALNOVEX.Mobile.SessionTracking.Utilities.Services;
+using InfoLabel = ALNOVEX.Mobile.SessionTracking.Utilities.ViewModels.InfoLabel;
 
 namespace ALNOVEX.Mobile.FitApp.UserProfile.CustomView.Implementations
 {

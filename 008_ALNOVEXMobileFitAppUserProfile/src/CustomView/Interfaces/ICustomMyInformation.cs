@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using InfoLabel = ALNOVEX.Mobile.SessionTracking.Utilities.ViewModels.InfoLabel;
 
 namespace ALNOVEX.Mobile.FitApp.UserProfile.CustomView.Interfaces
 {
