@@ -101,6 +101,16 @@ namespace StandIn.Device
             Line("[" + Targets.Count + "] " + kind + (string.IsNullOrEmpty(text) ? "" : " " + text));
         }
 
+        static readonly BindablePropertyKey IsFocusedKey = (BindablePropertyKey)typeof(VisualElement).GetField("IsFocusedPropertyKey", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+
+        /// <summary>As a person does: the control takes the focus, is changed, and loses the focus.</summary>
+        static void Edit(VisualElement element, Action change)
+        {
+            ((IVisualElementController)element).SetValueFromRenderer(IsFocusedKey, true);
+            change();
+            ((IVisualElementController)element).SetValueFromRenderer(IsFocusedKey, false);
+        }
+
         static string LabelText(Label label) => label.FormattedText != null ? label.FormattedText.ToString() : label.Text;
 
         static bool Tappable(View view, out TapGestureRecognizer tap)
@@ -163,10 +173,10 @@ namespace StandIn.Device
                         Add("tap", "image " + image.Source, image, _ => imageTap.SendTapped(image));
                     return;
                 case Entry entry:
-                    Add("entry", "\"" + entry.Placeholder + "\": " + (entry.IsPassword ? new string('*', entry.Text?.Length ?? 0) : entry.Text), entry, value => entry.Text = value);
+                    Add("entry", "\"" + entry.Placeholder + "\": " + (entry.IsPassword ? new string('*', entry.Text?.Length ?? 0) : entry.Text), entry, value => Edit(entry, () => entry.Text = value));
                     return;
                 case Editor editor:
-                    Add("editor", "\"" + editor.Placeholder + "\": " + editor.Text, editor, value => editor.Text = value);
+                    Add("editor", "\"" + editor.Placeholder + "\": " + editor.Text, editor, value => Edit(editor, () => editor.Text = value));
                     return;
                 case Switch toggle:
                     Add("switch", toggle.IsToggled ? "on" : "off", toggle, _ => toggle.IsToggled = !toggle.IsToggled);
@@ -176,10 +186,10 @@ namespace StandIn.Device
                     return;
                 case Picker picker:
                     var choices = picker.Items.ToList();
-                    Add("picker", picker.Title + ": " + (picker.SelectedIndex >= 0 && picker.SelectedIndex < choices.Count ? choices[picker.SelectedIndex] : "") + " [" + string.Join(" | ", choices) + "]", picker, value => picker.SelectedIndex = int.Parse(value));
+                    Add("picker", picker.Title + ": " + (picker.SelectedIndex >= 0 && picker.SelectedIndex < choices.Count ? choices[picker.SelectedIndex] : "") + " [" + string.Join(" | ", choices) + "]", picker, value => Edit(picker, () => picker.SelectedIndex = int.Parse(value)));
                     return;
                 case DatePicker date:
-                    Add("date", date.Date.ToString("yyyy-MM-dd"), date, value => date.Date = DateTime.Parse(value));
+                    Add("date", date.Date.ToString("yyyy-MM-dd"), date, value => Edit(date, () => date.Date = DateTime.Parse(value)));
                     return;
                 case ActivityIndicator busy:
                     if (busy.IsRunning)
