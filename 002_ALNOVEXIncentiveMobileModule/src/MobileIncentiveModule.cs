@@ -5,7 +5,6 @@ using Prism.Ioc;
 using Prism.Modularity;
 using ALNOVEX.Incentive.Mobile.Module.ViewModels;
 using ALNOVEX.Mobile.Common.Services.Services.Interfaces;
-using ALNOVEX.MobileTemplate.Navigation;
 using Plugin.Multilingual;
 using ALNOVEX.Incentive.Mobile.Module.Services;
 using ALNOVEX.Incentive.Mobile.Module.Resources;
@@ -14,6 +13,13 @@ namespace ALNOVEX.Incentive.Mobile.Module
 {
     public class MobileIncentiveModule : IModule
     {
+        public void RegisterTypes(IContainerRegistry containerRegistry)
+        {
+            containerRegistry.RegisterForNavigation<PlanSummaryPage, PlanSummaryPageViewModel>();
+            containerRegistry.RegisterForNavigation<RewardPage, RewardPageViewModel>();
+            containerRegistry.RegisterForNavigation<IncentivePlaceHolder, IncentivePlaceHolderViewModel>();
+        }
+
         public void OnInitialized(IContainerProvider containerProvider)
         {
             try

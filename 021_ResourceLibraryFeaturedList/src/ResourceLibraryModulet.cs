@@ -9,6 +9,10 @@ namespace ResourceLibrary.FeaturedList
 {
     public class ResourceLibraryModulet : IModule
     {
+        public void RegisterTypes(IContainerRegistry containerRegistry)
+        {
+        }
+
         public void OnInitialized(IContainerProvider containerProvider)
         {
             try

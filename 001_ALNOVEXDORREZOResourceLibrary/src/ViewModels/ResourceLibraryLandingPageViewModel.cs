@@ -247,11 +247,11 @@ namespace ALNOVEX.DORREZO.ResourceLibrary.ViewModels
 				else if (parameters.GetNavigationMode() != NavigationMode.Back)
 				{
 					_isSearchVisited = false;
+					SourceUrl = ROOT_URL;
 					if (SHOWLOADER)
 					{
 						IsNavigating = true;
 					}
-					SourceUrl = ROOT_URL;
 				}
 
 				// && binds tighter than ||. The handler therefore runs by hand on Android outside
@@ -296,7 +296,7 @@ namespace ALNOVEX.DORREZO.ResourceLibrary.ViewModels
 			else if (_isSearchVisited)
 			{
 				if (!string.IsNullOrEmpty(_lastTag))
-					_lastVisited = SEARCH_URL + "?Tags" + " =" + _lastTag + "& q = " + _lastTag;
+					_lastVisited = SEARCH_URL + "?Tags=" + _lastTag + "&q=" + _lastQuery;
 				else
 					_lastVisited = SEARCH_URL ?? "";
 			}
@@ -318,7 +318,7 @@ namespace ALNOVEX.DORREZO.ResourceLibrary.ViewModels
 						e.Cancel = true;
 						Device.BeginInvokeOnMainThread(async () =>
 						{
-							await _navigationService.NavigateAsync(new System.Uri($"ResourcePage?id={resourceId}", System.UriKind.Relative));
+							await _navigationService.NavigateAsync(new System.Uri($"ResourcePage?id={resourceId}&name={_currentPageName}", System.UriKind.Relative));
 							_canExecute = true;
 							_eventAggregator.GetEvent<PageNavigationEvent>().Publish(_currentPageName);
 						});

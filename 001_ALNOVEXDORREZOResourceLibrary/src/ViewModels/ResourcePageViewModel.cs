@@ -156,10 +156,11 @@ namespace ALNOVEX.DORREZO.ResourceLibrary.ViewModels
 
 					if (id != null)
 					{
-						// Ids with a hyphen use the details page URL, others the EBSCO page URL.
+						// Ids with a hyphen use the details page URL (the workouts one when sent
+						// from the workouts list or the featured list), others the EBSCO page URL.
 						// The id is appended directly with no separator.
 						if (id.ToString().Contains("-"))
-							SourceUrl = RL_DETAILS_PAGE_URL + id.ToString();
+							SourceUrl = (new[] { "DigitalWorkoutsLandingPage", "FeaturedList" }.Contains(parameters["name"]?.ToString()) ? WORKOUTS_DETAILS_PAGE_URL : RL_DETAILS_PAGE_URL) + id.ToString();
 						else
 							SourceUrl = EBSCO_PAGE_URL + id.ToString();
 					}
@@ -308,13 +309,13 @@ namespace ALNOVEX.DORREZO.ResourceLibrary.ViewModels
 						});
 					}
 				}
-				else if (urlString.Contains(RL_SITE_BASE_URL))
+				else if (urlString.Contains(RL_SITE_BASE_URL) && !urlString.Contains("resourcelibrary/"))
 				{
 					e.Cancel = true;
 					Device.BeginInvokeOnMainThread(async () =>
 					{
 						_eventAggregator.GetEvent<TabItemSelectedEvent>().Publish(new TabItemSelectedEventArgs("Landing", false));
-						await _navigationService.NavigateAsync("LandingPage");
+						await _navigationService.NavigateAsync(RL_NAVIGATE_BACK_URI + "DashboardPage");
 						_canExecute = true;
 					});
 				}
@@ -338,10 +339,10 @@ namespace ALNOVEX.DORREZO.ResourceLibrary.ViewModels
 		{
 			_canExecute = false;
 			var uriPath = _navigationService.GetNavigationUriPath().Split('/');
-			// When the previous page is LandingPage, it is reloaded with ForceRefresh instead of
-			// being popped.
+			// When the previous page is the home page (DashboardPage), it is reloaded with
+			// ForceRefresh instead of being popped.
 			if (uriPath.Length > 1 &&
-				uriPath[uriPath.Length - 2] == "LandingPage")
+				uriPath[uriPath.Length - 2] == "DashboardPage")
 			{
 				var parameters = new NavigationParameters
 				{
@@ -350,7 +351,7 @@ namespace ALNOVEX.DORREZO.ResourceLibrary.ViewModels
 
 				Device.BeginInvokeOnMainThread(async () =>
 				{
-					await _navigationService.NavigateAsync("/AnimationNavigationPage/LandingPage", parameters);
+					await _navigationService.NavigateAsync(RL_NAVIGATE_BACK_URI + "DashboardPage", parameters);
 				});
 			}
 			else if (_isFeaturedListVisited)

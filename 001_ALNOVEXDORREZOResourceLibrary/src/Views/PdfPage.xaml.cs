@@ -23,13 +23,12 @@ namespace ALNOVEX.DORREZO.ResourceLibrary.Views
                 FontSize = 16
             };
 
-            // The command is bound by name to SKUDetailViewModel's member, so it only resolves if
-            // this page's binding context has a CloseClickedCommand property.
-            CloseButton.SetBinding(Button.CommandProperty, nameof(SKUDetailViewModel.CloseClickedCommand));
+            // The command is bound by name to PdfPageViewModel's member.
+            CloseButton.SetBinding(Button.CommandProperty, nameof(PdfPageViewModel.CloseClickedCommand));
             
             // middleView is the bold title label declared in the XAML, so the header holds the
             // close button and the title.
-            pageHeader.AddViews(CloseButton, middleView);
+            pageHeader.AddViews(CloseButton, middleView, null);
         }
         /// <summary>
         /// A new animation object is returned on each read.

@@ -1,4 +1,5 @@
 using System;
+using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Prism.Events;
 using FormsControls.Base;

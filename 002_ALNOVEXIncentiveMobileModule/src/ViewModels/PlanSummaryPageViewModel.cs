@@ -68,7 +68,7 @@ namespace ALNOVEX.Incentive.Mobile.Module.ViewModels
             _accountContext = accountContext;
         }
 
-        public override void OnNavigatingTo(NavigationParameters parameters)
+        public override void OnNavigatedTo(INavigationParameters parameters)
         {
             base.OnNavigatedTo(parameters);
             // Set on every arrival, whether or not the page is reloaded.
@@ -88,7 +88,7 @@ namespace ALNOVEX.Incentive.Mobile.Module.ViewModels
 
         /// <summary>
         /// Prism calls this on first navigation to this view model. It applies the same token check
-        /// as OnNavigatingTo.
+        /// as OnNavigatedTo.
         /// </summary>
         public void Initialize(INavigationParameters parameters)
         {

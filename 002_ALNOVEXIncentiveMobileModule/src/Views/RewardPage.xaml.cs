@@ -10,7 +10,7 @@ using Xamarin.Forms.Xaml;
 namespace ALNOVEX.Incentive.Mobile.Module.Views
 {
     [ExcludeFromCodeCoverage]
-    public partial class RewardPage : ContentPage
+    public partial class RewardPage : ContentPage, IAnimationPage
     {
         public RewardPage(
             IMainNavTemplateControl mainNavTemplateControl,

@@ -75,7 +75,7 @@ namespace ResourceLibrary.FeaturedList.Models
                 // cardList empty.
                 var _SERVICE_BASE_URL = _applicationStore.Properties["RL_BASE_URL"].ToString();
                 var _serviceEndpoint = "/featured";
-                var _servicePath = _SERVICE_BASE_URL + _serviceEndpoint;
+                var _servicePath = _SERVICE_BASE_URL.TrimEnd('/') + _serviceEndpoint;
                 var client = new JsonServiceClient(_SERVICE_BASE_URL)
                 {
                     BearerToken = _accountContext.AccessToken

@@ -34,10 +34,16 @@ namespace ResourceLibrary.FeaturedList.Views
             // InitializeComponent must run first; listView is only assigned once the XAML has
             // loaded.
             InitializeComponent();
+            NavigateCommand = new Command(async () => await _navigationService.NavigateAsync("DigitalWorkoutsLandingPage"));
+            ViewAll.BindingContext = this;
             var resourceCardModel = new ResourceCardModel(_accountContext, _navigationService, _applicationStore);
             listView.ItemsSource = resourceCardModel.cardList;
             SubscribeCardNavigationEvent();
         }
+        /// <summary>
+        /// "View All": the digital workouts landing page, pushed over the dashboard.
+        /// </summary>
+        public Command NavigateCommand { get; }
         public string NavigateToFod
         {
             get => _navigateToFod;

@@ -1,0 +1,6 @@
+namespace ALNOVEX.DORREZO.ResourceLibrary.Services
+{
+    public interface IFooService
+    {
+    }
+}

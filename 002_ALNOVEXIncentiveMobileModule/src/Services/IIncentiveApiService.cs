@@ -1,0 +1,6 @@
+namespace ALNOVEX.Incentive.Mobile.Module.Services
+{
+    public interface IIncentiveApiService
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace ResourceLibrary.FeaturedList.Services
+{
+    public interface IFooService
+    {
+    }
+}

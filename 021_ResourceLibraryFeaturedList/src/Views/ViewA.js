@@ -1,0 +1,1 @@
+// Script run by ViewA's web view once its content has loaded.
