@@ -1,7 +1,8 @@
 // Stand-in for Xam.Plugin.WebView's FormsWebView (the members this app calls). It draws nothing:
-// a Source change asks OnNavigationStarted, then "loads" the page (an internet address is fetched
-// once to learn whether it answers), raising OnNavigationError on failure and turning Navigating
-// on and off. The device follows links with StandInNavigate and calls page callbacks with
+// a Source change "loads" the page (an internet address is fetched once to learn whether it
+// answers), raising OnNavigationError on failure and turning Navigating on and off. As on Android,
+// only a link followed in the page asks OnNavigationStarted: the device follows links with
+// StandInNavigate and calls page callbacks with
 // StandInInvokeCallback; injected scripts are kept in StandInInjectedScripts.
 using System;
 using System.Collections.Generic;
@@ -133,11 +134,11 @@ namespace Xam.Plugin.WebView.Abstractions
                 return;
             }
 
-            // Asked on the next turn of the main loop, as a platform view would, so bindings set
+            // Loaded on the next turn of the main loop, as a platform view would, so bindings set
             // in the same pass (the behaviours' commands) are in place.
             Device.BeginInvokeOnMainThread(() =>
             {
-                if (source == Source && (ContentType != WebViewContentType.Internet || IsAllowed(source)))
+                if (source == Source)
                 {
                     Load(source);
                 }
