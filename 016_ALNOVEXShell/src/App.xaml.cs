@@ -32,7 +32,6 @@ using Prism.DryIoc;
 using Prism.Events;
 using Prism.Ioc;
 using Prism.Logging;
-using Prism.Logging.Loggly;
 using Prism.Modularity;
 using Prism.Navigation;
 using System;
@@ -89,6 +88,12 @@ namespace ALNOVEX.Shell
 
             //Register core application settings here
             RegisterAppSettings();
+
+            // The offline redirect and the return from the no-internet page.
+            PageAppearing += App_PageAppearing;
+            Container.Resolve<IEventAggregator>().GetEvent<Model.Events.InternetIsBackEvent>().Subscribe(InternetIsBack);
+            // Pages with the main navigation template take it from the container.
+            ((IContainerRegistry)Container).RegisterInstance(GetMainNavTemplateControl());
 
             // A fresh Guid gives every launch a distinct cacheKey value in the SplashPage
             // navigation parameters.
@@ -162,6 +167,12 @@ namespace ALNOVEX.Shell
             Properties["SESSION_TRACKING_AUTH_URL"] = "https://sessiontracking.api.example/authenticate";
             Properties["SESSION_TRACKING_AUTH_PROVIDER"] = "BearerTokenAuthProvider";
             Properties["IDENTITY_SERVER_TOKEN_URL"] = "https://identity.api.example/connect/token";
+            Properties["IDENTITY_GRANT_TYPE"] = "password";
+            Properties["IDENTITY_CLIENT_ID"] = "YOUR_IDENTITY_CLIENT_ID";
+            Properties["IDENTITY_CLIENT_SECRET"] = "YOUR_IDENTITY_CLIENT_SECRET";
+            Properties["IDENTITY_SCOPE"] = "openid";
+            Properties["IDENTITY_USER_NAME"] = "YOUR_IDENTITY_USER_NAME";
+            Properties["IDENTITY_USER_PASSWORD"] = "YOUR_IDENTITY_USER_PASSWORD";
             Properties["NETWORK_SEARCH_BANNER_URL"] = "https://networksearch.api.example/api/v1/Clinics/";
             Properties["INCENTIVE_PLANS_URL"] = "https://incentive.api.example/plans";
             Properties["REWARDS_URL"] = "https://Incentive.api.example/HasRewardTag";
@@ -200,6 +211,7 @@ namespace ALNOVEX.Shell
             Properties["SESSION_TIMER_NAVIGATION_LOGIN"] = "/FitnessMasterDetailPage/CustomNavigationPage/SessionTimerPage";
             Properties["SESSION_PAUSED_PAGE_LOGIN"] = "/FitnessMasterDetailPage/CustomNavigationPage/SessionPausedPage";
             Properties["TERMS_CUSTOMER_SERVICE_URL"] = "https://customerservice.api.example";
+            Properties["CONTACTUS_SOURCE_URL"] = "https://customerservice.api.example/site-content/contact-us";
             Properties["TERMS_TRIDION_RESOURCE_PARAMETER"] = 4;
             Properties["TERMS_PAGE_ACCEPT_NAVIGATE_PATH"] = "/FitnessMasterDetailPage/CustomNavigationPage/SessionHomePage";
             Properties["TERMS_PAGE_TITLE"] = "User Agreement";
@@ -257,12 +269,16 @@ namespace ALNOVEX.Shell
             Properties["FORCED_VERSION_UPDATE_APPROVE"] = "Update";
             Properties["EXERCISE_REWARDS_USER_URL"] = "https://api.activityprogram.example/api/user";
             Properties["LOGO_CUSTOMIZATION_URL"] = "https://customization.api.example";
+            Properties["DorteVexBaseUrl"] = "https://customization.api.example";
+            Properties["CustomizationAuthUrl"] = "/authenticate";
+            Properties["CustomizationImageUrl"] = "/CustomLogo";
             Properties["BENEFIT_NAME"] = "None";
             Properties["CLIENT_CUSTOMIZATION_CONTACT_US_AUTH_URL"] = "https://customization.api.example/authenticate";
             Properties["DEFAULT_CONTACT_US_URL"] = "https://customization.api.example/DefaultBusinessInfo";
             Properties["CLIENT_CUSTOMIZATION_CONTACT_US_URL"] = "https://customization.api.example/BusinessInfo";
             Properties["TITLE_BAR_LOGO"] = "TitleBarLogoNotVisible";
             Properties["RL_LANDING_PAGE_NAME"] = "ResourceLibraryLandingPage";
+            Properties["SHOWLOADER"] = true;
             Properties["RL_SEARCH_RESULTS_URL"] = "https://webview.api.example/resourcelibrary/ashconnect_2/resources/results";
             Properties["RL_DETAILS_PAGE_URL"] = "https://webview.api.example/resourcelibrary/ashconnect_2/resources/";
             Properties["RL_EBSCO_PAGE_URL"] = "https://webview.api.example/resourcelibrary/ashconnect_2/ebsco/";
@@ -309,18 +325,25 @@ namespace ALNOVEX.Shell
         /// </summary>
         protected override void ConfigureModuleCatalog(IModuleCatalog moduleCatalog)
         {
+            moduleCatalog.AddModule<ALNOVEX.Mobile.NetworkSearch.Core.NetworkSearchCore>(InitializationMode.WhenAvailable);
+            moduleCatalog.AddModule<ALNOVEX.LogoModule.LogoServicesModule>(InitializationMode.WhenAvailable);
+            moduleCatalog.AddModule<AppVersionCheckerModule>(InitializationMode.WhenAvailable);
             moduleCatalog.AddModule<SessionTracker>(InitializationMode.WhenAvailable);
             moduleCatalog.AddModule<UserProfile>(InitializationMode.WhenAvailable);
             moduleCatalog.AddModule<OnBoarding>(InitializationMode.WhenAvailable);
             moduleCatalog.AddModule<MobileIncentiveModule>(InitializationMode.WhenAvailable);
             moduleCatalog.AddModule<SessionTrackingServices>(InitializationMode.WhenAvailable);
             moduleCatalog.AddModule<IdentityModule>(InitializationMode.WhenAvailable);
+            // After the identity module (it resolves IAccountContext) and before the customer
+            // service module (which adds its requirement to this one's service).
+            moduleCatalog.AddModule<ALNOVEX.MobileTemplate.MobileTemplateModule>(InitializationMode.WhenAvailable);
             moduleCatalog.AddModule<NetworkSearchMobileModule>(InitializationMode.WhenAvailable);
             moduleCatalog.AddModule<Utilities>(InitializationMode.WhenAvailable);
             moduleCatalog.AddModule<CustomerServiceModule>(InitializationMode.WhenAvailable);
             moduleCatalog.AddModule<HealthDataManager>(InitializationMode.WhenAvailable);
             moduleCatalog.AddModule<ResourceLibraryModule>(InitializationMode.WhenAvailable);
             moduleCatalog.AddModule<Components>(InitializationMode.WhenAvailable);
+            moduleCatalog.AddModule<UserReview>(InitializationMode.WhenAvailable);
         }
 
         /// <summary>

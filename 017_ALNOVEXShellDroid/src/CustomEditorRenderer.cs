@@ -3,6 +3,7 @@ using Android.Graphics;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(Editor), typeof(ALNOVEX.Shell.Droid.CustomEditorRenderer))]
 namespace ALNOVEX.Shell.Droid
 {
     public class CustomEditorRenderer : EditorRenderer

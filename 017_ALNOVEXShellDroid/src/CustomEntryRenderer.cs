@@ -2,7 +2,6 @@ using Android.Content;
 using Android.Graphics;
 using Android.Views;
 using ALNOVEX.Shell.Droid;
-using AndroidX.Core.Content.Res;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
  
@@ -18,12 +17,9 @@ namespace ALNOVEX.Shell.Droid
         {
         }
 
-        /// <summary>
-        /// The override does not call base, so the base renderer's OnElementChanged work never
-        /// runs.
-        /// </summary>
         protected override void OnElementChanged(ElementChangedEventArgs<Entry> e)
         {
+            base.OnElementChanged(e);
         }
     }
 }

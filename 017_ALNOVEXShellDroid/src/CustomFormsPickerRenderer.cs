@@ -9,6 +9,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using AView = Android.Views.View;
 
+[assembly: ExportRenderer(typeof(CustomFormsPicker), typeof(ALNOVEX.Shell.Droid.CustomFormsPickerRenderer))]
 namespace ALNOVEX.Shell.Droid
 {
     public class CustomFormsPickerRenderer : Xamarin.Forms.Platform.Android.AppCompat.PickerRenderer

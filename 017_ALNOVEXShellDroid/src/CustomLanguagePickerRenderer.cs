@@ -7,6 +7,7 @@ using ALNOVEX.Mobile.FitApp.UserProfile.Helpers;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(CustomLanguagePicker), typeof(ALNOVEX.Shell.Droid.CustomLanguagePickerRenderer))]
 namespace ALNOVEX.Shell.Droid
 {
     

@@ -17,7 +17,6 @@ using Android.Widget;
 using AndroidX.AppCompat.Widget;
 using AndroidX.Core.App;
 using AndroidX.Core.Content;
-using AndroidX.Core.Content.Res;
 using Prism.Events;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;

@@ -48,12 +48,12 @@ namespace ALNOVEX.Shell.Droid
             gpsEnabled = locationManager.IsProviderEnabled(LocationManager.GpsProvider);
             if (permission != Permission.Granted)
             {
-                // If no rationale is needed, the system prompt is shown (request code 2).
+                // If no rationale is needed, the system prompt is shown (request code 0, location).
                 // Otherwise the user is sent to the app's settings page.
                 if (!ActivityCompat.ShouldShowRequestPermissionRationale(activity, Manifest.Permission.AccessFineLocation))
                 {
                     ActivityCompat.RequestPermissions(activity, new[] { Manifest.Permission.AccessFineLocation },
-                    2);
+                    0);
                 }
                 else
                 {

@@ -69,8 +69,9 @@ namespace ALNOVEX.Shell.Droid
             // Forms flags must be set before Forms.Init to take effect.
             Forms.SetFlags(new string[1] { "FastRenderers_Experimental" });
             Forms.Init(this, savedInstanceState);
+            new Xamarin.CommunityToolkit.Initializer.XCTInitCaller().CallInit();
             CachedImageRenderer.Init(true);
-            ImageService.Instance.Initialize(new Configuration() { Logger = new DebugLogger() });
+            ImageService.Instance.Initialize(new FFImageLoading.Config.Configuration() { Logger = new DebugLogger() });
             UserDialogs.Init(this);
             CrossCurrentActivity.Current.Init(this, savedInstanceState);
             MyLocation_Android.Init(this);
@@ -109,7 +110,7 @@ namespace ALNOVEX.Shell.Droid
 
             // On these root pages back sends the task to the home screen instead of finishing the
             // activity, so the app stays alive.
-            if (page?.GetType().Name == "ResourceLibraryLandingPage" || page?.GetType().Name == "LandingPage" || page?.GetType().Name == "LoginPage" || page?.GetType().Name == "NotificationPage" || page?.GetType().Name == "DigitalWorkoutsLandingPage")
+            if (page?.GetType().Name == "ResourceLibraryLandingPage" || page?.GetType().Name == "LandingPage" || page?.GetType().Name == "FitnessLoginPage" || page?.GetType().Name == "NotificationsPage" || page?.GetType().Name == "DigitalWorkoutsLandingPage")
             {
                 Intent a = new Intent(Intent.ActionMain);
                 a.AddFlags(ActivityFlags.ClearTop);
@@ -172,9 +173,7 @@ namespace ALNOVEX.Shell.Droid
             }
             else if (requestCode == 3 && grantResults.Length > 0 && grantResults[0] == Permission.Granted) // Permission for PDF
             {
-                // This expects the caller to pass the asset file name as the second entry of the
-                // permissions array; fewer entries throw.
-                OpenPdfFile(permissions[1]);
+                OpenPdfFile(PDFHandler_Android.FileName);
             }
             else if (requestCode == 4) // Permission for Digital Workouts PDF
             {

@@ -19,6 +19,7 @@ namespace ALNOVEX.Shell.Droid
         /// </summary>
         static Context _context;
         private const string AUTHORITY = "FitnessMobileApp.fileprovider";
+        public static string FileName { get; private set; }
 
         public static void Init(Context context)
         {
@@ -31,9 +32,10 @@ namespace ALNOVEX.Shell.Droid
 
 
             string targetFile =  System.IO.Path.Combine(Android.App.Application.Context.GetExternalFilesDir("").AbsolutePath, fileName);       
-            // Request code 3 is what the activity's permission-result handler receives. The file
-            // name travels in the permissions array as well.
-            string[] permissions = { Android.Manifest.Permission.WriteExternalStorage, fileName };
+            // Request code 3 is what the activity's permission-result handler receives; it opens
+            // FileName.
+            FileName = fileName;
+            string[] permissions = { Android.Manifest.Permission.WriteExternalStorage };
             ActivityCompat.RequestPermissions(activity, permissions, 3);
         }
     }

@@ -11,6 +11,33 @@ namespace ALNOVEX.Shell.Droid {
         private Resource() {
         }
         
+        public partial class Drawable {
+            
+            private Drawable() {
+            }
+            
+            // aapt resource value: 0x7f080060
+            public const int balu_pin_accepting_referrals = 2131230816;
+            
+            // aapt resource value: 0x7f080061
+            public const int balu_pin_static = 2131230817;
+        }
+        
+        public partial class Id {
+            
+            private Id() {
+            }
+            
+            // aapt resource value: 0x7f0a0030
+            public const int action_bar = 2131361840;
+        }
+        
+        public partial class Style {
+            
+            // aapt resource value: 0x7f1300e8
+            public const int MainTheme = 2131951848;
+        }
+        
         public partial class Styleable {
             
             private Styleable() {

@@ -1,5 +1,10 @@
-// Stand-in device: starts the app as Android would (placeholder until the Android head compiles).
+// Stand-in device: starts the app as Android does (the launcher activity, part 017's MainActivity) and plugs the
+// phone's hooks into the Android stand-in and the other device stand-ins.
+using System.IO;
+using System.Linq;
+using ALNOVEX.Shell.Droid;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 
 namespace StandIn.Device
 {
@@ -7,11 +12,44 @@ namespace StandIn.Device
     {
         public static string Start(Phone phone)
         {
-            phone.Start(() =>
+            Android.StandInDevice.DataFolder = Path.Combine(phone.DataFolder, "android");
+            Xamarin.Essentials.StandInDevice.AppDataDirectory = Path.Combine(phone.DataFolder, "essentials");
+
+            phone.Notifications = () => Android.StandInDevice.Notifications.Select(n => n.Title + ": " + n.Text);
+            phone.TapNotification = index =>
             {
-                var app = new Application { MainPage = new NavigationPage(new ContentPage { Title = "Start", Content = new StackLayout { Children = { new Label { Text = "Hello" }, new Entry { Placeholder = "Name" }, new Button { Text = "Go", Command = new Command(async () => await Application.Current.MainPage.DisplayAlert("Hi", "There", "OK")) } } } }) };
-                Application.Current = app;
+                var note = Android.StandInDevice.Notifications.ElementAtOrDefault(index);
+                if (note != null)
+                    Android.StandInDevice.TapNotification(note.Id);
+            };
+            phone.Back = Android.StandInDevice.Back;
+            phone.Sleep = Android.StandInDevice.Sleep;
+            phone.Resume = Android.StandInDevice.Resume;
+            phone.SetLocation = (latitude, longitude) => phone.Loop.Invoke(() =>
+            {
+                Xamarin.Essentials.StandInDevice.Location = new Xamarin.Essentials.Location(latitude, longitude);
+                Android.StandInDevice.SetLocation(latitude, longitude);
             });
+            phone.SetOnline = online => phone.Loop.Invoke(() =>
+            {
+                Xamarin.Essentials.StandInDevice.NetworkAccess = online ? Xamarin.Essentials.NetworkAccess.Internet : Xamarin.Essentials.NetworkAccess.None;
+                Xam.Plugin.WebView.Abstractions.StandInDevice.Offline = !online;
+            });
+
+            Android.StandInDevice.NotificationPosted += n => phone.Print("notification: " + n.Title + ": " + n.Text);
+            Android.StandInDevice.MessageShown += text => phone.Print("message: " + text);
+            Android.StandInDevice.ActivityStarted += intent => phone.Print("opened: " + intent);
+            Acr.UserDialogs.StandInDevice.ToastShown += text => phone.Print("toast: " + text);
+            Xamarin.Essentials.StandInDevice.ItemOpened += uri => phone.Print("opened: " + uri);
+            // A native dialog is shown and answered like a Forms alert.
+            Android.StandInDevice.DialogShown += dialog =>
+            {
+                var alert = new AlertArguments(dialog.Title, dialog.Message, dialog.PositiveText, dialog.NegativeText);
+                alert.Result.Task.ContinueWith(answer => phone.Loop.Post(_ => Android.StandInDevice.AnswerDialog(answer.Result), null));
+                MessagingCenter.Send(Application.Current?.MainPage ?? new ContentPage(), Page.AlertSignalName, alert);
+            };
+
+            phone.Start(() => Android.StandInDevice.Launch(typeof(MainActivity)));
             return phone.Show();
         }
     }

@@ -25,6 +25,7 @@ namespace StandIn.Device
             Xamarin.Forms.Device.Info = new PhoneInfo();
             Xamarin.Forms.Device.SetIdiom(TargetIdiom.Phone);
             DependencyService.RegisterSingleton<ISystemResourcesProvider>(new SystemResources());
+            PlatformServices.UriOpened += uri => Print("opened " + uri);
             MessagingCenter.Instance.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, args) => Dialog(args));
             MessagingCenter.Instance.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, (page, args) => Dialog(args));
             MessagingCenter.Instance.Subscribe<Page, PromptArguments>(this, Page.PromptSignalName, (page, args) => Dialog(args));

@@ -101,7 +101,7 @@ namespace StandIn.Device
             Line("[" + Targets.Count + "] " + kind + (string.IsNullOrEmpty(text) ? "" : " " + text));
         }
 
-        static readonly BindablePropertyKey IsFocusedKey = (BindablePropertyKey)typeof(VisualElement).GetField("IsFocusedPropertyKey", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+        static readonly BindablePropertyKey IsFocusedKey = (BindablePropertyKey)typeof(VisualElement).GetField("IsFocusedPropertyKey", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
 
         /// <summary>As a person does: the control takes the focus, is changed, and loses the focus.</summary>
         static void Edit(VisualElement element, Action change)

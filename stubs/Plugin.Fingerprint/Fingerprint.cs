@@ -56,6 +56,9 @@ namespace Plugin.Fingerprint
     public static class CrossFingerprint
     {
         public static IFingerprint Current { get; set; } = new FingerprintImplementation();
+
+        /// <summary>Android: the activity on the device's screen.</summary>
+        public static Android.App.Activity CurrentActivity => Android.StandInDevice.CurrentActivity;
     }
 
     internal class FingerprintImplementation : IFingerprint

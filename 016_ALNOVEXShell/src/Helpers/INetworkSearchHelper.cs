@@ -1,4 +1,5 @@
 using System.Threading.Tasks;
+using ALNOVEX.Shell.Model;
 
 namespace ALNOVEX.Shell.Helpers
 {
@@ -7,7 +8,7 @@ namespace ALNOVEX.Shell.Helpers
     /// </summary>
     public interface INetworkSearchHelper
     {
-        Task SetupNetworkSearchParameters();
+        Task SetupNetworkSearchParameters(Member member = null);
         void ResetSavedToken();
     }
 }

@@ -46,15 +46,17 @@ namespace ALNOVEX.Shell.Helpers
             _applicationStore.Properties[NETWORK_SEARCH_STORE_KEY] = savedSearchParameter;
         }
 
-        public async Task SetupNetworkSearchParameters()
+        /// <summary>
+        /// A caller that has just fetched the member passes it, so it is not fetched again.
+        /// </summary>
+        public async Task SetupNetworkSearchParameters(Member member = null)
         {
-            FitnessAppMemberResponse fitnessAppMemberResponse = await _fitnessAppMemberRequest.GetFitnessAppMemberInfo();
+            member = member ?? (await _fitnessAppMemberRequest.GetFitnessAppMemberInfo())?.member;
 
 
 
-            // GetFitnessAppMemberInfo does not return null on failure, but member can still be
-            // null; GetSearchInfo allows for a null member.
-            SearchInfo searchInfoResponse = await _fitnessAppMemberRequest.GetSearchInfo(fitnessAppMemberResponse.member);
+            // GetSearchInfo allows for a null member.
+            SearchInfo searchInfoResponse = await _fitnessAppMemberRequest.GetSearchInfo(member);
 
             dynamic obj = new System.Dynamic.ExpandoObject();
 
@@ -63,12 +65,12 @@ namespace ALNOVEX.Shell.Helpers
             // Splits a comma list, so "A,B" becomes ["A","B"]. A missing key throws before this
             // point.
             obj.contracts = _applicationStore.Properties["USER_CONTRACT_IDS"].ToString()?.Split(',');
-            // The search-info request returns an empty SearchInfo on failure, so these fields may
-            // be unset; GetFeatures and ConvertToJObject read them without a null check.
-            obj.tenantCode = searchInfoResponse.TenantCode;
-            obj.features = GetFeatures(searchInfoResponse.Features);
-            obj.user = GetUser(searchInfoResponse.Program);
-            obj.externalLinks = ConvertToJObject(searchInfoResponse.ExternalLinks);
+            // The search-info request returns an empty SearchInfo (or null) on failure, so these
+            // fields may be unset; they are then passed on as null.
+            obj.tenantCode = searchInfoResponse?.TenantCode;
+            obj.features = GetFeatures(searchInfoResponse?.Features);
+            obj.user = GetUser(searchInfoResponse?.Program);
+            obj.externalLinks = ConvertToJObject(searchInfoResponse?.ExternalLinks);
             _applicationStore.Properties[NETWORK_SEARCH_STORE_KEY] = obj;
 
 
@@ -111,14 +113,14 @@ namespace ALNOVEX.Shell.Helpers
             }");
 
 
-            featuresObject.multipackageOptions = ConvertToJObject(featureResponse.MultipackageOptions);
+            featuresObject.multipackageOptions = ConvertToJObject(featureResponse?.MultipackageOptions);
 
             return featuresObject;
         }
 
         /// <summary>
         /// Uses camelCase property names, so a Program property named TenantCode is written as
-        /// tenantCode. Json.NET's FromObject throws on a null obj.
+        /// tenantCode. A null obj gives null.
         /// </summary>
         private static JObject ConvertToJObject(object obj)
         {
@@ -127,7 +129,7 @@ namespace ALNOVEX.Shell.Helpers
                 ContractResolver = new Newtonsoft.Json.Serialization.CamelCasePropertyNamesContractResolver()
             };
 
-            return JObject.FromObject(obj, serializer);
+            return obj == null ? null : JObject.FromObject(obj, serializer);
         }
 
         #endregion Private Methods

@@ -5,7 +5,6 @@ using ALNOVEX.MobileIdentity.Services.Interfaces;
 using ALNOVEX.Shell.Helpers;
 using ALNOVEX.Shell.Model;
 using ALNOVEX.Mobile.AppVersionChecker.Services;
-using ALNOVEX.Mobile.Common.Services.Constants;
 using ALNOVEX.Mobile.Common.Services.Helpers;
 using ALNOVEX.Mobile.Common.Services.Models;
 using ALNOVEX.Mobile.Common.Services.Services.Interfaces;
@@ -267,7 +266,7 @@ namespace ALNOVEX.Shell.ViewModels
                                     ReEnableAppSettings();
                                 }
 
-                                await this._networkSearchHelper.SetupNetworkSearchParameters();
+                                await this._networkSearchHelper.SetupNetworkSearchParameters(_fitnessAppMemberResponse.member);
 
                                 // After all appSettings configuration is done it is save to save the login info into db
                                 InsertUserLogginInfoIntoDB();
@@ -540,7 +539,7 @@ namespace ALNOVEX.Shell.ViewModels
                         if (memberProceded)
                         {
                             await SaveMemberInfoInKeyChain();
-                            await _networkSearchHelper.SetupNetworkSearchParameters();
+                            await _networkSearchHelper.SetupNetworkSearchParameters(_fitnessAppMemberResponse.member);
                             await DisplayTermsAndConditionsIfNeeded();
                         }
                         else

@@ -200,10 +200,11 @@ namespace ALNOVEX.Shell.ViewModels
             {
                 NewsletterPickerList = GetAllNewsletters(_applicationStore.Properties["BENEFIT_NAME"].ToString());
 
-                // Years keep the order of the yearly groups, and the first one is preselected.
+                // Years keep the order of the yearly groups, and the first one is preselected; a
+                // program without newsletters gets an empty list.
                 YearList = GetYearList();
-                SelectedYear = YearList[0];
-                NewsletterListByYear = RenderNewsletterList(SelectedYear.Year);
+                SelectedYear = YearList.Count > 0 ? YearList[0] : null;
+                NewsletterListByYear = RenderNewsletterList(SelectedYear?.Year);
             }            
 
             _analyticsService.SetPageName(AnalyticEventProperties.NewsletterPage.PageName);

@@ -8,7 +8,7 @@ using Prism.Services;
 using System;
 using System.Collections.ObjectModel;
 using ALNOVEX.Mobile.SessionTracking.Utilities.Services;
-using ALNOVEX.Mobile.SessionTracking.Utilities.Constants;
+using static ALNOVEX.Mobile.SessionTracking.Utilities.Constants;
 using ALNOVEX.Mobile.Mvvm;
 using ALNOVEX.Mobile.SessionTracking.Utilities.DataAccess;
 using Xamarin.Forms;

@@ -7,7 +7,7 @@ using ALNOVEX.Mobile.Mvvm;
 namespace ALNOVEX.Shell.ViewModels
 {
     /// <summary>
-    /// Holds no state of its own and only passes the shared services to the base class.
+    /// Holds no state of its own; once shown it moves on to the login page.
     /// </summary>
     public class SplashScreenPageViewModel : ViewModelBase
     {
@@ -20,5 +20,12 @@ namespace ALNOVEX.Shell.ViewModels
 
         }
 
+        /// <summary>
+        /// The login page signs in again by itself when an account is stored.
+        /// </summary>
+        public override async void OnNavigatedTo(INavigationParameters parameters)
+        {
+            await _navigationService.NavigateAsync(Helpers.Secrets.NAVIGATION_KEY_ON_SUCCESSFUL_LOGOUT);
+        }
     }
 }

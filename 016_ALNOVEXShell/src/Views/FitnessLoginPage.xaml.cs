@@ -67,7 +67,8 @@ namespace ALNOVEX.Shell.Views
 
             // The subscription runs on the UI thread, so Focus is called where controls can be
             // touched. It keeps a strong reference to the subscriber. The token is kept so
-            // OnChildRemoved can remove it.
+            // OnChildRemoved can remove it; the previous one is removed first, so only one stays.
+            _eventAggregator.GetEvent<FocusPasswordEntryEvent>().Unsubscribe(focusPasswordEventSubscriptionToken);
             focusPasswordEventSubscriptionToken = _eventAggregator.GetEvent<FocusPasswordEntryEvent>().Subscribe(FocusPasswordEntry, ThreadOption.UIThread, true);
         }
 

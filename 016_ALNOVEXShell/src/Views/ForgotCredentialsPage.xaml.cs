@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ALNOVEX.Shell.Views
 {
-    [XamlFilePath("Views\\ForgotCredentialsPage.xaml")]
     public partial class ForgotCredentialsPage : ContentPage
     {
         IDeviceInfoService _deviceInfoService { get; }

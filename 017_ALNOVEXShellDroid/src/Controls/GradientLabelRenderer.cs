@@ -4,6 +4,7 @@ using System.ComponentModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(GradientLabel), typeof(ALNOVEX.Shell.Droid.Controls.GradientLabelRenderer))]
 namespace ALNOVEX.Shell.Droid.Controls
 {
     public class GradientLabelRenderer : LabelRenderer

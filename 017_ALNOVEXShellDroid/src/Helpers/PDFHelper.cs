@@ -7,7 +7,6 @@ using AndroidX.Core.Content;
 using ALNOVEX.DORREZO.ResourceLibrary.Helpers;
 using FormsControls.Base;
 using Java.IO;
-using Java.Net;
 using Plugin.CurrentActivity;
 using Prism.Navigation;
 using System;

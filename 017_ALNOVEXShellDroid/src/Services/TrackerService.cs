@@ -1,6 +1,5 @@
 using Android.App;
 using Android.Content;
-using Android.Gms.Extensions;
 using Android.Gms.Location;
 using Android.Gms.Tasks;
 using Android.Locations;
@@ -132,9 +131,7 @@ namespace ALNOVEX.Shell.Droid.Services
             if (task.IsSuccessful)
             {
                 System.Console.WriteLine("Android: Session Tracker: Geofences correctly set");
-                // Flips the stored flag instead of setting it, so it alternates on each successful
-                // registration.
-                UpdateGeofencesAdded(!GetGeofencesAdded());
+                UpdateGeofencesAdded(true);
 
 
             }

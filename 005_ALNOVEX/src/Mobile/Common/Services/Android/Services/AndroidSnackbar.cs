@@ -63,10 +63,10 @@ namespace ALNOVEX.Mobile.Common.Services.Android.Services
 
 
                 var label = snackBar.View.FindViewById<global::Android.Widget.TextView>(Xamarin.Forms.Platform.Android.Resource.Id.snackbar_text);
-                label.TextAlignment = toastConfig.LabelTextAlignment;
+                label.TextAlignment = ToTextAlignment(toastConfig.LabelTextAlignment);
                 // Alignment is applied both as text alignment and as gravity so the text is placed
                 // the same way whichever of the two the view honours.
-                label.Gravity = toastConfig.LabelTextAlignment;
+                label.Gravity = ToGravity(toastConfig.LabelTextAlignment);
                 if (toastConfig.FontWeight == EnumALNOVEXToastConfigFontWeight.Bold)
                     label.SetTypeface(global::Android.Graphics.Typeface.DefaultBold, global::Android.Graphics.TypefaceStyle.Bold);
 
@@ -81,6 +81,29 @@ namespace ALNOVEX.Mobile.Common.Services.Android.Services
             // The bar is created on the UI thread, so it may still be null when this delegate runs
             // if disposal happens before that thread has executed the block.
             return new DisposableAction(() => snackBar.Dismiss());
+        }
+
+        /// <summary>
+        /// Android has no justified or natural text alignment: both start the text.
+        /// </summary>
+        private static global::Android.Views.TextAlignment ToTextAlignment(EnumTextAlignment alignment)
+        {
+            switch (alignment)
+            {
+                case EnumTextAlignment.Center: return global::Android.Views.TextAlignment.Center;
+                case EnumTextAlignment.Right: return global::Android.Views.TextAlignment.TextEnd;
+                default: return global::Android.Views.TextAlignment.TextStart;
+            }
+        }
+
+        private static global::Android.Views.GravityFlags ToGravity(EnumTextAlignment alignment)
+        {
+            switch (alignment)
+            {
+                case EnumTextAlignment.Center: return global::Android.Views.GravityFlags.Center;
+                case EnumTextAlignment.Right: return global::Android.Views.GravityFlags.Right;
+                default: return global::Android.Views.GravityFlags.Left;
+            }
         }
     }
 }
