@@ -1,0 +1,58 @@
+using System;
+using System.IO;
+using System.Runtime.CompilerServices;
+using ALNOVEX.Stubs.Server;
+using StandIn.Device;
+
+namespace ALNOVEX.Tests.Jobs
+{
+    /// <summary>
+    /// Starts the program the way the README does: the stand-in Server (in-process, on a free port, reached through
+    /// HTTPS_PROXY/HTTP_PROXY) and the stand-in device launching MainActivity.
+    /// </summary>
+    public static class JobKit
+    {
+        public static ServerHandle Server { get; private set; }
+
+        /// <summary>Before any HTTP client is made, the app's calls are pointed at the Server; loopback stays direct.</summary>
+        [ModuleInitializer]
+        internal static void StartServer()
+        {
+            Server = StubServer.StartAsync(0).GetAwaiter().GetResult();
+            Environment.SetEnvironmentVariable("HTTPS_PROXY", Server.ProxyUrl);
+            Environment.SetEnvironmentVariable("HTTP_PROXY", Server.ProxyUrl);
+            Environment.SetEnvironmentVariable("NO_PROXY", "127.0.0.1,localhost");
+            Environment.SetEnvironmentVariable("HOME", Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "alnovex-tests-home")).FullName);
+        }
+
+        /// <summary>A first start of the app on the test phone, with the app's data folders emptied.</summary>
+        public static Phone Launch(bool freshData = true)
+        {
+            var phone = TestPhone.Phone;
+            while (phone.Show().Contains("== ALERT"))
+                phone.Execute("tap 1");
+            if (freshData)
+                foreach (var folder in new[] { "android", "essentials" })
+                    if (Directory.Exists(Path.Combine(phone.DataFolder, folder)))
+                        Directory.Delete(Path.Combine(phone.DataFolder, folder), true);
+            if (freshData)
+                File.Delete(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "FitnessDb.db3"));
+            Launcher.Start(phone);
+            return phone;
+        }
+
+        /// <summary>Types into the entry whose line on the screen holds <paramref name="label"/>.</summary>
+        public static string Type(this Phone phone, string label, string text) => phone.Execute("type " + Number(phone, label) + " " + text);
+
+        /// <summary>Taps what the screen numbers with a line holding <paramref name="label"/>.</summary>
+        public static string Tap(this Phone phone, string label) => phone.Execute("tap " + Number(phone, label));
+
+        static int Number(Phone phone, string label)
+        {
+            foreach (var line in phone.Show().Split('\n'))
+                if (line.StartsWith("[") && line.Contains(label))
+                    return int.Parse(line.Substring(1, line.IndexOf(']') - 1));
+            throw new InvalidOperationException("nothing on the screen holds \"" + label + "\":\n" + phone.Show());
+        }
+    }
+}
