@@ -78,6 +78,7 @@ namespace ALNOVEX.MobileIdentity
             containerRegistry.RegisterForNavigation<RegistrationPageOne, RegistrationPageOneViewModel>();
             containerRegistry.RegisterForNavigation<Registration_EligibilityId, Registration_EligibilityIdViewModel>();
             containerRegistry.RegisterForNavigation<Registration_Email, Registration_EmailViewModel>();
+            containerRegistry.RegisterForNavigation<Registration_UserName, Registration_UserNameViewModel>();
             containerRegistry.RegisterForNavigation<Registration_SecurityQuestion, Registration_SecurityQuestionViewModel>();
             containerRegistry.RegisterForNavigation<EnforcePasswordPage, EnforcePasswordPageViewModel>();
             containerRegistry.RegisterForNavigation<EnforceSecurityQuestionPage, EnforceSecurityQuestionPageViewModel>();

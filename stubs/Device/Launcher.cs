@@ -1,5 +1,6 @@
 // Stand-in device: starts the app as Android does (the launcher activity, part 017's MainActivity) and plugs the
 // phone's hooks into the Android stand-in and the other device stand-ins.
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using ALNOVEX.Shell.Droid;
@@ -10,10 +11,14 @@ namespace StandIn.Device
 {
     public static class Launcher
     {
+        static readonly HashSet<Phone> Subscribed = new HashSet<Phone>();
+
+        /// <summary>Launches the app on the phone; the stand-ins' events are followed once per phone.</summary>
         public static string Start(Phone phone)
         {
             Android.StandInDevice.DataFolder = Path.Combine(phone.DataFolder, "android");
             Xamarin.Essentials.StandInDevice.AppDataDirectory = Path.Combine(phone.DataFolder, "essentials");
+            Android.StandInDevice.AssetsFolder = Path.Combine(System.AppContext.BaseDirectory, "Assets");
 
             phone.Notifications = () => Android.StandInDevice.Notifications.Select(n => n.Title + ": " + n.Text);
             phone.TapNotification = index =>
@@ -36,9 +41,18 @@ namespace StandIn.Device
                 Xam.Plugin.WebView.Abstractions.StandInDevice.Offline = !online;
             });
 
+            if (Subscribed.Add(phone))
+                Subscribe(phone);
+            phone.Start(() => Android.StandInDevice.Launch(typeof(MainActivity)));
+            return phone.Show();
+        }
+
+        static void Subscribe(Phone phone)
+        {
             Android.StandInDevice.NotificationPosted += n => phone.Print("notification: " + n.Title + ": " + n.Text);
             Android.StandInDevice.MessageShown += text => phone.Print("message: " + text);
             Android.StandInDevice.ActivityStarted += intent => phone.Print("opened: " + intent);
+            Android.StandInDevice.PermissionsRequested += (permissions, code) => phone.Print("permission asked: " + string.Join(", ", permissions));
             Acr.UserDialogs.StandInDevice.ToastShown += text => phone.Print("toast: " + text);
             Xamarin.Essentials.StandInDevice.ItemOpened += uri => phone.Print("opened: " + uri);
             // A native dialog is shown and answered like a Forms alert.
@@ -48,9 +62,6 @@ namespace StandIn.Device
                 alert.Result.Task.ContinueWith(answer => phone.Loop.Post(_ => Android.StandInDevice.AnswerDialog(answer.Result), null));
                 MessagingCenter.Send(Application.Current?.MainPage ?? new ContentPage(), Page.AlertSignalName, alert);
             };
-
-            phone.Start(() => Android.StandInDevice.Launch(typeof(MainActivity)));
-            return phone.Show();
         }
     }
 }

@@ -25,6 +25,8 @@ namespace StandIn.Device
             Xamarin.Forms.Device.Info = new PhoneInfo();
             Xamarin.Forms.Device.SetIdiom(TargetIdiom.Phone);
             DependencyService.RegisterSingleton<ISystemResourcesProvider>(new SystemResources());
+            // Loaded before the app first asks DependencyService, so the XAML loader of style sheets is found.
+            System.Reflection.Assembly.Load("Xamarin.Forms.Xaml");
             PlatformServices.UriOpened += uri => Print("opened " + uri);
             MessagingCenter.Instance.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, args) => Dialog(args));
             MessagingCenter.Instance.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, (page, args) => Dialog(args));
@@ -34,6 +36,9 @@ namespace StandIn.Device
         public string DataFolder { get; }
 
         public MainLoop Loop { get; }
+
+        /// <summary>The renderers of the pages shown, run as Android runs them.</summary>
+        public NativeViews Native { get; } = new NativeViews();
 
         /// <summary>What the Android stand-in and the other device stand-ins plug in.</summary>
         public Func<IEnumerable<string>> Notifications { get; set; } = () => Enumerable.Empty<string>();
@@ -105,7 +110,13 @@ namespace StandIn.Device
                     Act(arg1, rest);
                     break;
                 case "enter":
-                    Loop.Invoke(() => ((Entry)Target(arg1).Element).SendCompleted());
+                    Loop.Invoke(() =>
+                    {
+                        if (Target(arg1).Element is SearchBar searchBar)
+                            ((ISearchBarController)searchBar).OnSearchButtonPressed();
+                        else
+                            ((Entry)Target(arg1).Element).SendCompleted();
+                    });
                     break;
                 case "back":
                     Loop.Invoke(Back);
@@ -123,6 +134,12 @@ namespace StandIn.Device
                 case "js":
                     Loop.Invoke(() => CallWebView(arg1, rest));
                     break;
+                case "link":
+                    Loop.Invoke(() => CallWebView(null, arg1));
+                    break;
+                case "store":
+                    Plugin.LatestVersion.StandInDevice.LatestVersion = arg1;
+                    break;
                 case "offline":
                 case "online":
                     SetOnline(words[0] == "online");
@@ -136,7 +153,7 @@ namespace StandIn.Device
                 case "wait":
                     return Wait(command.Trim().Substring(5));
                 default:
-                    return "unknown command: " + words[0] + "\ncommands: tap N, type N TEXT, enter N, pick N I, back, menu, gps LAT LON, js NAME ARG, offline, online, sleep, resume, wait TEXT, show, quit";
+                    return "unknown command: " + words[0] + "\ncommands: tap N, type N TEXT, enter N, pick N I, back, menu, gps LAT LON, js NAME ARG, link URL, store VERSION, offline, online, sleep, resume, wait TEXT, show, quit";
             }
             return Show();
         }
@@ -226,13 +243,17 @@ namespace StandIn.Device
             return text.ToString();
         }
 
+        /// <summary>Calls a page callback, or with no name follows the link <paramref name="arg"/> in the page.</summary>
         void CallWebView(string name, string arg)
         {
             var page = Screen.VisibleChain(Application.Current).LastOrDefault();
             var web = page == null ? null : Descendants(page).FirstOrDefault(e => e.GetType().GetMethod("StandInInvokeCallback") != null);
             if (web == null)
                 throw new InvalidOperationException("no web view on the screen");
-            web.GetType().GetMethod("StandInInvokeCallback").Invoke(web, new object[] { name, arg });
+            if (name == null)
+                web.GetType().GetMethod("StandInNavigate").Invoke(web, new object[] { arg });
+            else
+                web.GetType().GetMethod("StandInInvokeCallback").Invoke(web, new object[] { name, arg });
         }
 
         static IEnumerable<Element> Descendants(Element element)
@@ -247,7 +268,7 @@ namespace StandIn.Device
 
         /// <summary>
         /// As a platform does: pages in front are enabled (so alerts show) and get Appearing, pages that
-        /// leave the front get Disappearing.
+        /// leave the front get Disappearing; then their renderers run.
         /// </summary>
         void FollowPages()
         {
@@ -258,13 +279,17 @@ namespace StandIn.Device
             foreach (var page in chain.Where(p => !p.IsPlatformEnabled))
                 typeof(VisualElement).GetProperty(nameof(VisualElement.IsPlatformEnabled)).SetValue(page, true);
             if (chain.SequenceEqual(_shown))
+            {
+                Native.Follow(app, chain, false);
                 return;
+            }
             var old = _shown;
             _shown = chain;
             foreach (var page in old.Where(p => !chain.Contains(p)).Reverse())
                 page.SendDisappearing();
             foreach (var page in chain.Where(p => !old.Contains(p)))
                 page.SendAppearing();
+            Native.Follow(app, chain, true);
         }
     }
 }

@@ -80,7 +80,7 @@ namespace StandIn.Device
             timer = new Timer(_ => _loop.Post(__ =>
             {
                 if (callback())
-                    timer.Change(due, Timeout.Infinite);
+                    timer.Change(Scaled(interval), Timeout.Infinite);
                 else
                     timer.Dispose();
             }, null), null, due, Timeout.Infinite);

@@ -80,6 +80,11 @@ namespace StandIn.Device
                 Line("(menu available)");
             foreach (var item in chain.SelectMany(p => p.ToolbarItems).Where(t => t.IsEnabled))
                 Add("toolbar", item.Text, item, _ => ((IMenuItemController)item).Activate());
+            foreach (var view in chain.OfType<NavigationPage>().SelectMany(NativeViews.ToolbarViews))
+                if (view is Android.Widget.Button button)
+                    Add("toolbar", button.Text, null, _ => button.PerformClick());
+                else if (view.Text != front.Title)
+                    Line("toolbar: " + view.Text);
             if (front.Parent is TabbedPage tabbed)
                 foreach (var tab in tabbed.Children.Where(t => t != front))
                     Add("tab", tab.Title, tab, _ => tabbed.CurrentPage = tab);
@@ -175,6 +180,9 @@ namespace StandIn.Device
                 case Entry entry:
                     Add("entry", "\"" + entry.Placeholder + "\": " + (entry.IsPassword ? new string('*', entry.Text?.Length ?? 0) : entry.Text), entry, value => Edit(entry, () => entry.Text = value));
                     return;
+                case SearchBar searchBar:
+                    Add("search", "\"" + searchBar.Placeholder + "\": " + searchBar.Text, searchBar, value => Edit(searchBar, () => searchBar.Text = value));
+                    return;
                 case Editor editor:
                     Add("editor", "\"" + editor.Placeholder + "\": " + editor.Text, editor, value => Edit(editor, () => editor.Text = value));
                     return;
@@ -242,7 +250,10 @@ namespace StandIn.Device
             string text = cell is TextCell textCell ? textCell.Text + " " + textCell.Detail : cell is ViewCell viewCell && viewCell.View != null ? Words(viewCell.View) : cell.BindingContext?.ToString();
             Add("row", text, cell, _ =>
             {
-                if (group >= 0)
+                // A tap recognizer on the row's own view takes the tap, as on Android.
+                if (cell is ViewCell tapped && tapped.View != null && Tappable(tapped.View, out var viewTap))
+                    viewTap.SendTapped(tapped.View);
+                else if (group >= 0)
                     list.NotifyRowTapped(group, index, cell);
                 else
                     list.NotifyRowTapped(index, cell);

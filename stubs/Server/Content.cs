@@ -3,6 +3,7 @@
 // open (a plain page, or a small image/PDF/style sheet by the path's extension).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Text;
@@ -147,7 +148,15 @@ namespace ALNOVEX.Stubs.Server
             var site = store.Content["WebPages"].AsArray().FirstOrDefault(p => (host + path).StartsWith(p["Prefix"].ToString(), StringComparison.OrdinalIgnoreCase));
             var title = WebUtility.HtmlEncode(site?["Title"]?.ToString() ?? host);
             var address = WebUtility.HtmlEncode(context.Request.Scheme + "://" + host + path + context.Request.QueryString);
-            return Results.Content($"<!DOCTYPE html><html><head><meta charset=\"utf-8\"><title>{title}</title></head><body><h1>{title}</h1><p>{address}</p></body></html>", "text/html; charset=utf-8");
+            var list = "";
+            if (host.EndsWith("search.provider-portal.example") && double.TryParse(context.Request.Query["lat"], NumberStyles.Float, CultureInfo.InvariantCulture, out var lat) &&
+                double.TryParse(context.Request.Query["lng"], NumberStyles.Float, CultureInfo.InvariantCulture, out var lng))
+            {
+                // The network search site lists the network's facilities near the place asked, nearest first.
+                list = "<ul>" + string.Concat(store.Facilities.Select(f => (f, miles: Search.Miles(lat, lng, f.Lat, f.Long))).Where(x => x.miles <= 25).OrderBy(x => x.miles)
+                    .Select(x => $"<li>{WebUtility.HtmlEncode(x.f.ClinicName)}, {WebUtility.HtmlEncode(x.f.City)} ({x.miles.ToString("0.0", CultureInfo.InvariantCulture)} mi)</li>")) + "</ul>";
+            }
+            return Results.Content($"<!DOCTYPE html><html><head><meta charset=\"utf-8\"><title>{title}</title></head><body><h1>{title}</h1><p>{address}</p>{list}</body></html>", "text/html; charset=utf-8");
         }
 
         /// <summary>A one-page PDF showing one line of text.</summary>

@@ -200,7 +200,7 @@ namespace ALNOVEX.Tests
             }
             var (name, args) = _navigation.Calls.Single();
             var context = (RegistrationContext)((INavigationParameters)args[1])["RegistrationContext"];
-            Assert.Equal("Registration_SecurityQuestion", args[0]);
+            Assert.Equal("Registration_UserName", args[0]);
             Assert.Equal("member@example.com", context.Email);
             Assert.Equal("(555)-123-4567", context.Phone);
             Assert.Equal("Registration_Email", context.CurrentPage);

@@ -98,7 +98,7 @@ namespace ALNOVEX.Tests
     /// <summary>The stand-in phone, made once for the test run, with a fresh app per test.</summary>
     public static class TestPhone
     {
-        static readonly Lazy<Phone> _phone = new Lazy<Phone>(() => new Phone(Path.Combine(Path.GetTempPath(), "alnovex-tests-device")));
+        static readonly Lazy<Phone> _phone = new Lazy<Phone>(() => new Phone(Path.Combine(Path.GetTempPath(), "alnovex-tests-device-" + Environment.ProcessId)));
 
         public static Phone Phone => _phone.Value;
 

@@ -779,6 +779,7 @@ namespace ALNOVEX.Mobile.SessionTracker.ViewModels
                         pin.DistanceFromMe =
                             Math.Round(Location.CalculateDistance(new Location(_currentLocation.Latitude, _currentLocation.Longitude), new Location(pin.Lat, pin.Long), DistanceUnits.Miles), 2).ToString();
                     }
+                    IsWithinVincinityVisibility = _currentFacility?.WithinVicinity == true;
                 }
             }
         }

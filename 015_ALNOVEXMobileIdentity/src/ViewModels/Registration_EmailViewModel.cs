@@ -9,7 +9,7 @@ using System.Windows.Input;
 namespace ALNOVEX.MobileIdentity.ViewModels
 {
     /// <summary>
-    /// Registration step: email (required) and phone (optional), then the security question.
+    /// Registration step: email (required) and phone (optional), then the username and password.
     /// </summary>
     public class Registration_EmailViewModel : RegistrationStepViewModel
     {
@@ -53,7 +53,7 @@ namespace ALNOVEX.MobileIdentity.ViewModels
             }
             Context.Email = Email;
             Context.Phone = Phone;
-            NavigateToStep("Registration_Email", "Registration_SecurityQuestion");
+            NavigateToStep("Registration_Email", "Registration_UserName");
         }
     }
 }

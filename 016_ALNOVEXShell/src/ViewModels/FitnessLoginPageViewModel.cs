@@ -18,6 +18,7 @@ using ALNOVEX.Mobile.SessionTracking.Utilities.DataAccess;
 using ALNOVEX.Mobile.SessionTracking.Utilities.DataAccess.Repositories;
 using ALNOVEX.Mobile.SessionTracking.Utilities.Models;
 using ALNOVEX.Mobile.SessionTracking.Utilities.Services;
+using ALNOVEX.Mobile.UserReview.Services;
 using Newtonsoft.Json;
 using Plugin.Fingerprint.Abstractions;
 using Plugin.Messaging;
@@ -66,6 +67,7 @@ namespace ALNOVEX.Shell.ViewModels
         private IVLDUserProvisioningService _vldUserProvisioningService;
         private readonly INetworkSearchHelper _networkSearchHelper;
         private readonly ICrossConnectivityHelper _crossConnectivityHelper;
+        private readonly IReviewService _reviewService;
         private IUserService _userService;
         public ICommand LanguageAssistanceCommand { get; set; }
         public ICommand ContactUsPageTappedCommand { get; set; }
@@ -122,7 +124,8 @@ namespace ALNOVEX.Shell.ViewModels
             IVLDUserProvisioningService vLDUserProvisioningService,
             INetworkSearchHelper networkSearchHelper,
             ICrossConnectivityHelper crossConnectivityHelper,
-            ALNOVEX.Mobile.FitApp.OnBoarding.Helpers.IImageService imageService)
+            ALNOVEX.Mobile.FitApp.OnBoarding.Helpers.IImageService imageService,
+            IReviewService reviewService)
             : base(navigationService, loggerFacade, eventAggregator,
                   pageDialogService, authService, fingerprintService,
                   applicationStore, messagingService,deviceInfoService,
@@ -145,6 +148,7 @@ namespace ALNOVEX.Shell.ViewModels
             _vldUserProvisioningService = vLDUserProvisioningService;
             _crossConnectivityHelper = crossConnectivityHelper;
             _userService = userService;
+            _reviewService = reviewService;
             ButtonEnabled = true;
             // Starts as true so the page can show the auto-login state until Initialize or
             // NavigateUserToFirstPage decides otherwise.
@@ -451,6 +455,7 @@ namespace ALNOVEX.Shell.ViewModels
                 App._memberId = _fitnessAppMemberResponse.member?.MemberId;
 
                 this._applicationStore.Properties["USER_CONTRACT_IDS"] = contractsString;
+                contractsArray = _fitnessAppMemberResponse.member?.Contracts?.ToArray();
                 var benefitNameProvider = _fitnessAppMemberResponse.member?.BenefitAttributeName;
                 var iSConnected = _fitnessAppMemberResponse.member?.Connected ?? false;
                 this._applicationStore.Properties["HAS_INCENTIVES"] = _fitnessAppMemberResponse?.member?.BenefitAttributesList?.HasIncentives;
@@ -661,6 +666,11 @@ namespace ALNOVEX.Shell.ViewModels
             else
             {
                 await this.SuccessfulLoginFollowUpActions(EnumLoginType.Password);
+                // The review prompt shows over the home page once the sign-in has led there.
+                if (this._config.IdentityModuleNavigationKeyBag.NavigationKey_WhenSuccesfulLogin == this._applicationStore.Properties["NAVIGATION_KEY_ON_SUCCESSFUL_LOGIN"].ToString())
+                {
+                    _reviewService.TryLaunchReviewPrompt("Enjoying " + this._applicationStore.Properties["APP_NAME"] + "?", App._memberId);
+                }
             }
             CleanCurrentLogin();
         }

@@ -14,6 +14,7 @@ using ALNOVEX.Mobile.SessionTracking.Utilities.DataAccess.Repositories;
 using ALNOVEX.Mobile.SessionTracking.Utilities.Models;
 using ALNOVEX.Mobile.SessionTracking.Utilities.Services;
 using ALNOVEX.Mobile.SessionTracking.Utilities.Services.Interfaces;
+using ALNOVEX.Mobile.UserReview.Services;
 using ALNOVEX.MobileIdentity.Models.Configuration;
 using ALNOVEX.Shell.Helpers;
 using ALNOVEX.Shell.Model;
@@ -52,6 +53,7 @@ namespace ALNOVEX.Shell.ViewModels
         private readonly IImageService _imageService;
         private readonly ISessionManagerService _sessionManagerService;
         private readonly IVLDSessionManagerService _vldSessionManagerService;
+        private readonly IReviewService _reviewService;
         private readonly IPropertyStorageRepository _propertyStorageRepository;
 
         private readonly INetworkSearchHelper _networkSearchHelper;
@@ -136,7 +138,7 @@ namespace ALNOVEX.Shell.ViewModels
             IActiveSessionService activeSessionService, ISessionHelperService sessionHelperService,
             IImageService imageService, IFileLoggerService fileLoggerService, IAppCenterAnalyticsService analyticService,
             ISessionManagerService sessionManagerService, IVLDSessionManagerService vLDSessionManagerService, INetworkSearchHelper networkSearchHelper,
-            ICrossConnectivityHelper crossConnectivityHelper, IIdentityModuleConfig identityModuleConfig)
+            ICrossConnectivityHelper crossConnectivityHelper, IIdentityModuleConfig identityModuleConfig, IReviewService reviewService)
             : base(navigationService, logger, eventAggregator, pageDialogService)
         {
             _applicationStore = applicationStore;
@@ -150,6 +152,7 @@ namespace ALNOVEX.Shell.ViewModels
             _sessionManagerService = sessionManagerService;
             _imageService = imageService;
             _vldSessionManagerService = vLDSessionManagerService;
+            _reviewService = reviewService;
 
             _navigateCommand = new Command<string>(OnSelectedItem);
             _rewardsMenuCommand = new Command(OpenRewardsMenu);
@@ -210,6 +213,7 @@ namespace ALNOVEX.Shell.ViewModels
             {
                 _vldSessionManagerService.EndVLDSession();
             }
+            _reviewService.DeleteUserInfo();
 
             _eventAggregator.GetEvent<SignOutEvent>().Publish(new SignOutEventArgs());
         }

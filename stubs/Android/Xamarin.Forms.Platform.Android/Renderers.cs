@@ -361,7 +361,7 @@ namespace Xamarin.Forms.Platform.Android.AppCompat
 
     /// <summary>
     /// Renders a navigation page as a toolbar (title of the page on top) over the page; pushes and pops of the
-    /// page come through OnPushAsync and OnPopViewAsync.
+    /// page come through OnPushAsync and OnPopViewAsync (the pages it already holds are pushed when it gets it).
     /// </summary>
     public class NavigationPageRenderer : VisualElementRenderer<NavigationPage>
     {
@@ -386,7 +386,10 @@ namespace Xamarin.Forms.Platform.Android.AppCompat
                 controller.PushRequested += OnPushRequested;
                 controller.PopRequested += OnPopRequested;
                 controller.PopToRootRequested += OnPopToRootRequested;
-                ShowPage(e.NewElement.CurrentPage);
+                foreach (var page in e.NewElement.Navigation.NavigationStack.ToList())
+                {
+                    OnPushAsync(page, false);
+                }
             }
             base.OnElementChanged(e);
         }

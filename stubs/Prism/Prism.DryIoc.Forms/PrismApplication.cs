@@ -28,7 +28,8 @@ namespace Prism.DryIoc
     }
 
     /// <summary>A later registration of the same type and name replaces the earlier one. Resolving picks the
-    /// constructor with the most parameters that can all be resolved (optional ones may fall back to their default).</summary>
+    /// constructor with the most parameters that can all be resolved (optional ones may fall back to their default;
+    /// an unregistered Forms element, such as a page, is not resolvable).</summary>
     public class DryIocContainerExtension : IContainerExtension
     {
         sealed class Registration
@@ -121,7 +122,7 @@ namespace Prism.DryIoc
             parameter.HasDefaultValue
             || (parameters != null && parameters.Any(p => p.Type == parameter.ParameterType))
             || IsRegistered(parameter.ParameterType)
-            || IsConstructible(parameter.ParameterType);
+            || (IsConstructible(parameter.ParameterType) && !typeof(Xamarin.Forms.Element).IsAssignableFrom(parameter.ParameterType));
 
         object Create(Type type, (Type Type, object Instance)[] parameters)
         {

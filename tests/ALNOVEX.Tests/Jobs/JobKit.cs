@@ -22,7 +22,7 @@ namespace ALNOVEX.Tests.Jobs
             Environment.SetEnvironmentVariable("HTTPS_PROXY", Server.ProxyUrl);
             Environment.SetEnvironmentVariable("HTTP_PROXY", Server.ProxyUrl);
             Environment.SetEnvironmentVariable("NO_PROXY", "127.0.0.1,localhost");
-            Environment.SetEnvironmentVariable("HOME", Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "alnovex-tests-home")).FullName);
+            Environment.SetEnvironmentVariable("HOME", Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "alnovex-tests-home-" + Environment.ProcessId)).FullName);
         }
 
         /// <summary>A first start of the app on the test phone, with the app's data folders emptied.</summary>

@@ -57,19 +57,21 @@ namespace ALNOVEX.Mobile.SessionTracking.Utilities.Android.UserNotifications
             {
                 _scheduled[noteId] = noteTime;
             }
-            new Handler(Looper.MainLooper).PostDelayed(() =>
+            // The Forms timer runs on the main looper, as a Handler post does.
+            Xamarin.Forms.Device.StartTimer(delay, () =>
             {
                 lock (_scheduled)
                 {
                     // Cancelled or sent again for another time since.
                     if (!_scheduled.TryGetValue(noteId, out var time) || time != noteTime)
                     {
-                        return;
+                        return false;
                     }
                     _scheduled.Remove(noteId);
                 }
                 Notify(title, body, hasSound, noteId, channelId);
-            }, (long)delay.TotalMilliseconds);
+                return false;
+            });
         }
 
         public void Cancel(int noteId)
