@@ -65,9 +65,10 @@ namespace StandIn.Device
             Console.WriteLine("* " + line);
         }
 
-        /// <summary>Runs the start (creating the activity and its lifecycle) on the main thread.</summary>
+        /// <summary>Runs the start (creating the activity and its lifecycle) on the main thread; earlier starts' timers stop.</summary>
         public void Start(Action launch)
         {
+            System.Threading.Interlocked.Increment(ref PlatformServices.Starts);
             Loop.Invoke(launch);
             Loop.WaitIdle();
         }

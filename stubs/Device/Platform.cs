@@ -73,13 +73,17 @@ namespace StandIn.Device
 
         public void OpenUriAction(Uri uri) => UriOpened?.Invoke(uri);
 
+        /// <summary>Counts the app's starts: a timer of an earlier start stops, as the process that set it is gone.</summary>
+        internal static int Starts;
+
         public void StartTimer(TimeSpan interval, Func<bool> callback)
         {
             Timer timer = null;
             var due = Scaled(interval);
+            var start = Starts;
             timer = new Timer(_ => _loop.Post(__ =>
             {
-                if (callback())
+                if (start == Starts && callback())
                     timer.Change(Scaled(interval), Timeout.Infinite);
                 else
                     timer.Dispose();

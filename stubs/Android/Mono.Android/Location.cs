@@ -152,6 +152,15 @@ namespace Android.Gms.Location
     {
         private static readonly Dictionary<LocationCallback, Action<Android.Locations.Location>> _requests = new Dictionary<LocationCallback, Action<Android.Locations.Location>>();
 
+        /// <summary>The app's data is cleared: its location requests go.</summary>
+        internal static void Clear()
+        {
+            lock (_requests)
+            {
+                _requests.Clear();
+            }
+        }
+
         public GmsTask RequestLocationUpdates(LocationRequest request, LocationCallback callback, Looper looper)
         {
             Action<Android.Locations.Location> handler = location =>
@@ -295,6 +304,16 @@ namespace Android.Gms.Location
     {
         private static readonly List<(CircularGeofence Geofence, PendingIntent Intent, int InitialTrigger)> _geofences = new List<(CircularGeofence, PendingIntent, int)>();
         private static bool _listening;
+
+        /// <summary>The app's data is cleared: its geofences go.</summary>
+        internal static void Clear()
+        {
+            lock (_geofences)
+            {
+                _geofences.Clear();
+                _listening = false;
+            }
+        }
 
         internal GeofencingClient(Context context)
         {

@@ -209,6 +209,31 @@ namespace Android
             return (T)Launch(typeof(T));
         }
 
+        /// <summary>
+        /// Settings > Apps > Clear storage: the app is stopped (its activities, services, location requests, geofences
+        /// and notifications go, none called back) and its files, preferences and permission answers are forgotten.
+        /// </summary>
+        public static void ClearData()
+        {
+            lock (_lock)
+            {
+                _activities.Clear();
+                _services.Clear();
+                _preferences.Clear();
+                _notifications.Clear();
+                AskedPermissions.Clear();
+            }
+            LocationChanged = null;
+            Gms.Location.FusedLocationProviderClient.Clear();
+            Gms.Location.GeofencingClient.Clear();
+            Dialog = null;
+            IsSleeping = false;
+            if (Directory.Exists(_dataFolder))
+            {
+                Directory.Delete(_dataFolder, true);
+            }
+        }
+
         public static void Back()
         {
             CurrentActivity?.OnBackPressed();

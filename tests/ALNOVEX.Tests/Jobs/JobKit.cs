@@ -25,18 +25,20 @@ namespace ALNOVEX.Tests.Jobs
             Environment.SetEnvironmentVariable("HOME", Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "alnovex-tests-home-" + Environment.ProcessId)).FullName);
         }
 
-        /// <summary>A first start of the app on the test phone, with the app's data folders emptied.</summary>
+        /// <summary>A first start of the app on the test phone, with the app's data cleared.</summary>
         public static Phone Launch(bool freshData = true)
         {
             var phone = TestPhone.Phone;
             while (phone.Show().Contains("== ALERT"))
                 phone.Execute("tap 1");
             if (freshData)
-                foreach (var folder in new[] { "android", "essentials" })
-                    if (Directory.Exists(Path.Combine(phone.DataFolder, folder)))
-                        Directory.Delete(Path.Combine(phone.DataFolder, folder), true);
-            if (freshData)
+            {
+                Android.StandInDevice.DataFolder = Path.Combine(phone.DataFolder, "android");
+                Android.StandInDevice.ClearData();
+                if (Directory.Exists(Path.Combine(phone.DataFolder, "essentials")))
+                    Directory.Delete(Path.Combine(phone.DataFolder, "essentials"), true);
                 File.Delete(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "FitnessDb.db3"));
+            }
             Launcher.Start(phone);
             return phone;
         }

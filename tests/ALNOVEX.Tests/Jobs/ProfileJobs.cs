@@ -86,7 +86,7 @@ namespace ALNOVEX.Tests.Jobs
             return phone.Wait("== " + name);
         }
 
-        [Fact(Skip = "Order-dependent: fails in some full runs (permission and onboarding state left by earlier job tests); to be made independent")]
+        [Fact]
         public void OnboardingAsksPermissionsShowsTheDisclaimerAndIsNotShownAgain()
         {
             var anna = JobKit.Server.Store.FindByUsername("anna.active");
@@ -263,7 +263,7 @@ namespace ALNOVEX.Tests.Jobs
             Assert.Contains("Board-certified in family medicine.", phone.Wait("== StaffDetailPage"));
         }
 
-        [Fact(Skip = "Order-dependent: fails in some full runs after other job tests; to be made independent")]
+        [Fact]
         public void ResourceLibraryOpensResourcesKeepsTheSearchAndOpensPdfs()
         {
             var phone = JobKit.Launch();

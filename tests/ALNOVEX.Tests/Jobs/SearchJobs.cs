@@ -108,6 +108,8 @@ namespace ALNOVEX.Tests.Jobs
             phone.Wait("== DashboardPage");
             phone.Tap("10-Minute Morning Stretch");
             Assert.Contains("rl-101", phone.Wait("== ResourcePage"));
+            phone.Execute("back");
+            phone.Wait("== DashboardPage");
         }
 
         [Fact]

@@ -261,5 +261,64 @@ namespace ALNOVEX.Tests.Jobs
             phone.Execute("tap 1");
             Assert.Contains("button Log In", phone.Wait("== FitnessLoginPage"));
         }
+
+        [Fact]
+        public void AccountSecurityPagesSaveOnTheServer()
+        {
+            var sam = JobKit.Server.Store.FindByUsername("sam.silver");
+            var email = sam.Email;
+            try
+            {
+                var phone = JobKit.Launch();
+                SignIn(phone, "sam.silver", "SilverFit2024");
+                FinishOnboarding(phone, "DashboardPage");
+                // Nothing in the app opens these pages yet: open them with the app's own navigation service.
+                string Open(string name)
+                {
+                    phone.Loop.Invoke(() =>
+                    {
+                        var app = (Prism.PrismApplicationBase)Xamarin.Forms.Application.Current;
+                        var navigation = Prism.Ioc.IContainerProviderExtensions.Resolve<Prism.Navigation.INavigationService>(app.Container);
+                        ((Prism.Common.IPageAware)navigation).Page = Prism.Common.PageUtilities.GetCurrentPage(app.MainPage);
+                        navigation.NavigateAsync(name);
+                    });
+                    return phone.Wait("== " + name);
+                }
+
+                Open("ChangePasswordPage");
+                phone.Execute("type 3 SilverFit2024");
+                phone.Execute("type 4 SilverFit2025");
+                phone.Execute("type 5 SilverFit2025");
+                System.Threading.Thread.Sleep(1500); // the fields check what was typed after a second
+                phone.Tap("Update Password");
+                for (var i = 0; i < 50 && sam.Password != "SilverFit2025"; i++)
+                    System.Threading.Thread.Sleep(100);
+                Assert.Equal("SilverFit2025", sam.Password);
+
+                Assert.Contains("sam.silva@mail.example", Open("ChangeEmailPage"));
+                phone.Execute("type 3 sam.silva@newmail.example");
+                phone.Execute("type 4 SilverFit2025");
+                System.Threading.Thread.Sleep(1500);
+                phone.Tap("Update Email Address");
+                phone.Wait("Current Email:\nsam.silva@newmail.example");
+                Assert.Equal("sam.silva@newmail.example", sam.Email);
+                Assert.False(sam.EmailVerified);
+
+                sam.PendingEmailCode = null;
+                Assert.Contains("sent to sam.silva@newmail.example", Open("EmailVerificationPage"));
+                phone.Tap("Resend Email");
+                phone.Wait("== EmailVerificationResendPage");
+                Assert.NotNull(sam.PendingEmailCode);
+                phone.Tap("Close");
+                phone.Wait("== EmailVerificationPage");
+            }
+            finally
+            {
+                sam.Password = "SilverFit2024";
+                sam.Email = email;
+                sam.EmailVerified = true;
+                sam.PendingEmailCode = null;
+            }
+        }
     }
 }
