@@ -2,7 +2,12 @@ using System;
 using System.IO;
 using System.Runtime.CompilerServices;
 using ALNOVEX.Stubs.Server;
+using Prism;
+using Prism.Common;
+using Prism.Ioc;
+using Prism.Navigation;
 using StandIn.Device;
+using Xamarin.Forms;
 
 namespace ALNOVEX.Tests.Jobs
 {
@@ -48,6 +53,18 @@ namespace ALNOVEX.Tests.Jobs
 
         /// <summary>Taps what the screen numbers with a line holding <paramref name="label"/>.</summary>
         public static string Tap(this Phone phone, string label) => phone.Execute("tap " + Number(phone, label));
+
+        /// <summary>Opens a page no page of the app leads to, as a link into the app would, with the app's own navigation service.</summary>
+        public static string Open(this Phone phone, string name)
+        {
+            phone.Loop.Invoke(() =>
+            {
+                var navigation = ((PrismApplicationBase)Application.Current).Container.Resolve<INavigationService>();
+                ((IPageAware)navigation).Page = PageUtilities.GetCurrentPage(Application.Current.MainPage);
+                navigation.NavigateAsync(name);
+            });
+            return phone.Wait("== " + name);
+        }
 
         static int Number(Phone phone, string label)
         {

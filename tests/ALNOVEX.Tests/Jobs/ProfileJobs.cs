@@ -3,7 +3,6 @@ using System.Linq;
 using Prism;
 using Prism.Common;
 using Prism.Ioc;
-using Prism.Navigation;
 using StandIn.Device;
 using Xam.Plugin.WebView.Abstractions;
 using Xamarin.Forms;
@@ -73,18 +72,6 @@ namespace ALNOVEX.Tests.Jobs
 
         static string Token(Phone phone) => phone.Loop.Invoke(() =>
             ((PrismApplicationBase)Application.Current).Container.Resolve<ALNOVEX.Mobile.Common.Services.Services.Interfaces.IAccountContext>().AccessToken);
-
-        /// <summary>Opens a page no page of the app leads to, as a link into the app would.</summary>
-        static string Open(Phone phone, string name)
-        {
-            phone.Loop.Invoke(() =>
-            {
-                var navigation = ((PrismApplicationBase)Application.Current).Container.Resolve<INavigationService>();
-                ((IPageAware)navigation).Page = PageUtilities.GetCurrentPage(Application.Current.MainPage);
-                navigation.NavigateAsync(name);
-            });
-            return phone.Wait("== " + name);
-        }
 
         [Fact]
         public void OnboardingAsksPermissionsShowsTheDisclaimerAndIsNotShownAgain()
@@ -236,7 +223,7 @@ namespace ALNOVEX.Tests.Jobs
             var phone = JobKit.Launch();
             SignIn(phone, "anna.active", "ActiveFit2024");
             Onboard(phone, "SessionHomePage");
-            Open(phone, "CustomerServicePage");
+            phone.Open("CustomerServicePage");
 
             phone.Tap("button Privacy");
             Assert.Contains("We never sell your information.", phone.Wait("== PrivacyStatementPage"));
@@ -343,7 +330,7 @@ namespace ALNOVEX.Tests.Jobs
             SignIn(phone, "sam.silver", "SilverFit2024");
             Onboard(phone, "DashboardPage");
             Assert.DoesNotContain("Newsletter", Menu(phone, "My Account", "MyAccountPage"));
-            screen = Open(phone, "NewsletterPage");
+            screen = phone.Open("NewsletterPage");
             Assert.DoesNotContain("View PDF", screen);
         }
 

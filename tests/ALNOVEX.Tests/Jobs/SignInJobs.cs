@@ -273,19 +273,7 @@ namespace ALNOVEX.Tests.Jobs
                 SignIn(phone, "sam.silver", "SilverFit2024");
                 FinishOnboarding(phone, "DashboardPage");
                 // Nothing in the app opens these pages yet: open them with the app's own navigation service.
-                string Open(string name)
-                {
-                    phone.Loop.Invoke(() =>
-                    {
-                        var app = (Prism.PrismApplicationBase)Xamarin.Forms.Application.Current;
-                        var navigation = Prism.Ioc.IContainerProviderExtensions.Resolve<Prism.Navigation.INavigationService>(app.Container);
-                        ((Prism.Common.IPageAware)navigation).Page = Prism.Common.PageUtilities.GetCurrentPage(app.MainPage);
-                        navigation.NavigateAsync(name);
-                    });
-                    return phone.Wait("== " + name);
-                }
-
-                Open("ChangePasswordPage");
+                phone.Open("ChangePasswordPage");
                 phone.Execute("type 3 SilverFit2024");
                 phone.Execute("type 4 SilverFit2025");
                 phone.Execute("type 5 SilverFit2025");
@@ -295,7 +283,7 @@ namespace ALNOVEX.Tests.Jobs
                     System.Threading.Thread.Sleep(100);
                 Assert.Equal("SilverFit2025", sam.Password);
 
-                Assert.Contains("sam.silva@mail.example", Open("ChangeEmailPage"));
+                Assert.Contains("sam.silva@mail.example", phone.Open("ChangeEmailPage"));
                 phone.Execute("type 3 sam.silva@newmail.example");
                 phone.Execute("type 4 SilverFit2025");
                 System.Threading.Thread.Sleep(1500);
@@ -305,7 +293,7 @@ namespace ALNOVEX.Tests.Jobs
                 Assert.False(sam.EmailVerified);
 
                 sam.PendingEmailCode = null;
-                Assert.Contains("sent to sam.silva@newmail.example", Open("EmailVerificationPage"));
+                Assert.Contains("sent to sam.silva@newmail.example", phone.Open("EmailVerificationPage"));
                 phone.Tap("Resend Email");
                 phone.Wait("== EmailVerificationResendPage");
                 Assert.NotNull(sam.PendingEmailCode);
