@@ -51,6 +51,9 @@ namespace StandIn.Device
 
         public Action<bool> SetOnline { get; set; } = _ => { };
 
+        /// <summary>The user refuses (false) or allows (true) a permission by its name: location, notifications, storage.</summary>
+        public Action<string, bool> SetPermission { get; set; } = (name, allowed) => { };
+
         public Action Sleep { get; set; } = () => Application.Current?.SendSleep();
 
         public Action Resume { get; set; } = () => Application.Current?.SendResume();
@@ -145,6 +148,10 @@ namespace StandIn.Device
                 case "online":
                     SetOnline(words[0] == "online");
                     break;
+                case "deny":
+                case "allow":
+                    Loop.Invoke(() => SetPermission(arg1, words[0] == "allow"));
+                    break;
                 case "sleep":
                     Loop.Invoke(Sleep);
                     break;
@@ -154,7 +161,7 @@ namespace StandIn.Device
                 case "wait":
                     return Wait(command.Trim().Substring(5));
                 default:
-                    return "unknown command: " + words[0] + "\ncommands: tap N, type N TEXT, enter N, pick N I, back, menu, gps LAT LON, js NAME ARG, link URL, store VERSION, offline, online, sleep, resume, wait TEXT, show, quit";
+                    return "unknown command: " + words[0] + "\ncommands: tap N, type N TEXT, enter N, pick N I, back, menu, gps LAT LON, js NAME ARG, link URL, store VERSION, offline, online, deny NAME, allow NAME, sleep, resume, wait TEXT, show, quit";
             }
             return Show();
         }

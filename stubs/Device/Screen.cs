@@ -118,6 +118,14 @@ namespace StandIn.Device
 
         static string LabelText(Label label) => label.FormattedText != null ? label.FormattedText.ToString() : label.Text;
 
+        /// <summary>A finger on a button: Android raises Pressed, Released, then Clicked.</summary>
+        static void Press(IButtonController button)
+        {
+            button.SendPressed();
+            button.SendReleased();
+            button.SendClicked();
+        }
+
         static bool Tappable(View view, out TapGestureRecognizer tap)
         {
             tap = view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
@@ -166,12 +174,12 @@ namespace StandIn.Device
                     return;
                 case Button button:
                     if (button.IsEnabled)
-                        Add("button", button.Text, button, _ => ((IButtonController)button).SendClicked());
+                        Add("button", button.Text, button, _ => Press(button));
                     else
                         Line("(disabled) " + button.Text);
                     return;
                 case ImageButton imageButton:
-                    Add("button", imageButton.Source?.ToString(), imageButton, _ => ((IButtonController)imageButton).SendClicked());
+                    Add("button", imageButton.Source?.ToString(), imageButton, _ => Press(imageButton));
                     return;
                 case Image image:
                     if (Tappable(image, out var imageTap))

@@ -179,6 +179,7 @@ namespace Android
         /// <summary>Intents the app sent outside itself (viewer, settings, browser, home screen).</summary>
         public static List<Intent> StartedIntents { get; } = new List<Intent>();
         public static event Action<Intent> ActivityStarted;
+        public static event Action<Activity> ActivityFinished;
         public static bool IsSleeping { get; private set; }
 
         /// <summary>Creates the activity and runs create, start, resume and window focus, as Android does.</summary>
@@ -282,6 +283,7 @@ namespace Android
                 activity.PerformStop();
             }
             activity.PerformDestroy();
+            ActivityFinished?.Invoke(activity);
             var previous = CurrentActivity;
             if (wasCurrent && previous != null && !IsSleeping)
             {

@@ -341,7 +341,8 @@ namespace Prism.Navigation
                     masterDetail.Detail = next;
                     masterDetail.IsPresented = false;
                     return;
-                case NavigationPage navigationPage when !(next is NavigationPage) && useModalNavigation != true:
+                // As in Prism 7.2, an empty navigation page takes the next page as its root, modal or not.
+                case NavigationPage navigationPage when !(next is NavigationPage) && (useModalNavigation != true || navigationPage.Navigation.NavigationStack.Count == 0):
                     await navigationPage.PushAsync(next, animated && navigationPage.Navigation.NavigationStack.Count > 0);
                     break;
                 default:

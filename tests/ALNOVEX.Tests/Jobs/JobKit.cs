@@ -42,7 +42,6 @@ namespace ALNOVEX.Tests.Jobs
                 Android.StandInDevice.ClearData();
                 if (Directory.Exists(Path.Combine(phone.DataFolder, "essentials")))
                     Directory.Delete(Path.Combine(phone.DataFolder, "essentials"), true);
-                File.Delete(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "FitnessDb.db3"));
             }
             Launcher.Start(phone);
             return phone;

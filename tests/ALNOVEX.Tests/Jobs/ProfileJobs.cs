@@ -79,10 +79,10 @@ namespace ALNOVEX.Tests.Jobs
             var anna = JobKit.Server.Store.FindByUsername("anna.active");
             var fine = Android.Manifest.Permission.AccessFineLocation;
             anna.Contracts.Add("005225");
-            Android.StandInDevice.DeniedPermissions.Add(fine);
             try
             {
                 var phone = JobKit.Launch();
+                phone.Execute("deny location");
                 SignIn(phone, "anna.active", "ActiveFit2024");
                 Assert.Contains("Welcome, Anna!", phone.Wait("== OnBoardWelcomePage"));
                 phone.Tap("Next");
@@ -98,7 +98,7 @@ namespace ALNOVEX.Tests.Jobs
                 phone.Execute("tap 1");
                 phone.Wait("android.settings.APPLICATION_DETAILS_SETTINGS");
                 phone.Execute("sleep");
-                Android.StandInDevice.DeniedPermissions.Remove(fine);
+                phone.Execute("allow location");
                 phone.Execute("resume");
                 phone.Wait("button Next");
                 phone.Tap("Next");
@@ -129,7 +129,7 @@ namespace ALNOVEX.Tests.Jobs
             }
             finally
             {
-                Android.StandInDevice.DeniedPermissions.Remove(fine);
+                TestPhone.Phone.Execute("allow location");
                 anna.Contracts.Remove("005225");
             }
         }

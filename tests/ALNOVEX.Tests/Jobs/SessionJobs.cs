@@ -131,7 +131,7 @@ namespace ALNOVEX.Tests.Jobs
             Gps(phone, FarAway);
             phone.Wait("There are no fitness centers around you.");
 
-            Android.StandInDevice.DeniedPermissions.Add(Android.Manifest.Permission.AccessFineLocation);
+            phone.Execute("deny location");
             try
             {
                 phone = SignIn(false);
@@ -143,7 +143,7 @@ namespace ALNOVEX.Tests.Jobs
             }
             finally
             {
-                Android.StandInDevice.DeniedPermissions.Remove(Android.Manifest.Permission.AccessFineLocation);
+                phone.Execute("allow location");
             }
         }
 
