@@ -60,6 +60,7 @@ namespace ALNOVEX.MobileIdentity.Views
 				typeof(EnumPasswordFieldStatus),
 				typeof(PasswordField),
 				EnumPasswordFieldStatus.reset,
+				BindingMode.TwoWay,
 				propertyChanged: PasswordStatusPropertyChanged
 			);
 

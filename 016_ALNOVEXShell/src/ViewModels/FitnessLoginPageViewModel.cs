@@ -210,7 +210,7 @@ namespace ALNOVEX.Shell.ViewModels
         {
             if (await this._pageDialogService.DisplayAlertAsync(this._config.MobileIdentityAppResources.LoginPage_alert_title_lockedoutUser_errors, this._config.MobileIdentityAppResources.LoginPage_alert_message_lockedoutUser_errors, "Contact Us", "Cancel"))
             {
-                await _navigationService.NavigateAsync("ContactUsInfo");
+                ContactUsPageHandler();
             }
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Xunit;
 
 namespace ALNOVEX.Tests.Jobs
@@ -67,11 +68,16 @@ namespace ALNOVEX.Tests.Jobs
 
                 SignIn(phone, "sam.silver", "Wrong");
                 Alert(phone, "Invalid username or password. Please try again");
-                for (var i = 1; i < ALNOVEX.Stubs.Server.Store.MaxFailedLogins; i++)
+                for (var i = 1; i < ALNOVEX.Stubs.Server.Store.MaxFailedLogins - 1; i++)
                 {
                     SignIn(phone, "sam.silver", "Wrong" + i);
                     Alert(phone, "== ALERT");
                 }
+                SignIn(phone, "sam.silver", "Wrong");
+                phone.Wait("your account has been locked.");
+                phone.Tap("Contact Us");
+                Assert.Contains("toolbar: Contact Us", phone.Wait("== ProgramSelectPage"));
+                phone.Execute("back");
                 SignIn(phone, "sam.silver", "SilverFit2024");
                 phone.Wait("your account has been locked.");
                 phone.Tap("Cancel");
@@ -113,6 +119,8 @@ namespace ALNOVEX.Tests.Jobs
                 phone.Wait("== FitnessLoginPage");
                 phone.Tap("Register");
                 phone.Wait("== RegistrationPageOne");
+                phone.Tap("Next");
+                phone.Wait("First name cannot be blank.");
                 phone.Execute("type 1 Rita");
                 phone.Execute("type 2 Reyes");
                 phone.Execute("type 3 1958-04-12");
@@ -169,6 +177,14 @@ namespace ALNOVEX.Tests.Jobs
             phone.Wait("opened https://www.portal-three.example/identity/login");
             phone.Tap("Close");
             Assert.Contains("button Log In", phone.Wait("== FitnessLoginPage"));
+
+            // Registration opened from here is the root of a new navigation page: back closes the app.
+            phone.Tap("Can't log in?");
+            phone.Tap("Create an account");
+            phone.Wait("== RegistrationPageOne");
+            var printed = phone.Log.Count;
+            phone.Execute("back");
+            Assert.Contains("closed: MainActivity", phone.Log.Skip(printed));
         }
 
         [Fact]
@@ -180,12 +196,16 @@ namespace ALNOVEX.Tests.Jobs
                 var phone = JobKit.Launch();
                 SignIn(phone, "eric.enforce", "Welcome2024");
                 phone.Wait("== EnforcePasswordPage");
-                phone.Execute("type 1 Welcome2024");
+                phone.Execute("type 1 Wrong2024");
                 phone.Execute("type 2 NewPass2025");
                 phone.Execute("type 3 NewPass2026");
                 phone.Wait("Passwords do not match.");
                 phone.Execute("type 3 NewPass2025");
                 System.Threading.Thread.Sleep(1500); // the fields check what was typed after a second
+                phone.Tap("Update Password");
+                phone.Wait("Please, provide correct password");
+                phone.Execute("type 1 Welcome2024");
+                System.Threading.Thread.Sleep(1500);
                 phone.Tap("Update Password");
                 phone.Wait("In what city were you born?");
                 Assert.Equal("NewPass2025", eric.Password);
