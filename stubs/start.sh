@@ -8,7 +8,7 @@ dotnet build stubs/Server/Server.csproj -nologo -v q > /dev/null
 dotnet build stubs/Device/Device.csproj -nologo -v q > /dev/null
 bundle="$(mktemp)"
 cat /etc/ssl/certs/ca-certificates.crt stubs/Server/ca.crt > "$bundle"
-dotnet run --no-build --project stubs/Server/Server.csproj -- "$port" > "${TMPDIR:-/tmp}/alnovex-server.log" 2>&1 &
+dotnet run --no-build --project stubs/Server/Server.csproj -- "$port" "${TMPDIR:-/tmp}/alnovex-server" > "${TMPDIR:-/tmp}/alnovex-server.log" 2>&1 &
 server=$!
 trap 'kill $server 2> /dev/null; rm -f "$bundle"' EXIT
 until (exec 3<> "/dev/tcp/127.0.0.1/$port") 2> /dev/null; do sleep 0.2; done

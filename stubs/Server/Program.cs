@@ -26,13 +26,14 @@ namespace ALNOVEX.Stubs.Server
     public static class StubServer
     {
         /// <summary>
-        /// Port from the first argument or ALNOVEX_PROXY_PORT (default 8877, 0 = a free port); runs until stopped.
+        /// Port from the first argument or ALNOVEX_PROXY_PORT (default 8877, 0 = a free port), state folder from the
+        /// second argument (none: nothing is kept after the process); runs until stopped.
         /// </summary>
         public static async Task<int> Main(string[] args)
         {
             var text = args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("ALNOVEX_PROXY_PORT");
             var port = int.TryParse(text, out var p) ? p : 8877;
-            await using var handle = await StartAsync(port);
+            await using var handle = await StartAsync(port, null, args.Length > 1 ? args[1] : null);
             handle.LogRequests = true;
             Console.WriteLine($"ALNOVEX stub server: proxy http://127.0.0.1:{handle.ProxyPort} (stub CA {handle.CaCertificatePath})");
             await handle.WaitForShutdownAsync();
@@ -41,12 +42,14 @@ namespace ALNOVEX.Stubs.Server
 
         /// <summary>
         /// Starts the server in this process. Data and the stub CA are read from contentRoot (default: the
-        /// program's folder, where the build copies ca.crt, ca.key and data/).
+        /// program's folder, where the build copies ca.crt, ca.key and data/). With a state folder, what the requests
+        /// change is saved in its store.json after each request and loaded from it at the next start.
         /// </summary>
-        public static async Task<ServerHandle> StartAsync(int proxyPort = 0, string contentRoot = null)
+        public static async Task<ServerHandle> StartAsync(int proxyPort = 0, string contentRoot = null, string stateFolder = null)
         {
             contentRoot = contentRoot ?? AppContext.BaseDirectory;
-            var store = Store.Load(Path.Combine(contentRoot, "data"));
+            var stateFile = stateFolder == null ? null : Path.Combine(Directory.CreateDirectory(stateFolder).FullName, "store.json");
+            var store = Store.Load(Path.Combine(contentRoot, "data"), stateFile);
             var authority = new CertificateAuthority(Path.Combine(contentRoot, "ca.crt"), Path.Combine(contentRoot, "ca.key"));
 
             var builder = WebApplication.CreateBuilder(new WebApplicationOptions
@@ -73,6 +76,10 @@ namespace ALNOVEX.Stubs.Server
                 // Base URLs that end in "/" joined with "/path" give "//path".
                 context.Request.Path = new PathString(Regex.Replace(context.Request.Path.Value ?? "/", "/{2,}", "/"));
                 await next();
+                if (stateFile != null)
+                {
+                    store.Save(stateFile);
+                }
                 if (handle.LogRequests)
                 {
                     Console.WriteLine($"{context.Request.Method} {context.Request.Host}{context.Request.Path}{context.Request.QueryString} -> {context.Response.StatusCode}");

@@ -1,5 +1,5 @@
 // Stand-in for the back ends the app calls: the data they hold (accounts, tokens, sessions, reviews, content),
-// loaded from data/*.json and kept in memory for the life of the process.
+// loaded from data/*.json; what the endpoints change is kept in a state file when one is given, and loaded from it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -7,6 +7,7 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.Text.Json;
 using System.Text.Json.Nodes;
+using System.Text.Json.Serialization;
 
 namespace ALNOVEX.Stubs.Server
 {
@@ -54,6 +55,7 @@ namespace ALNOVEX.Stubs.Server
         public DateTime StartDate;
         public DateTime? EndDate;
         public bool IsSessionDone;
+        [JsonObjectCreationHandling(JsonObjectCreationHandling.Populate)]
         public Dictionary<string, string> Fields = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
     }
 
@@ -89,10 +91,14 @@ namespace ALNOVEX.Stubs.Server
         public List<Session> Sessions = new List<Session>();
         public List<JsonObject> Reviews = new List<JsonObject>();
         readonly Dictionary<string, Token> _tokens = new Dictionary<string, Token>();
+        string _saved;
         /// <summary>Codes handed out by the eligibility and verification calls, each for one member.</summary>
         public readonly Dictionary<string, Member> RegistrationCodes = new Dictionary<string, Member>();
 
-        public static Store Load(string dataFolder)
+        /// <summary>
+        /// The data of data/*.json, with the accounts, tokens, sessions and reviews of the state file when it exists.
+        /// </summary>
+        public static Store Load(string dataFolder, string stateFile = null)
         {
             T Read<T>(string name) => JsonSerializer.Deserialize<T>(File.ReadAllText(Path.Combine(dataFolder, name)), Json);
             var store = new Store
@@ -124,7 +130,33 @@ namespace ALNOVEX.Stubs.Server
                 session.Fields["FacilityCity"] = facility.City;
                 store.Sessions.Add(session);
             }
+            if (File.Exists(stateFile))
+            {
+                var state = JsonNode.Parse(File.ReadAllText(stateFile));
+                store.Members = state["Members"].Deserialize<List<Member>>(Json);
+                store.Sessions = state["Sessions"].Deserialize<List<Session>>(Json);
+                store.Reviews = state["Reviews"].Deserialize<List<JsonObject>>(Json);
+                foreach (var token in state["Tokens"].Deserialize<List<Token>>(Json))
+                {
+                    store._tokens[token.Value] = token;
+                }
+            }
             return store;
+        }
+
+        /// <summary>Writes the accounts, tokens, sessions and reviews to the state file when they changed.</summary>
+        public void Save(string stateFile)
+        {
+            lock (this)
+            {
+                var text = JsonSerializer.Serialize(new { Members, Sessions, Reviews, Tokens = _tokens.Values }, Json);
+                if (text != _saved)
+                {
+                    File.WriteAllText(stateFile + ".new", text);
+                    File.Move(stateFile + ".new", stateFile, true);
+                    _saved = text;
+                }
+            }
         }
 
         public static string NewSecret() => Convert.ToHexString(RandomNumberGenerator.GetBytes(24)).ToLowerInvariant();

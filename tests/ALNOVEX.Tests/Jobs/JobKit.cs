@@ -19,15 +19,25 @@ namespace ALNOVEX.Tests.Jobs
     {
         public static ServerHandle Server { get; private set; }
 
+        static readonly string _stateFolder = Directory.CreateTempSubdirectory("alnovex-tests-server-").FullName;
+
         /// <summary>Before any HTTP client is made, the app's calls are pointed at the Server; loopback stays direct.</summary>
         [ModuleInitializer]
         internal static void StartServer()
         {
-            Server = StubServer.StartAsync(0).GetAwaiter().GetResult();
+            Server = StubServer.StartAsync(0, null, _stateFolder).GetAwaiter().GetResult();
             Environment.SetEnvironmentVariable("HTTPS_PROXY", Server.ProxyUrl);
             Environment.SetEnvironmentVariable("HTTP_PROXY", Server.ProxyUrl);
             Environment.SetEnvironmentVariable("NO_PROXY", "127.0.0.1,localhost");
             Environment.SetEnvironmentVariable("HOME", Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "alnovex-tests-home-" + Environment.ProcessId)).FullName);
+        }
+
+        /// <summary>A new Server on the same port and saved state, as the next start of the program runs one.</summary>
+        public static void RestartServer()
+        {
+            var port = Server.ProxyPort;
+            Server.Dispose();
+            Server = StubServer.StartAsync(port, null, _stateFolder).GetAwaiter().GetResult();
         }
 
         /// <summary>A first start of the app on the test phone, with the app's data cleared.</summary>

@@ -38,6 +38,7 @@ namespace ALNOVEX.Tests.Jobs
             SignIn(phone, "anna.active", "ActiveFit2024");
             FinishOnboarding(phone, "SessionHomePage");
 
+            JobKit.RestartServer();
             phone = JobKit.Launch(false);
             // After a sign-in the app may ask for a review first (014).
             var end = DateTime.UtcNow.AddSeconds(30);
