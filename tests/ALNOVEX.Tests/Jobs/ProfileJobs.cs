@@ -275,6 +275,7 @@ namespace ALNOVEX.Tests.Jobs
 
             Menu(phone, "Digital Workouts", "DigitalWorkoutsLandingPage");
             Assert.Contains(Token(phone), Scripts(phone));
+            Assert.Contains("toolbar Log Out", Menu(phone, "My Account", "MyAccountPage"));
         }
 
         [Fact]
