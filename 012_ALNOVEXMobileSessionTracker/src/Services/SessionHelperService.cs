@@ -28,6 +28,7 @@ namespace ALNOVEX.Mobile.SessionTracker.Services
         private readonly IApplicationStore _applicationStore;
         private readonly IFileLoggerService _fileLoggerService;
         private readonly IContainerProvider _containerProvider;
+        private Task _endSending = Task.CompletedTask;
 
         public SessionHelperService(IActiveSessionService activeSessionService, IFacilityInfoService facilityInfoService,
             ILocationService locationService, IRequestHelper requestHelper, IApplicationStore applicationStore,
@@ -56,7 +57,7 @@ namespace ALNOVEX.Mobile.SessionTracker.Services
             var distance = facility == null ? Convert.ToDouble(_applicationStore.Properties["LOCATION_RANGE_INVALID"]) : _locationService.GetDistanceFromFacility(session, facility);
             _fileLoggerService.Info("Session {0} ended. Duration MS: {1}", session.SessionGroupId, duration);
 
-            Task.Run(async () =>
+            _endSending = Task.Run(async () =>
             {
                 session.Synced = await _requestHelper.UpdateSession(session, TimeSpan.FromMilliseconds(duration), distance, "Session Ended", CancellationToken.None);
                 _activeSessionService.SaveActiveSession(session);
@@ -191,6 +192,7 @@ namespace ALNOVEX.Mobile.SessionTracker.Services
 
             try
             {
+                await _endSending;
                 await _containerProvider.Resolve<ISessionManagerService>().SyncSessions();
             }
             catch (Exception ex)

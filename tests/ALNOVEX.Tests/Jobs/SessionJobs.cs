@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using ALNOVEX.Mobile.SessionTracker.DataAccess;
@@ -251,9 +252,23 @@ namespace ALNOVEX.Tests.Jobs
             phone.Tap("Cancel");
             phone.Wait("== SessionTimerPage");
             phone.Tap("End Workout");
-            phone.Tap("End Workout");
-            var screen = phone.Wait("== SessionHistoryPage");
-            Until(() => OnServer(groupId)?.EndDate != null, "the server did not get the end");
+            // The Server, logging what it is sent, answers only once the history page's sync has met the end on its way.
+            var console = Console.Out;
+            var sent = new StringWriter();
+            Console.SetOut(TextWriter.Synchronized(sent));
+            JobKit.Server.LogRequests = true;
+            lock (JobKit.Server.Store)
+            {
+                phone.Tap("End Workout");
+                phone.Wait("== SessionHistoryPage");
+                Thread.Sleep(1000);
+            }
+            Until(() => App<IActiveSessionService>(phone).GetSessionsByGroupId(groupId).Count == 0, "the end was not synced");
+            Thread.Sleep(1000);
+            JobKit.Server.LogRequests = false;
+            Console.SetOut(console);
+            Assert.Equal(1, sent.ToString().Split('\n').Count(line => line.StartsWith("PUT sessiontracking")));
+            Assert.Equal("Session Ended", OnServer(groupId).SessionEndAction);
 
             phone = SignIn(false);
             Gps(phone, AtGym);
@@ -263,7 +278,7 @@ namespace ALNOVEX.Tests.Jobs
             groupId = GroupId(phone);
             StartedEarlier(phone, TimeSpan.FromMinutes(360) - TimeSpan.FromSeconds(5));
             phone = SignIn(false);
-            screen = phone.Wait("== SessionHistoryPage");
+            var screen = phone.Wait("== SessionHistoryPage");
             Assert.Contains("Workout complete!", screen);
             Until(() => OnServer(groupId)?.Duration?.StartsWith("06:00") == true, "the server did not get six hours");
         }
