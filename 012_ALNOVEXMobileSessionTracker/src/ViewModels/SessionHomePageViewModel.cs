@@ -742,8 +742,10 @@ namespace ALNOVEX.Mobile.SessionTracker.ViewModels
                 // banner loads, so the card updates in one step.
                 _gymTitle = _currentFacility.ClinicParentName;
                 _gymStreetAddress = _currentFacility.Address;
+                _gymCityZipState = string.Format("{0}, {1} {2}", _currentFacility.City, _currentFacility.State, _currentFacility.Zip);
                 _selectedFacilityPosition = new Position(_currentFacility.Lat, _currentFacility.Long);
                 CheckLocationSelectedPin();
+                _gymDistanceFromMe = string.Format("{0} mi", _currentFacility.DistanceFromMe);
 
                 await RenderClosestFacilitiesBannar();
 

@@ -123,7 +123,7 @@ namespace ALNOVEX.Tests.Jobs
             var phone = SignIn();
             var screen = Gps(phone, AtGym);
             screen = phone.Wait("button Start Workout");
-            Assert.Contains("Village Fitness", screen);
+            Assert.Contains("Village Fitness\n2975 Roosevelt St\nCarlsbad, CA 92008\n0 mi", screen);
 
             Gps(phone, NearGym);
             screen = phone.Wait("Village Fitness");
