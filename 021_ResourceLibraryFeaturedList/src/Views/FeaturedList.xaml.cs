@@ -34,14 +34,14 @@ namespace ResourceLibrary.FeaturedList.Views
             // InitializeComponent must run first; listView is only assigned once the XAML has
             // loaded.
             InitializeComponent();
-            NavigateCommand = new Command(async () => await _navigationService.NavigateAsync("DigitalWorkoutsLandingPage"));
+            NavigateCommand = new Command(async () => await _navigationService.NavigateAsync("/FitnessMasterDetailPage?pageId=DigitalWorkoutsLandingPage/CustomNavigationPage/DigitalWorkoutsLandingPage"));
             ViewAll.BindingContext = this;
             var resourceCardModel = new ResourceCardModel(_accountContext, _navigationService, _applicationStore);
             listView.ItemsSource = resourceCardModel.cardList;
             SubscribeCardNavigationEvent();
         }
         /// <summary>
-        /// "View All": the digital workouts landing page, pushed over the dashboard.
+        /// "View All": the digital workouts landing page, opened in the menu's page as the menu opens it.
         /// </summary>
         public Command NavigateCommand { get; }
         public string NavigateToFod

@@ -101,7 +101,9 @@ namespace ALNOVEX.Tests.Jobs
             OpenMenu(phone, "Home");
             phone.Wait("== DashboardPage");
             phone.Tap("View All");
-            Assert.Contains("web: https://webview.api.example/resourcelibrary/ashconnect_2/workouts", phone.Wait("== DigitalWorkoutsLandingPage"));
+            Assert.Contains("web: https://webview.api.example/resourcelibrary/ashconnect_2/workouts\n", phone.Wait("== DigitalWorkoutsLandingPage"));
+            OpenMenu(phone, "Home");
+            phone.Wait("== DashboardPage");
             OpenMenu(phone, "Find a Fitness Center");
             phone.Wait("== NetworkSearchPage");
             OpenMenu(phone, "Home");
