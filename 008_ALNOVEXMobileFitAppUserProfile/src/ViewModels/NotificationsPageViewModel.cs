@@ -61,7 +61,7 @@ namespace ALNOVEX.Mobile.FitApp.UserProfile.ViewModels
         /// </summary>
         public override void OnNavigatedTo(INavigationParameters parameters)
         {
-
+            IsNotificationOn = _userNotificationPermissions.IsEnabled();
             _analyticsService.SendEvent(AnalyticEventProperties.EnumAnalyticEvent.Loaded);
             _fileLoggerService.Info($"Navigated to MyAccountPage");
         }
