@@ -195,10 +195,16 @@ namespace StandIn.Device
                     Add("editor", "\"" + editor.Placeholder + "\": " + editor.Text, editor, value => Edit(editor, () => editor.Text = value));
                     return;
                 case Switch toggle:
-                    Add("switch", toggle.IsToggled ? "on" : "off", toggle, _ => toggle.IsToggled = !toggle.IsToggled);
+                    if (toggle.IsEnabled)
+                        Add("switch", toggle.IsToggled ? "on" : "off", toggle, _ => toggle.IsToggled = !toggle.IsToggled);
+                    else
+                        Line("(disabled) switch " + (toggle.IsToggled ? "on" : "off"));
                     return;
                 case CheckBox check:
-                    Add("check", check.IsChecked ? "on" : "off", check, _ => check.IsChecked = !check.IsChecked);
+                    if (check.IsEnabled)
+                        Add("check", check.IsChecked ? "on" : "off", check, _ => check.IsChecked = !check.IsChecked);
+                    else
+                        Line("(disabled) check " + (check.IsChecked ? "on" : "off"));
                     return;
                 case Picker picker:
                     var choices = picker.Items.ToList();

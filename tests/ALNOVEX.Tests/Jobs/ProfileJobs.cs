@@ -211,7 +211,7 @@ namespace ALNOVEX.Tests.Jobs
 
             phone.Wait("== MyAccountPage");
             phone.Tap("Notifications");
-            Assert.Contains("switch on", phone.Wait("== NotificationsPage"));
+            Assert.Contains("(disabled) switch on", phone.Wait("== NotificationsPage"));
             ClearLog(phone);
             phone.Tap("Notification Settings");
             phone.Wait("APP_NOTIFICATION_SETTINGS");
