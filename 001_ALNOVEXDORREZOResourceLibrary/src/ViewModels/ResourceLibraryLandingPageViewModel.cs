@@ -221,7 +221,7 @@ namespace ALNOVEX.DORREZO.ResourceLibrary.ViewModels
 					else if (parameters["topicId"] != null)
 						_srcUrl = ROOT_URL + "/topic/" + parameters["topicId"];
 					else if (parameters.ContainsKey("ForceRefresh") && (bool)parameters["ForceRefresh"])
-						_srcUrl = $"{SourceUrl}&tick={DateTime.Now.Ticks}";
+						_srcUrl = $"{SourceUrl}{(SourceUrl?.Contains("?") == true ? "&" : "?")}tick={DateTime.Now.Ticks}";
 					else
 						_srcUrl = SEARCH_URL + "?q=" + query;
 
