@@ -295,8 +295,8 @@ namespace ALNOVEX.DORREZO.ResourceLibrary.ViewModels
 
 						fileNameStr = fileNameStr.Substring(0, fileNameStr.LastIndexOf(".pdf") + 4);
 
-						// The link passed on is the lowercased URL.
-						var pdfLink = urlString;
+						// The link passed on is the original URL.
+						var pdfLink = e.Uri;
 
 						_PDFHandler.OpenPDF(pdfLink, fileNameStr);
 					}
