@@ -40,14 +40,14 @@ namespace ALNOVEX.DORREZO.ResourceLibrary.Views
 
         protected override void OnAppearing()
         {
-            // Subscribes on every appearance with no matching unsubscribe in OnDisappearing, so
-            // each return to the page adds another handler and one refresh event can reload the
-            // web view several times.
+            // Subscribes on every appearance; OnDisappearing removes the handler again, so the
+            // page holds a single handler and one refresh event reloads the web view once.
             _eventAggregator.GetEvent<PageRefreshEvent>().Subscribe(RefreshPage);
         }
 
         protected override void OnDisappearing()
         {
+            _eventAggregator.GetEvent<PageRefreshEvent>().Unsubscribe(RefreshPage);
             
         }
 
