@@ -56,14 +56,14 @@ namespace ALNOVEX.DORREZO.ResourceLibrary.Views
 
         protected override void OnAppearing()
         {
-            // Runs on every appearance, and OnDisappearing never unsubscribes, so returning to
-            // this page adds another subscription; a refresh then runs once per earlier
-            // appearance.
+            // Runs on every appearance; OnDisappearing removes the subscription again, so a
+            // refresh runs once while this page is shown.
             _eventAggregator.GetEvent<PageRefreshEvent>().Subscribe(RefreshPage);
         }
 
         protected override void OnDisappearing()
         {
+            _eventAggregator.GetEvent<PageRefreshEvent>().Unsubscribe(RefreshPage);
         }
 
 
