@@ -89,6 +89,7 @@ namespace ALNOVEX.LogoModule.Services.Implementations
             if (logo == null)
             {
                 // With no logo information the product logo is shown by default.
+                _isProductLogoVisible = true;
                 return true;
             }
 
@@ -97,6 +98,7 @@ namespace ALNOVEX.LogoModule.Services.Implementations
             if (string.IsNullOrEmpty(logo.CobrandColorLogoUrl) || string.IsNullOrEmpty(logo.CobrandWhiteLogoUrl))
             {
                 _logger.LogError(new ArgumentException("At least one of client logo URL is missing"));
+                _isProductLogoVisible = true;
                 return true;
             }
 
