@@ -27,7 +27,7 @@ namespace ALNOVEX.Mobile.Behaviors
         protected override void OnDetachingFrom(Entry bindable)
         {
             base.OnDetachingFrom(bindable);
-            AssociatedObject.Completed -= OnCompleted;
+            bindable.Completed -= OnCompleted;
         }
 
         private void OnCompleted(object sender, System.EventArgs e)
