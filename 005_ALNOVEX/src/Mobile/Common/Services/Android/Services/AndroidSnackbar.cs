@@ -80,7 +80,7 @@ namespace ALNOVEX.Mobile.Common.Services.Android.Services
             });
             // The bar is created on the UI thread, so it may still be null when this delegate runs
             // if disposal happens before that thread has executed the block.
-            return new DisposableAction(() => snackBar.Dismiss());
+            return new DisposableAction(() => snackBar?.Dismiss());
         }
 
         /// <summary>
