@@ -107,7 +107,7 @@ namespace ALNOVEX.Mobile.Common.Services.Services.Implementations
                     }
                 }
             }
-            await _accountStore.SaveAsync(account, serviceId);
+            await _accountStore.SaveAsync(account, AccountConstants.Authentication_serviceName_default);
         }
 
         /// <summary>
