@@ -76,8 +76,8 @@ namespace ALNOVEX.Mobile.Common.Services.Services.Implementations
             switch (args.SessionTimerAction)
             {
                 case EnumSessionTimerAction.Start:
-                    // A second Start replaces the field without disposing the earlier timer, which
-                    // can still fire a sign-out.
+                    // A second Start disposes the earlier timer before replacing the field.
+                    _activityTimer?.Dispose();
                     _activityTimer = new Timer(SessionTimeOutHandler, null, TimeSpan.FromSeconds(_activityTimeoutTime), Timeout.InfiniteTimeSpan);
                     break;
 
@@ -93,6 +93,7 @@ namespace ALNOVEX.Mobile.Common.Services.Services.Implementations
             switch (args.SessionTimerAction)
             {
                 case EnumSessionTimerAction.Start:
+                    _inactivityTimer?.Dispose();
                     _inactivityTimer = new Timer(SessionTimeOutHandler, null, TimeSpan.FromSeconds(_inactivityTimeoutTime), Timeout.InfiniteTimeSpan);
                     break;
 
