@@ -71,12 +71,13 @@ namespace ALNOVEX.Mobile.Common.Services.Services.Implementations
 
                 var reqResults = requirementTasks.Select(y => y.Result);
 
+                _currentCompleted.Clear();
+
                 foreach (var reqResult in reqResults)
                 {
                     // Results arrive in priority order, so the first required one wins.
-                    // Non-required results are added without dedup, so repeated calls with pending
-                    // requirements can push the count past the total, and the check above then
-                    // never matches again.
+                    // Non-required results replace the previous evaluation's cache, so the count
+                    // above reflects only the latest run.
                     if (!reqResult.IsRequired)
                     {
                         _currentCompleted.Add(reqResult);
