@@ -22,7 +22,7 @@ namespace ALNOVEX.Mobile.Controls
         /// </summary>
         public static readonly BindableProperty DataTemplateProperty = BindableProperty.Create(nameof(DataTemplate), typeof(DataTemplate), typeof(SelectorView), new DefaultSelectorDataTemplateSelector(), BindingMode.OneWay, null, OnDataTemplateChanged);
         public static readonly BindableProperty ItemsSourceProperty = BindableProperty.Create(nameof(ItemsSource), typeof(IEnumerable), typeof(SelectorView), null, BindingMode.OneWay, null, OnItemsSourceChanged);
-        public static readonly BindableProperty SelectedItemsProperty = BindableProperty.Create(nameof(SelectedItems), typeof(IList), typeof(SelectorView), new ObservableRangeCollection<object>(), BindingMode.OneWay, null, OnSelectedItemsChanged);
+        public static readonly BindableProperty SelectedItemsProperty = BindableProperty.Create(nameof(SelectedItems), typeof(IList), typeof(SelectorView), null, BindingMode.OneWay, null, OnSelectedItemsChanged, defaultValueCreator: CreateDefaultSelectedItems);
         public static readonly BindableProperty SelectedItemProperty = BindableProperty.Create(nameof(SelectedItem), typeof(object), typeof(SelectorView), null, BindingMode.OneWay, null, OnSelectedItemChanged);
 
         public bool AllowMultiple
@@ -53,6 +53,13 @@ namespace ALNOVEX.Mobile.Controls
         {
             get => GetValue(SelectedItemProperty);
             set => SetValue(SelectedItemProperty, value);
+        }
+
+        private static object CreateDefaultSelectedItems(BindableObject bindable)
+        {
+            var items = new ObservableRangeCollection<object>();
+            ((INotifyCollectionChanged)items).CollectionChanged += ((SelectorView)bindable).OnSelectedItemsChanged;
+            return items;
         }
 
         private ICommand _tappedCommand;
@@ -152,12 +159,12 @@ namespace ALNOVEX.Mobile.Controls
         {
             Children.Clear();
 
-            var selectedItems = ItemsSource?.Cast<object>()?.Where((i) => (i as ISelectableItem)?.IsSelected == true);
+            var selectedItems = ItemsSource?.Cast<object>()?.Where((i) => (i as ISelectableItem)?.IsSelected == true)?.ToList();
 
             if (AllowMultiple)
             {
                 SelectedItems.Clear();
-                foreach (var item in selectedItems)
+                foreach (var item in selectedItems ?? Enumerable.Empty<object>())
                 {
                     SelectedItems.Add(item);
                 }
@@ -210,6 +217,11 @@ namespace ALNOVEX.Mobile.Controls
             }
 
             var view = ViewFor(item);
+            view.GestureRecognizers.Add(new TapGestureRecognizer
+            {
+                Command = TappedCommand,
+                CommandParameter = item
+            });
             var index = Children.IndexOf(oldView);
             // Replacing at the same index keeps the item's position in the list.
             Children[index] = view;
@@ -222,6 +234,11 @@ namespace ALNOVEX.Mobile.Controls
 
         protected void AddChildrenForItems(IEnumerable items)
         {
+            if (items == null)
+            {
+                return;
+            }
+
             foreach (var item in items)
             {
                 AddChildForItem(item);
@@ -285,9 +302,9 @@ namespace ALNOVEX.Mobile.Controls
 
         private void OnItemsSourceCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            // An Add only appends views for the new items. Every other change rebuilds all
+            // An Add at the end only appends views for the new items. Every other change rebuilds all
             // children.
-            if (e.Action == NotifyCollectionChangedAction.Add)
+            if (e.Action == NotifyCollectionChangedAction.Add && (e.NewStartingIndex < 0 || e.NewStartingIndex == Children.Count))
             {
                 AddChildrenForItems(e.NewItems);
             }
@@ -314,8 +331,16 @@ namespace ALNOVEX.Mobile.Controls
                         }
                     });
                     break;
-                case NotifyCollectionChangedAction.Remove:
                 case NotifyCollectionChangedAction.Reset:
+                    UpdateViewsForItems(ItemsSource, (obj) =>
+                    {
+                        if (obj is ISelectableItem selectable)
+                        {
+                            selectable.IsSelected = SelectedItems?.Contains(obj) == true || obj == SelectedItem;
+                        }
+                    });
+                    break;
+                case NotifyCollectionChangedAction.Remove:
                     UpdateViewsForItems(e.OldItems, (obj) =>
                     {
                         if (obj is ISelectableItem selectable)
