@@ -29,10 +29,10 @@ namespace ALNOVEX.MobileTemplate.Templates.MainNavigation
         private MainNavHeaderControl _mainNavHeaderConfig { get; }
 
         /// <summary>
-        /// Static, so only the first instance ever subscribes. Later instances skip subscribing,
-        /// and the handler stays bound to the first instance until Dispose clears the token.
+        /// Held per instance, so each instance subscribes its own handler, and Dispose removes
+        /// only that instance's handler.
         /// </summary>
-        private static SubscriptionToken _tabItemSelectedEventSubscription { get; set; }
+        private SubscriptionToken _tabItemSelectedEventSubscription { get; set; }
 
         public MainNavTemplateControl(
             IEventAggregator eventAggregator,
@@ -232,7 +232,7 @@ namespace ALNOVEX.MobileTemplate.Templates.MainNavigation
         }
 
         /// <summary>
-        /// Clears the static token so the next instance can subscribe again. The tab views
+        /// Removes this instance's subscription and clears its token. The tab views
         /// themselves are not released.
         /// </summary>
         public void Dispose()
