@@ -185,9 +185,10 @@ namespace ALNOVEX.MobileTemplate.ViewModels
             ShowBiometricIdSwitch = (_deviceInfo.BiometricIdType != EnumBiometricIdType.None) & authenticationAvailable;
             ModelName = _deviceInfo.ModelName;
             BiometricIdType = _deviceInfo.BiometricIdType;
-            // Writes the field, so no change notification is raised here. Accepted and current
+            // Sets the accepted state first, then the property, so the switch shows it. Accepted and current
             // state start equal, so a Toggled caused by the initial binding counts as an echo.
-            previousBiometricIdToggleState = _isBiometricIdToggled = _accountContext.BiometricIdEnabled;
+            previousBiometricIdToggleState = _accountContext.BiometricIdEnabled;
+            IsBiometricIdToggled = _accountContext.BiometricIdEnabled;
         }
 
         public async Task InitializeAsync(INavigationParameters parameters)
