@@ -134,11 +134,15 @@ namespace ALNOVEX.Mobile.CustomerService.ViewModels
         private IAccreditation _accreditation { get; }
         /// <summary>
         /// Fetches the policy again so the staff list travels as a navigation parameter. A null
-        /// response fails on the StaffList access.
+        /// response leaves the page as it is.
         /// </summary>
         public ICommand StaffListCommand => _staffCommand ?? (_staffCommand = new DelegateCommand<int?>(async (x) =>
         {
             var editorialResponse = await _accreditation.GetEditorialPolicyAsync();
+            if (editorialResponse == null)
+            {
+                return;
+            }
             NavigationParameters parameters = new NavigationParameters { { "staffList", editorialResponse.StaffList } };
             await NavigationService.NavigateAsync($"StaffListPage", parameters);
         }));
