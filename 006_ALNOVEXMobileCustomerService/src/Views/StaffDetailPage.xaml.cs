@@ -137,8 +137,7 @@ namespace ALNOVEX.Mobile.CustomerService.Views
             if (arg.Uri.StartsWith("tel:"))
             {
                 arg.Cancel = true;
-                PhoneDialer.Open(arg.Uri);
-                Launcher.TryOpenAsync(new Uri(arg.Uri));
+                PhoneDialer.Open(arg.Uri.Substring("tel:".Length));
             }
 
             // This also matches https, so every web link opens in the external browser rather than
