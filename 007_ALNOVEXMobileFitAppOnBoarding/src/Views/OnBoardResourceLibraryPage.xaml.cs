@@ -15,6 +15,7 @@ namespace ALNOVEX.Mobile.FitApp.OnBoarding.Views
         private IDeviceInfoService _deviceInfoService { get; }
         private IApplicationStore _applicationStore { get; set; }
         private IDisplayInfo _displayInfo { get; set; }
+        private bool _panHandled;
         /// <summary>
         /// InitializeComponent must run first: AdjustBottonPaddings and the lines below use the
         /// XAML-named elements NavigationSection, nextButton and BackgroundImage.
@@ -61,7 +62,12 @@ namespace ALNOVEX.Mobile.FitApp.OnBoarding.Views
         /// </summary>
         public void OnPanUpdate(object sender, PanUpdatedEventArgs e)
         {
-            if (e.StatusType == GestureStatus.Running)
+            if (e.StatusType == GestureStatus.Started)
+            {
+                _panHandled = false;
+            }
+
+            if (e.StatusType == GestureStatus.Running && !_panHandled)
             {
                 var viewModel = BindingContext as ViewModels.OnBoardResourceLibraryPageViewModel;
                 if (viewModel != null)
@@ -69,11 +75,13 @@ namespace ALNOVEX.Mobile.FitApp.OnBoarding.Views
 
                     if (e.TotalX < -xOffset)
                     {
+                        _panHandled = true;
                         viewModel.OnNextPage(OnBoardPages.PageId.NextPage);
                     }
 
                     if (e.TotalX > xOffset)
                     {
+                        _panHandled = true;
                         viewModel.OnNextPage(OnBoardPages.PageId.PrevPage);
                     }
                 }
