@@ -88,10 +88,9 @@ namespace ALNOVEX.Mobile.FitApp.UserProfile.ViewModels
 
             var contactDetails = _contactUsDataService.GetContactUsDetails("All", targetControl, isUserLoggedIn);
             programInfo.ProgramName = contactDetails.BusinessInfo.Address.ProductName;
-            // Keeps only the first 14 characters of the phone text and then removes hyphens. A
-            // non-empty phone shorter than 14 characters makes Substring throw. ToString on a null
-            // Phone throws before the emptiness check.
-            programInfo.PhoneNumber = string.IsNullOrEmpty(contactDetails.BusinessInfo.Phone.ToString()) ? "" : contactDetails.BusinessInfo.Phone.Substring(0, 14).Replace("-", "");
+            // Keeps at most the first 14 characters of the phone text and then removes hyphens. A
+            // missing or empty phone gives an empty number.
+            programInfo.PhoneNumber = string.IsNullOrEmpty(contactDetails.BusinessInfo.Phone) ? "" : contactDetails.BusinessInfo.Phone.Substring(0, Math.Min(14, contactDetails.BusinessInfo.Phone.Length)).Replace("-", "");
 
             programInfo.PhoneNumberLabel = contactDetails.BusinessInfo.Phone;
             programInfo.DayOfOperation = contactDetails.BusinessInfo.BusinessHrs.Day;
