@@ -115,7 +115,7 @@ namespace ALNOVEX.Mobile.HealthDataManager.ViewModels
                                 "Yes, disconnect device");
             // Compared with the same literal passed as the destruction button, so change both
             // together.
-            if (action.Equals("Yes, disconnect device"))
+            if ("Yes, disconnect device".Equals(action))
             {
                 IsConnectButtonEnabled = true;
                 HealthKitEnabled = false;
