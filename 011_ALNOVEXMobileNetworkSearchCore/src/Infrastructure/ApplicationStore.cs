@@ -93,7 +93,7 @@ namespace ALNOVEX.Mobile.NetworkSearch.Core.Infrastructure
         public string FindString(string key)
         {
             // Converts the stored object with ToString, so a stored int 5 comes back as "5".
-            return Properties.ContainsKey(key) ? Properties[key].ToString() : null;
+            return Properties.ContainsKey(key) ? Properties[key]?.ToString() : null;
         }
 
         /// <summary>
