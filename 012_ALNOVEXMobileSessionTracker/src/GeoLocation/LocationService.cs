@@ -43,7 +43,7 @@ namespace ALNOVEX.Mobile.SessionTracker.GeoLocation
             var distanceFromFacility = GetDeviceDistanceFromFacility(deviceLocation, facilityLocation);
 
             // Step 2. Getting device current location
-            var location = GetDeviceLocationAsync().Result;
+            var location = Task.Run(() => GetDeviceLocationAsync()).Result;
 
             // Step 3. Getting distance from facility
             distanceFromFacility = GetDeviceDistanceFromFacility(location, facilityLocation);
@@ -121,8 +121,8 @@ namespace ALNOVEX.Mobile.SessionTracker.GeoLocation
             if (userLocation == null || facilityLocation == null)
                 return double.Parse(((System.Collections.Generic.IDictionary<string, object>)_applicationStore.Properties)["LOCATION_RANGE_INVALID"].ToString());
 
-            // Miles here, while the other methods in this class work in meters.
-            return Location.CalculateDistance(userLocation, facilityLocation, DistanceUnits.Miles);
+            // Meters, like the other methods in this class.
+            return Location.CalculateDistance(userLocation, facilityLocation, DistanceUnits.Kilometers) * 1000;
         }
 
         /// <summary>
