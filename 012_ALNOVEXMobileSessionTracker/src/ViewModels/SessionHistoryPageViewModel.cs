@@ -340,8 +340,16 @@ namespace ALNOVEX.Mobile.SessionTracker.ViewModels
 
                     // Custom shares the weekly collection instance until the user picks a custom
                     // date.
-                    _customList = _weeklyList; // Default to weekly
-                    customGoalsMetCount = weeklyGoalsMet;
+                    if (!CustomRangeInitialized)
+                    {
+                        _customList = _weeklyList; // Default to weekly
+                        customGoalsMetCount = weeklyGoalsMet;
+                    }
+
+                    if (SelectedRange != _rangeList[0])
+                    {
+                        await RangeSelector(null);
+                    }
                     success = true;
                 }
                 else
