@@ -370,7 +370,7 @@ namespace ALNOVEX.Mobile.SessionTracker.ViewModels
                 // This must run first because it can set IsDataLoading and moves the search
                 // origin, and both of those are read further down and by
                 // RenderFacilitiesAroundUser.
-                _isUserLocationChanged = IsUserLocationChanged();
+                _isUserLocationChanged = _isConnected && IsLocationEnabled() && IsUserLocationChanged();
 
                 if (!_isConnected || !IsLocationEnabled())
                 {
@@ -401,10 +401,10 @@ namespace ALNOVEX.Mobile.SessionTracker.ViewModels
                         {
                             Console.WriteLine($"Task was created2!");
 
-                            // Loading runs off the calling thread. The token passed here is what
+                            // Loading runs on the calling thread. The token passed here is what
                             // RenderFacilitiesAroundUser checks after its delay, so a newer
                             // HasFocus call can cancel this one before it touches any state.
-                            var task = Task.Run(() => RenderFacilitiesAroundUser(cancellationTokenSource.Token), cancellationTokenSource.Token);
+                            var task = RenderFacilitiesAroundUser(cancellationTokenSource.Token);
                             await task;
                         }
                         catch (OperationCanceledException e)
@@ -584,7 +584,7 @@ namespace ALNOVEX.Mobile.SessionTracker.ViewModels
         }
 
         /// <summary>
-        /// Runs on a worker task. After the delay, a cancellation from a newer HasFocus call stops
+        /// Runs on the caller's context. After the delay, a cancellation from a newer HasFocus call stops
         /// it before any state changes. A full facility search runs only after a move, after a
         /// failed search, or the first time. Otherwise only the closest card is re-selected, unless
         /// the user has picked a pin.
@@ -688,7 +688,7 @@ namespace ALNOVEX.Mobile.SessionTracker.ViewModels
                     ClosestFacilities = GetAdditionalParameters(FacilitiesList.Locations);
                     AddMapPinsForFacilities(FacilitiesList);
                 }
-                else
+                else if (FacilitiesList != null)
                 {
                     ClosestFacilities = new List<FacilityResponse>();
                 }
