@@ -608,7 +608,7 @@ namespace ALNOVEX.MobileIdentity.Services.Implementations
 
             Device.BeginInvokeOnMainThread(async () =>
             {
-                var contactUsPage = _applicationStore.Properties["CONTACT_US_PAGE"];
+                var contactUsPage = _applicationStore.Properties.ContainsKey("CONTACT_US_PAGE") ? _applicationStore.Properties["CONTACT_US_PAGE"] : null;
 
                 if (await _pageDialogService.DisplayAlertAsync(customAlert.Title, customAlert.Body, customAlert.Accept, customAlert.Decline))
                 {
