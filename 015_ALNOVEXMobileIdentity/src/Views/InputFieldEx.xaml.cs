@@ -496,7 +496,10 @@ namespace ALNOVEX.MobileIdentity.Views
         private async void InputField_Entry_TextChanged(object sender, TextChangedEventArgs e)
         {
             if (IsReseting)
+            {
+                EntryText = e.NewTextValue;
                 return;
+            }
 
             // EntryText mirrors every change, including the change to empty, before validation
             // starts.
@@ -579,6 +582,7 @@ namespace ALNOVEX.MobileIdentity.Views
         {
             if (ResetResultImagePath == null)
                 return;
+            _validationDelayTimer?.Stop();
             Device.BeginInvokeOnMainThread(() =>
             {
                 InputField_Separator.Color = Color.LightGray;
