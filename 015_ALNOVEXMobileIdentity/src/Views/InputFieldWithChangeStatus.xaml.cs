@@ -30,6 +30,8 @@ namespace ALNOVEX.MobileIdentity.Views
         /// </summary>
         public Dictionary<FieldChangeStatus, string> errorDics { get; set; }
 
+        private bool _isClearingText;
+
         public InputFieldWithChangeStatus()
         {
             InitializeComponent();
@@ -43,7 +45,7 @@ namespace ALNOVEX.MobileIdentity.Views
             // keystroke of a burst.
             _validationDelayTimer.Stop();
             // Validates the text as it is now, not the text that started the timer.
-            await ValidateAsync(InputField_Entry.Text);
+            Device.BeginInvokeOnMainThread(async () => await ValidateAsync(InputField_Entry.Text));
         }
 
         public Func<string, string> GetErrorMessage { get; set; }
@@ -129,23 +131,22 @@ namespace ALNOVEX.MobileIdentity.Views
             }
             if (fieldStatus == FieldChangeStatus.changed)
             {
-                // FieldUpdated is raised without a null check, so a handler must be attached
-                // before changed, noInternet or invalidPassword is set.
+                // FieldUpdated is raised only when a handler is attached.
                 _this.ResetInputHandler();
-                _this.FieldUpdated(_this, EventArgs.Empty);
+                _this.FieldUpdated?.Invoke(_this, EventArgs.Empty);
                 return;
             }
             if (fieldStatus == FieldChangeStatus.noInternet)
             {
                 _this.ResetInputHandler();
-                _this.FieldUpdated(_this, EventArgs.Empty);
+                _this.FieldUpdated?.Invoke(_this, EventArgs.Empty);
                 return;
             }
             // invalidPassword only notifies the host. The icon, separator and error text keep
             // their current look.
             if (fieldStatus == FieldChangeStatus.invalidPassword)
             {
-                _this.FieldUpdated(_this, EventArgs.Empty);
+                _this.FieldUpdated?.Invoke(_this, EventArgs.Empty);
                 return;
             }
             // reset leaves everything as is. Every other remaining status, such as blank,
@@ -273,7 +274,7 @@ namespace ALNOVEX.MobileIdentity.Views
         {
             // Ignores the TextChanged raised when ResetInputHandler clears the entry, so clearing
             // neither reports blank nor starts validation.
-            if (IsReseting)
+            if (IsReseting && _isClearingText)
                 return;
 
             // EntryText follows every change, including text that turns out invalid.
@@ -310,11 +311,18 @@ namespace ALNOVEX.MobileIdentity.Views
 
         private async Task ValidateAsync(string input)
         {
-            // May run on the timer thread, so every status change below reaches the UI through the
+            // Runs on the main thread, and every status change below reaches the UI through the
             // main-thread handlers.
             var validationResult = await this._entryInputValidator.ValidateAsync(input);
             if (validationResult.IsValid)
             {
+                // The status callback does not run when the status is already valid, so the
+                // valid state is applied here in that case.
+                if ((FieldChangeStatus)FieldUpdateStatus == FieldChangeStatus.valid)
+                {
+                    IsValidEntry = true;
+                    SuccessInputHandler();
+                }
                 FieldUpdateStatus = FieldChangeStatus.valid;
                 return;
             }
@@ -360,6 +368,13 @@ namespace ALNOVEX.MobileIdentity.Views
             var validationResult = await this._entryInputValidator.ValidateAsync(InputField_Entry.Text);
             if (validationResult.IsValid)
             {
+                // The status callback does not run when the status is already valid, so the
+                // valid state is applied here in that case.
+                if ((FieldChangeStatus)FieldUpdateStatus == FieldChangeStatus.valid)
+                {
+                    IsValidEntry = true;
+                    SuccessInputHandler();
+                }
                 FieldUpdateStatus = FieldChangeStatus.valid;
                 return;
             }
@@ -431,7 +446,9 @@ namespace ALNOVEX.MobileIdentity.Views
                     // this also re-enters through ValidationStateChanged and queues one more pass.
                     // That pass stops because its assignment no longer changes the value.
                     ValidationState = InputFieldView.ValidationStates.NoValidationYet;
+                    _isClearingText = true;
                     this.InputField_Entry.Text = ShouldClearFieldAfterUpdate ? string.Empty : this.InputField_Entry.Text;
+                    _isClearingText = false;
                 });
             }
         }
@@ -462,14 +479,15 @@ namespace ALNOVEX.MobileIdentity.Views
             // unchanged.
             if (InvalidResultImagePath != null)
             {
+                var status = (FieldChangeStatus)FieldUpdateStatus;
                 Device.BeginInvokeOnMainThread(() =>
                 {
                     InputField_Separator.Color = Color.FromHex("FF5353");
                     InputField_Separator.Opacity = 1;
                     InputField_VResult.Source = ImageSource.FromFile(InvalidResultImagePath.ToString());
-                    // The key is read when the callback runs, not when it was queued, so a newer
-                    // status picks its own message.
-                    ErrorMessage = errorDics[(FieldChangeStatus)FieldUpdateStatus];
+                    // The key is the status that queued this callback, so a newer error status
+                    // sets its own message in its own callback.
+                    ErrorMessage = errorDics[status];
                     InputField_Error.IsVisible = true;
                     ValidationState = InputFieldView.ValidationStates.Invalid;
                 });
