@@ -383,11 +383,11 @@ namespace ALNOVEX.MobileIdentity.Views
 				// is skipped when ResetResultImagePath is null, but the event is still raised.
 				case EnumPasswordFieldStatus.changed:
 					target.ResetInputHandler();
-					target.PasswordUpdated(target, EventArgs.Empty);
+					target.PasswordUpdated?.Invoke(target, EventArgs.Empty);
 					break;
 				case EnumPasswordFieldStatus.noInternet:
 					target.ResetInputHandler();
-					target.PasswordUpdated(target, EventArgs.Empty);
+					target.PasswordUpdated?.Invoke(target, EventArgs.Empty);
 					break;
 				// Reset changes nothing visible; only ResetInputHandler sets this state together
 				// with clearing the text.
@@ -591,6 +591,13 @@ namespace ALNOVEX.MobileIdentity.Views
 
 				if (validResult.IsValid)
 				{
+					// The status callback does not run when the status is already valid, so the
+					// valid state is applied here in that case.
+					if ((EnumPasswordFieldStatus)PasswordStatus == EnumPasswordFieldStatus.valid)
+					{
+						IsValidEntry = true;
+						SuccessInputHandler();
+					}
 					PasswordStatus = EnumPasswordFieldStatus.valid;
 				}
 				else
@@ -707,14 +714,15 @@ namespace ALNOVEX.MobileIdentity.Views
 			// With no invalid image path the error label and fail state are never shown.
 			if (InvalidResultImagePath != null)
 			{
+				var status = (EnumPasswordFieldStatus)PasswordStatus;
 				Device.BeginInvokeOnMainThread(() =>
 				{
 					InputField_Separator.Color = Color.FromHex("FF5353");
 					InputField_Separator.Opacity = 1;
 					InputField_VResult.Source = ImageSource.FromFile(InvalidResultImagePath.ToString());
-					// Looks up the message by the status current when the posted action runs,
-					// which may differ from the status that queued it.
-					ErrorMessage = errorDics[(EnumPasswordFieldStatus)PasswordStatus];
+					// Looks up the message by the status that queued this action, so a newer
+					// status sets its own message in its own action.
+					ErrorMessage = errorDics[status];
 					InputField_Error.IsVisible = true;
 					ValidationState = ValidationStates.Invalid;
 				});
