@@ -81,6 +81,24 @@ namespace ALNOVEX.Shell.Views
             _eventAggregator.GetEvent<FocusPasswordEntryEvent>().Unsubscribe(focusPasswordEventSubscriptionToken);
         }
 
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+
+            if (focusPasswordEventSubscriptionToken == null)
+            {
+                focusPasswordEventSubscriptionToken = _eventAggregator.GetEvent<FocusPasswordEntryEvent>().Subscribe(FocusPasswordEntry, ThreadOption.UIThread, true);
+            }
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+
+            _eventAggregator.GetEvent<FocusPasswordEntryEvent>().Unsubscribe(focusPasswordEventSubscriptionToken);
+            focusPasswordEventSubscriptionToken = null;
+        }
+
         protected void FocusPasswordEntry(FocusPasswordEntryEventArgs args)
         {
             PasswordEntry.Focus();
