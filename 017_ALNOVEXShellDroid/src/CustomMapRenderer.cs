@@ -366,7 +366,7 @@ namespace ALNOVEX.Shell.Droid
 
             // Location updates were requested only when permissionGranted was set, or on API
             // levels below 23. Below 23 this flag stays false, so updates are not removed there.
-            if (permissionGranted)
+            if (permissionGranted && flpc != null)
             {
                 await flpc.RemoveLocationUpdatesAsync(LocationUpdater);
             }
