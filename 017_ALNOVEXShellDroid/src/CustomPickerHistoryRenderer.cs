@@ -31,9 +31,10 @@ namespace ALNOVEX.Shell.Droid
         {
             base.OnElementChanged(e);
             var element = (CustomPicker)Element;
-            if (Control != null)
+            if (Control != null && element != null)
             {
-                Control.Background = AddPickerStyles(element.Image);
+                if (!string.IsNullOrEmpty(element.Image))
+                    Control.Background = AddPickerStyles(element.Image);
                 Control.Gravity = GravityFlags.Center;
                 DisplayMetrics displaymetrics = _context.Resources.DisplayMetrics;
                 // Converts 114 dp to pixels. At a density of 3.0 this gives 342 px.
