@@ -112,6 +112,7 @@ namespace ALNOVEX.Shell.Droid
             {
                 Intent settingsIntent = new Intent();
                 settingsIntent.SetAction(Settings.ActionLocationSourceSettings);
+                settingsIntent.AddFlags(ActivityFlags.NewTask);
                 Plugin.CurrentActivity.CrossCurrentActivity.Current.AppContext.
                     StartActivity(settingsIntent);
                 return true;
