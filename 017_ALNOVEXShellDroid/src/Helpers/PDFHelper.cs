@@ -82,9 +82,9 @@ namespace ALNOVEX.Shell.Droid.helpers
             try
             {
                 // A failed connectivity probe throws and lands in the catch.
-                client.OpenRead("http://clients3.google.com/generate_204"); //Check if we have internet access (Real one)
+                await client.OpenReadTaskAsync("http://clients3.google.com/generate_204"); //Check if we have internet access (Real one)
                 
-                client.DownloadFile(pdfPath, storedPDFPath);
+                await client.DownloadFileTaskAsync(pdfPath, storedPDFPath);
 
                 Java.IO.File file = new Java.IO.File(storedPDFPath);
                 file.SetReadable(true);
