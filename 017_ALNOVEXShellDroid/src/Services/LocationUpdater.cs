@@ -46,8 +46,7 @@ namespace ALNOVEX.Shell.Droid.Services
 
             try
             {
-                // The previous source may already be disposed by its using block, hence the
-                // ObjectDisposedException catch.
+                // Cancel the work started for the previous batch.
                 this.cancellationTokenSource?.Cancel();
                
                 Console.WriteLine(string.Format("Cancellation Token {0} was canceled!",this.cancellationTokenSource?.Token.GetHashCode()));
@@ -55,9 +54,9 @@ namespace ALNOVEX.Shell.Droid.Services
             catch (ObjectDisposedException)
             {
             }
-            // The source is disposed as soon as this method returns, while the started task may
-            // still be running with its token.
-            using (var cancellationTokenSource = new CancellationTokenSource())
+            // The source stays alive after this method returns so the next batch can cancel the
+            // task that is still running with its token.
+            var cancellationTokenSource = new CancellationTokenSource();
             {
                 this.cancellationTokenSource = cancellationTokenSource;
 
