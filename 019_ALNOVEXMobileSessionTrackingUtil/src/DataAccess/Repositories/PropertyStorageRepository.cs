@@ -15,13 +15,13 @@ namespace ALNOVEX.Mobile.SessionTracking.Utilities.DataAccess.Repositories
         #region methods
 
         /// <summary>
-        /// Inserts when the stored value for the key is null or empty, otherwise updates. A row
-        /// whose value is empty is therefore inserted again, which hits the existing key and
-        /// returns 0.
+        /// Inserts when no row is stored for the key, otherwise updates. Get returns a blank
+        /// entity for a missing key, so its empty Key tells the two apart; a row whose value is
+        /// empty is updated.
         /// </summary>
         public int SaveOrReplace(Models.PropertyStorage property)
         {
-            var response = Get(property.Key).Value;
+            var response = Get(property.Key).Key;
             if (string.IsNullOrEmpty(response))
                 return Save(property);
 
