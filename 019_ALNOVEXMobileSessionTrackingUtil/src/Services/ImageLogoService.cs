@@ -61,7 +61,7 @@ namespace ALNOVEX.Mobile.SessionTracking.Utilities.Services
 
         public string GetImageSource(string imageDbName, TimeSpan? cacheDuration = null)
         {
-            return GetImage(imageDbName, cacheDuration).Source;
+            return GetImage(imageDbName, cacheDuration)?.Source;
         }
 
         /// <summary>
