@@ -46,8 +46,8 @@ namespace ResourceLibrary.FeaturedList.Services
                                                    new KeyValuePair<string, string>("scope", "openid read"),
                                                    new KeyValuePair<string, string>("grant_type", "password"),
                                                    new KeyValuePair<string, string>("client_secret", "<client-secret>")});
-            // This blocks on the post, so the calling thread waits for the network round trip.
-            HttpResponseMessage response = client.PostAsync(url, formContent).Result;
+            // This awaits the post, so the calling thread is not held during the network round trip.
+            HttpResponseMessage response = await client.PostAsync(url, formContent);
             string content = await response.Content.ReadAsStringAsync();
             string serialized = content;
             // Parses the body with camel-case, null-ignoring and UTC date settings; the returned
