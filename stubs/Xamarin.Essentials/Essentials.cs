@@ -175,7 +175,7 @@ namespace Xamarin.Essentials
             {
                 throw new ArgumentNullException(nameof(number));
             }
-            StandInDevice.Open(number.StartsWith("tel:", StringComparison.OrdinalIgnoreCase) ? number : "tel:" + number);
+            StandInDevice.Open("tel:" + number);
         }
     }
 

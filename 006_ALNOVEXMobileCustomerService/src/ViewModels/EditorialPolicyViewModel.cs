@@ -117,7 +117,7 @@ namespace ALNOVEX.Mobile.CustomerService.ViewModels
             {
                 obj.Cancel = true;
 
-                PhoneDialer.Open(obj.Uri);
+                PhoneDialer.Open(obj.Uri.Substring("tel:".Length));
             }
             if (obj.Uri.StartsWith("http", StringComparison.OrdinalIgnoreCase))
             {
