@@ -197,16 +197,21 @@ namespace ALNOVEX.Tests.Jobs
             var business = store.Content["BusinessInfo"].AsObject();
             var own = business["EXERCISEREWARDS"];
             business.Remove("EXERCISEREWARDS");
+            var number = business["Default"]["Phone"];
+            business["Default"]["Phone"] = "711";
             try
             {
                 phone.Wait("== MyAccountPage");
                 phone.Tap("Contact Us");
-                Assert.Contains("Member Services", phone.Wait("== MyAccountContactUsPage"));
+                screen = phone.Wait("== MyAccountContactUsPage");
+                Assert.Contains("Member Services", screen);
+                Assert.Contains("button 711", screen);
                 phone.Execute("back");
             }
             finally
             {
                 business["EXERCISEREWARDS"] = own;
+                business["Default"]["Phone"] = number.ToString();
             }
 
             phone.Wait("== MyAccountPage");
