@@ -10,7 +10,7 @@ using Xunit;
 
 namespace ALNOVEX.Tests.Jobs
 {
-    /// <summary>Issue 18, jobs 1-7: onboarding, profile, customer service, resource library, rewards, newsletter and health pages.</summary>
+    /// <summary>Onboarding, profile, customer service, resource library, rewards, newsletter and health pages.</summary>
     public class ProfileJobs
     {
         static string SignIn(Phone phone, string username, string password)

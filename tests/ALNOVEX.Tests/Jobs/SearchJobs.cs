@@ -10,7 +10,7 @@ using Xunit;
 
 namespace ALNOVEX.Tests.Jobs
 {
-    /// <summary>Issue 17: network search, dashboard, logos, review prompt, version check and offline page.</summary>
+    /// <summary>Network search, dashboard, logos, review prompt, version check and offline page.</summary>
     public class SearchJobs
     {
         /// <summary>Signs in and goes through the first-time onboarding pages to the member's home.</summary>

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace ALNOVEX.Tests.Jobs
 {
-    /// <summary>Issue 15, jobs 1-8: sign-in, registration and account security, run from the program's start.</summary>
+    /// <summary>Sign-in, registration and account security, run from the program's start.</summary>
     public class SignInJobs
     {
         static string SignIn(StandIn.Device.Phone phone, string username, string password)
