@@ -179,19 +179,19 @@ namespace ALNOVEX.Shell
             Properties["INCENTIVES_AUTH_URL"] = "https://incentive.api.example/authenticate";
             Properties["INCENTIVES_AUTH_PROVIDER"] = "BearerTokenAuthProvider";
             Properties["PLANSUMMARYPAGE_SOURCE_URL"] = "https://rewards-portal.example/incentive/rewardplan";
-            Properties["SESSION_TRACKER_GEOFENCE_LIMIT_METERS"] = 403;
-            Properties["SESSION_TRACKER_GEOFENCE_CHECKPOINT_MTS"] = 403;
-            // The 30 here is also written into the goal notification texts below; change them
-            // together.
-            Properties["SESSION_TRACKER_THRESHOLD_MINS"] = 30;
-            Properties["SESSION_TRACKER_MAX_PAUSE_MINS"] = 5;
+            Properties["SESSION_TRACKER_GEOFENCE_LIMIT_METERS"] = Secrets.SESSION_TRACKER_GEOFENCE_LIMIT_METERS;
+            Properties["SESSION_TRACKER_GEOFENCE_CHECKPOINT_MTS"] = Secrets.SESSION_TRACKER_GEOFENCE_CHECKPOINT_MTS;
+            // The 30-minute threshold here is also written into the goal notification texts below;
+            // change them together.
+            Properties["SESSION_TRACKER_THRESHOLD_MINS"] = Secrets.SESSION_TRACKER_THRESHOLD_MINS;
+            Properties["SESSION_TRACKER_MAX_PAUSE_MINS"] = Secrets.SESSION_TRACKER_MAX_PAUSE_MINS;
             // 360 minutes is a six-hour ceiling on one session.
-            Properties["SESSION_TRACKER_MAX_SESSION_MINS"] = 360;
-            Properties["LOCATION_UPDATE_INTERVAL_METERS"] = 5;
-            Properties["LOCATION_RANGE_WITHIN_FACILITY"] = 403;
-            Properties["LOCATION_RANGE_INVALID"] = -99;
-            Properties["LOCATION_RANGE_MAX"] = 4800;
-            Properties["MAP_RADIUS"] = 403;
+            Properties["SESSION_TRACKER_MAX_SESSION_MINS"] = Secrets.SESSION_TRACKER_MAX_SESSION_MINS;
+            Properties["LOCATION_UPDATE_INTERVAL_METERS"] = Secrets.LOCATION_UPDATE_INTERVAL_METERS;
+            Properties["LOCATION_RANGE_WITHIN_FACILITY"] = Secrets.LOCATION_RANGE_WITHIN_FACILITY;
+            Properties["LOCATION_RANGE_INVALID"] = Secrets.LOCATION_RANGE_INVALID;
+            Properties["LOCATION_RANGE_MAX"] = Secrets.LOCATION_RANGE_MAX;
+            Properties["MAP_RADIUS"] = Secrets.MAP_RADIUS;
             Properties["NETWORKSEARCH_SOURCE_URL"] = "https://amplify.ember.example/NetworkSearch/";
             Properties["NETWORK_SEARCH_ENVIRONMENT"] = "";
             Properties["NETWORK_SEARCH_PAGE"] = "";
@@ -212,20 +212,20 @@ namespace ALNOVEX.Shell
             Properties["SESSION_PAUSED_PAGE_LOGIN"] = "/FitnessMasterDetailPage/CustomNavigationPage/SessionPausedPage";
             Properties["TERMS_CUSTOMER_SERVICE_URL"] = "https://customerservice.api.example";
             Properties["CONTACTUS_SOURCE_URL"] = "https://customerservice.api.example/site-content/contact-us";
-            Properties["TERMS_TRIDION_RESOURCE_PARAMETER"] = 4;
+            Properties["TERMS_TRIDION_RESOURCE_PARAMETER"] = Secrets.TERMS_TRIDION_RESOURCE_PARAMETER;
             Properties["TERMS_PAGE_ACCEPT_NAVIGATE_PATH"] = "/FitnessMasterDetailPage/CustomNavigationPage/SessionHomePage";
             Properties["TERMS_PAGE_TITLE"] = "User Agreement";
             Properties["SESSION_TIMER_NAVIGATION"] = "";
             Properties["SESSION_HISTORY_PAGE_NAVIGATION"] = "";
             Properties["SESSION_PAUSED_PAGE"] = "";
             // 5000 ms means a location update every 5 seconds.
-            Properties["SESSION_TRACKER_LOCATION_UPDATE_INTERVAL_MS"] = 5000;
+            Properties["SESSION_TRACKER_LOCATION_UPDATE_INTERVAL_MS"] = Secrets.SESSION_TRACKER_LOCATION_UPDATE_INTERVAL_MS;
             Properties["FITNESS_APP_MEMBER_AUTH_URL"] = "https://fitnessmember.api.example/authenticate/";
             Properties["FITNESS_APP_MEMBER_URL"] = "https://fitnessmember.api.example/FitnessAppMember/";
             Properties["FITNESS_APP_SEARCH_INFO_URL"] = "https://fitnessmember.api.example/SearchInfo/";
             Properties["FITNESS_APP_MEMBER_AUTH_PROVIDER"] = "BearerTokenAuthProvider";
             Properties["PRIVACYSTATEMENT_SOURCE_URL"] = "https://customerservice.api.example/site-content/privacy-statement?TridionResourceId=";
-            Properties["PRIVACYSTATEMENT_TRIDION_RESOURCE_PARAMETER"] = 4;
+            Properties["PRIVACYSTATEMENT_TRIDION_RESOURCE_PARAMETER"] = Secrets.PRIVACYSTATEMENT_TRIDION_RESOURCE_PARAMETER;
             Properties["HTML_CONTENT_REPLACE_KEY"] = "EmpoweredDecisionPrivacyHTMLContent";
             Properties["WEB_LOADER_BACKGROUND_COLOR"] = "#FFFFFF";
             Properties["FORCE_ONBOARDING"] = false;
@@ -235,7 +235,7 @@ namespace ALNOVEX.Shell
             Properties["CurrentPage"] = string.Empty;
             // Seeded so InternetIsBack can always read the key.
             Properties["LastPage"] = string.Empty;
-            Properties["LOW_DENSITY_SCREENS"] = 600;
+            Properties["LOW_DENSITY_SCREENS"] = Secrets.LOW_DENSITY_SCREENS;
             Properties["NO_INTERNET_ALERT_TITLE"] = "No Internet Connection";
             Properties["NO_INTERNET_ALERT_BODY"] = "Please check your internet connection and try again.";
             Properties["NO_INTERNET_ALERT_ACKNOWKLEGEMENT"] = "OK";
@@ -246,16 +246,16 @@ namespace ALNOVEX.Shell
             Properties["ANDROID_CHANNEL_ID"] = "ashconnect";
             Properties["ANDROID_CHANNEL_NAME"] = "ALNOVEXConnect";
             Properties["ANDROID_CHANNEL_DESCRIPTION"] = "ALNOVEXConnect Notifications";
-            Properties["USER_LEAVING_VICINITY_NOTE_ID"] = 100;
+            Properties["USER_LEAVING_VICINITY_NOTE_ID"] = Secrets.USER_LEAVING_VICINITY_NOTE_ID;
             Properties["USER_LEAVING_VICINITY_NOTE_TITLE"] = "Goal Not Met";
             // Text repeats the 30 minute goal from SESSION_TRACKER_THRESHOLD_MINS and is not
             // derived from it.
             Properties["USER_LEAVING_VICINITY_NOTE_BODY"] = "You haven't reached your 30 minute goal yet. Please return to your fitness center before time expires.";
-            Properties["USER_PAUSE_EXPIRING_NOTE_ID"] = 101;
+            Properties["USER_PAUSE_EXPIRING_NOTE_ID"] = Secrets.USER_PAUSE_EXPIRING_NOTE_ID;
             Properties["USER_PAUSE_EXPIRING_NOTE_TITLE"] = "Pause Expiring";
             Properties["USER_PAUSE_EXPIRING_NOTE_BODY"] = "Your paused session is about to expire.";
             Properties["USER_PAUSE_EXPIRING_NOTE_PAGE"] = "SessionPausedPage";
-            Properties["USER_GOAL_MET_NOTE_ID"] = 102;
+            Properties["USER_GOAL_MET_NOTE_ID"] = Secrets.USER_GOAL_MET_NOTE_ID;
             Properties["USER_GOAL_MET_NOTE_TITLE"] = "Congratulations!";
             Properties["USER_GOAL_MET_NOTE_BODY"] = "You've just reached your 30 minute goal!";
             Properties["USER_GOAL_MET_NOTE_PAGE"] = "SessionTimerPage";

@@ -38,7 +38,7 @@ namespace ALNOVEX.Shell.Droid
                 Control.Gravity = GravityFlags.Center;
                 DisplayMetrics displaymetrics = _context.Resources.DisplayMetrics;
                 // Converts 114 dp to pixels. At a density of 3.0 this gives 342 px.
-                int pickerSizeInPX = (int)TypedValue.ApplyDimension(ComplexUnitType.Dip, 114, displaymetrics);
+                int pickerSizeInPX = (int)TypedValue.ApplyDimension(ComplexUnitType.Dip, pickerSizeInDP, displaymetrics);
                 Control.SetWidth(pickerSizeInPX);
                 Control.SetTextColor(Android.Graphics.Color.White);
             }
