@@ -81,7 +81,7 @@ namespace ALNOVEX.Mobile.FitApp.OnBoarding.Views
             // Only names containing these substrings get the 20 top and 30 bottom margin.
             if (info.ModelName.Contains("iPhone11") || info.MachineName.Contains("iPhone X"))
             {
-                NavigationSection.Margin = new Thickness(0, (double)xOffset, 0, 30);
+                NavigationSection.Margin = new Thickness(0, xOffset, 0, 30);
             }
         }
     }

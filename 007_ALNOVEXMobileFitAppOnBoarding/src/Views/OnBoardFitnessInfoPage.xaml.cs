@@ -86,7 +86,7 @@ namespace ALNOVEX.Mobile.FitApp.OnBoarding.Views
             if (info.ModelName.Contains("iPhone11") || info.MachineName.Contains("iPhone X"))
             {
                 // Top 20 comes from xOffset and bottom is 30, for matching device names only.
-                NavigationSection.Margin = new Thickness(0, (double)xOffset, 0, 30);
+                NavigationSection.Margin = new Thickness(0, xOffset, 0, 30);
             }
         }
     }

@@ -83,7 +83,7 @@ namespace ALNOVEX.Mobile.FitApp.OnBoarding.Views
             // Substring match on device names. Matches get a 20 top and 30 bottom margin.
             if (info.ModelName.Contains("iPhone11") || info.MachineName.Contains("iPhone X"))
             {
-                NavigationSection.Margin = new Thickness(0, (double)xOffset, 0, 30);
+                NavigationSection.Margin = new Thickness(0, xOffset, 0, 30);
             }
         }
     }

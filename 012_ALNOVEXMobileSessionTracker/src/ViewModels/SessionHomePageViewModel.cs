@@ -724,7 +724,7 @@ namespace ALNOVEX.Mobile.SessionTracker.ViewModels
             {
                 // The server distance is rounded to two places. CheckLocationSelectedPin later
                 // replaces this value with a distance in miles from the live position.
-                f.DistanceFromMe = f.Distance.HasValue ? Math.Round((double)f.Distance.Value, 2).ToString() ?? "" : "";
+                f.DistanceFromMe = f.Distance.HasValue ? Math.Round(f.Distance.Value, 2).ToString() ?? "" : "";
                 f.FriendlyAddress = string.Format("{0}, {1}, {2} {3}", f.Address, f.City, f.State, f.Zip);
             }
 

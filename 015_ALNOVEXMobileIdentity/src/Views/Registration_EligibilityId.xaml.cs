@@ -148,7 +148,7 @@ namespace ALNOVEX.MobileIdentity.Views
             var result = true;
             // IsValidEntry is bound to the view model's IsEligibilityIdValid. The cast throws if
             // that value is null, so the binding must always supply a bool.
-            if (!(bool)EligibilityIdInputField.IsValidEntry)
+            if (!EligibilityIdInputField.IsValidEntry)
             {
                 // A null entry is never typed into, so the validator may not have run yet. The
                 // error is set and shown directly instead of waiting for the 1000 ms validation

@@ -25,13 +25,13 @@ namespace ALNOVEX.Shell.Services
             {
                 switch (_applicationStore.Properties["BENEFIT_NAME"] as string)
                 {
-                    case (string) "HasActiveAndFit":
+                    case "HasActiveAndFit":
                         benefitName = "af";
                         break;
-                    case (string) "HasSilverAndFit":
+                    case "HasSilverAndFit":
                         benefitName = "sf";
                         break;
-                    case (string) "HasHealthyRoads":
+                    case "HasHealthyRoads":
                         benefitName = "hyr";
                         break;
                 }
