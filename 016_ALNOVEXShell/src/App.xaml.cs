@@ -441,9 +441,9 @@ namespace ALNOVEX.Shell
             Crashes.GetErrorAttachments = (ErrorReport report) => {
                 var fileloggerFactory = this.Container.Resolve<IFileLoggerFactory>();
                 var path = fileloggerFactory.GetLogPath();
-                var fileLogger = File.ReadAllBytes(path);
+                var logBytes = File.ReadAllBytes(path);
 
-                return new[] { ErrorAttachmentLog.AttachmentWithBinary(fileLogger, "log.txt", "text/plain") };
+                return new[] { ErrorAttachmentLog.AttachmentWithBinary(logBytes, "log.txt", "text/plain") };
             };
         }
     }

@@ -17,10 +17,9 @@ namespace ALNOVEX.Shell.Droid
 
         public int convertPxToDp(double pixelValue)
         {
-            // Dividing by density and truncating gives dp, not pixels per inch. For example, 100
-            // px at density 2.75 gives 36.
-            var pixelsPerInch = (int)(pixelValue / _context.Resources.DisplayMetrics.Density);
-            return pixelsPerInch;
+            // Dividing by density and truncating gives dp. For example, 100 px at density 2.75
+            // gives 36.
+            return (int)(pixelValue / _context.Resources.DisplayMetrics.Density);
         }
     }
 }

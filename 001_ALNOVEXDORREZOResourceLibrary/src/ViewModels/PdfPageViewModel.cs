@@ -79,11 +79,9 @@ namespace ALNOVEX.DORREZO.ResourceLibrary.ViewModels
             {
                 if (x.HasValue)
                 {
-                    int? temp = x;
-                    int count = 0;
                     // Only negative error codes open the retry page; null, zero and positive
                     // values are ignored.
-                    if (temp < count)
+                    if (x < 0)
                     {
                         // Navigation is marshalled to the UI thread because the error callback may
                         // arrive from another thread.

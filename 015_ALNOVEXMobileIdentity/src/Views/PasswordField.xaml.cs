@@ -308,24 +308,24 @@ namespace ALNOVEX.MobileIdentity.Views
 		/// </summary>
 		private static void InputFieldNameChanged(BindableObject obj, object oldVal, object newVal)
 		{
-			var type = (PasswordField)obj;
+			var field = (PasswordField)obj;
 			var UIAutomationName = newVal.ToString();
 			// Ids follow a fixed pattern. For example, a name of "Pwd" gives "AId_Pwd_Title",
 			// "AId_Pwd_Field" for the entry and "SId_Pwd_Entry" for its style id.
-			type.InputField_Title.AutomationId = "AId_" + UIAutomationName + "_Title";
-			type.InputField_Title.StyleId = "SId_" + UIAutomationName + "_Title";
+			field.InputField_Title.AutomationId = "AId_" + UIAutomationName + "_Title";
+			field.InputField_Title.StyleId = "SId_" + UIAutomationName + "_Title";
 
-			type.InputField_Entry.AutomationId = "AId_" + UIAutomationName + "_Field";
-			type.InputField_Entry.StyleId = "SId_" + UIAutomationName + "_Entry";
+			field.InputField_Entry.AutomationId = "AId_" + UIAutomationName + "_Field";
+			field.InputField_Entry.StyleId = "SId_" + UIAutomationName + "_Entry";
 
-			type.InputField_VResult.AutomationId = "AId_" + UIAutomationName + "_VResult";
-			type.InputField_VResult.StyleId = "SId_" + UIAutomationName + "_VResult";
+			field.InputField_VResult.AutomationId = "AId_" + UIAutomationName + "_VResult";
+			field.InputField_VResult.StyleId = "SId_" + UIAutomationName + "_VResult";
 
-			type.InputField_Error.AutomationId = "AId_" + UIAutomationName + "_Error";
-			type.InputField_Error.StyleId = "SId_" + UIAutomationName + "_Error";
+			field.InputField_Error.AutomationId = "AId_" + UIAutomationName + "_Error";
+			field.InputField_Error.StyleId = "SId_" + UIAutomationName + "_Error";
 
-			type.InputField_Separator.AutomationId = "AId_" + UIAutomationName + "_Separator";
-			type.InputField_Separator.StyleId = "SId_" + UIAutomationName + "_Separator";
+			field.InputField_Separator.AutomationId = "AId_" + UIAutomationName + "_Separator";
+			field.InputField_Separator.StyleId = "SId_" + UIAutomationName + "_Separator";
 		}
 
 		/// <summary>
@@ -452,11 +452,11 @@ namespace ALNOVEX.MobileIdentity.Views
 		/// </summary>
 		private static void AutomationPropertiesNameChanged(BindableObject obj, object oldVal, object newVal)
 		{
-			var type = (PasswordField)obj;
+			var field = (PasswordField)obj;
 			// Putting the entry in the accessibility tree lets screen readers and UI tests find it
 			// by this name.
-			AutomationProperties.SetIsInAccessibleTree(type.InputField_Entry, true);
-			AutomationProperties.SetName(type.InputField_Entry, newVal.ToString());
+			AutomationProperties.SetIsInAccessibleTree(field.InputField_Entry, true);
+			AutomationProperties.SetName(field.InputField_Entry, newVal.ToString());
 		}
 
 		/// <summary>
@@ -504,7 +504,7 @@ namespace ALNOVEX.MobileIdentity.Views
 		/// </summary>
 		private static void EntryKeyboardChanged(BindableObject obj, object oldVal, object newVal)
 		{
-			var type = (PasswordField)obj;
+			var field = (PasswordField)obj;
 			var keyboard = Keyboard.Default;
 			// Matching ignores case, so "Email" and "email" give the same keyboard. Unknown names
 			// fall back to Keyboard.Default.
@@ -532,7 +532,7 @@ namespace ALNOVEX.MobileIdentity.Views
 					keyboard = Keyboard.Url;
 					break;
 			}
-			type.InputField_Entry.Keyboard = keyboard;
+			field.InputField_Entry.Keyboard = keyboard;
 		}
 
 		/// <summary>
@@ -759,7 +759,7 @@ namespace ALNOVEX.MobileIdentity.Views
 		/// </summary>
 		private static void ValidationDelayDurationMsChanged(BindableObject obj, object oldVal, object newVal)
 		{
-			var type = (PasswordField)obj;
+			var field = (PasswordField)obj;
 			var _validationDelayms = (double)0;
 			// The value must parse as a number of milliseconds, for example "500"; other text
 			// throws when the property is set.
@@ -773,9 +773,9 @@ namespace ALNOVEX.MobileIdentity.Views
 			{
 				// Each positive value builds a new timer. The delay takes effect from the next
 				// keystroke, since the timer is started only by text changes.
-				type._validationDelayTimer = new Timer();
-				type._validationDelayTimer.Elapsed += type.elapsedEventHandler;
-				type._validationDelayTimer.Interval = _validationDelayms;
+				field._validationDelayTimer = new Timer();
+				field._validationDelayTimer.Elapsed += field.elapsedEventHandler;
+				field._validationDelayTimer.Interval = _validationDelayms;
 			}
 		}
 
@@ -874,10 +874,10 @@ namespace ALNOVEX.MobileIdentity.Views
 		/// </summary>
 		private static void EntryReturnKeyTextChanged(BindableObject obj, object oldVal, object newVal)
 		{
-			var type = ((PasswordField)obj).InputField_Entry;
+			var entry = ((PasswordField)obj).InputField_Entry;
 			// Only the first ReturnKeyEffect on the entry receives the text; the XAML attaches
 			// exactly one.
-			foreach (var effect in type.Effects)
+			foreach (var effect in entry.Effects)
 			{
 				if (effect is ReturnKeyEffect)
 				{
@@ -900,9 +900,9 @@ namespace ALNOVEX.MobileIdentity.Views
 		/// </summary>
 		private static void EntryReturnKeyTextEnablesReturnKeyAutomaticallyChanged(BindableObject obj, object oldVal, object newVal)
 		{
-			var type = ((PasswordField)obj).InputField_Entry;
+			var entry = ((PasswordField)obj).InputField_Entry;
 			// Passed on as text, the same way the property is stored.
-			foreach (var effect in type.Effects)
+			foreach (var effect in entry.Effects)
 			{
 				if (effect is ReturnKeyEffect)
 				{

@@ -142,7 +142,7 @@ namespace ALNOVEX.Mobile.SessionTracking.Utilities.Services
 
                 // The logo path is joined to the DorteVexBaseUrl property by plain string
                 // concatenation.
-                var mydata = _requestService.GetContent(
+                var logoContent = _requestService.GetContent(
                     _applicationStore.Properties["DorteVexBaseUrl"].ToString() + response.CobrandColorLogo.CobrandLogoUrl,
                     _bearerToken
                     );
@@ -150,7 +150,7 @@ namespace ALNOVEX.Mobile.SessionTracking.Utilities.Services
                 return new ImageLogoEntity
                 {
                     Name = imageDbName,
-                    Source = mydata.ToString(),
+                    Source = logoContent.ToString(),
                     CobrandLogoUrl = _applicationStore.Properties["DorteVexBaseUrl"].ToString() + response.CobrandColorLogo.CobrandLogoUrl,
                     HideSiteLogo = response.HideSiteLogo,
                     IsCustomized = response.IsCustomized,

@@ -93,10 +93,10 @@ namespace ResourceLibrary.FeaturedList.Models
                 {
                     BearerToken = authIDResponse?.BearerToken
                 }.Get<HttpWebResponse>(_servicePath);
-                var reader = new StreamReader(response.GetResponseStream()).ReadToEnd();
+                var responseText = new StreamReader(response.GetResponseStream()).ReadToEnd();
                 // The text is re-encoded as UTF-16 so the JSON serializer reads it from a stream
                 // it can detect.
-                var memStream = new MemoryStream(Encoding.Unicode.GetBytes(reader));
+                var memStream = new MemoryStream(Encoding.Unicode.GetBytes(responseText));
                 var serializer = new DataContractJsonSerializer(typeof(FeaturedListResponse));
                 var jsonResponse = (FeaturedListResponse)serializer.ReadObject(memStream);
                 // A null topic or item list throws here; cards already added before a failure are

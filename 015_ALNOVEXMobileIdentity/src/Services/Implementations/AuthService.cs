@@ -401,7 +401,7 @@ namespace ALNOVEX.MobileIdentity.Services.Implementations
 
                 var requestUrl = $"{_applicationStore.Properties["MOBILE_IDENTITY_BASE_URL"]}/{actionUrl}";
 
-                var r = await _aPIRequestService.PostAsync<APIMobileIdentity.EnforcePasswordResponse, APIMobileIdentity.EnforcePasswordRequest>(
+                var response = await _aPIRequestService.PostAsync<APIMobileIdentity.EnforcePasswordResponse, APIMobileIdentity.EnforcePasswordRequest>(
                     requestUrl,
                     new APIMobileIdentity.EnforcePasswordRequest()
                     {
@@ -411,25 +411,25 @@ namespace ALNOVEX.MobileIdentity.Services.Implementations
                         Token = alnovexToken,
                     }, headers: Headers);
 
-                if (r.Status == EnforcePasswordStatus.LoggedIn)
+                if (response.Status == EnforcePasswordStatus.LoggedIn)
                 {
                     await HandleLoginAsync(
                         username,
                         newPassword,
-                        r.AcccessToken,
-                        r.AccountInfo.firstName,
-                        r.AccountInfo.lastName,
-                        r.ExpiresIn,
-                        r.UtcExpirationDate,
-                        r.RefreshToken);
+                        response.AcccessToken,
+                        response.AccountInfo.firstName,
+                        response.AccountInfo.lastName,
+                        response.ExpiresIn,
+                        response.UtcExpirationDate,
+                        response.RefreshToken);
                     return new EnforcePasswordResult(EnforcePasswordStatus.LoggedIn);
                 }
-                else if (r.Status == EnforcePasswordStatus.EnforceSecurityQuestion)
+                else if (response.Status == EnforcePasswordStatus.EnforceSecurityQuestion)
                 {
-                    return new EnforcePasswordResult(r.Token);
+                    return new EnforcePasswordResult(response.Token);
                 }
 
-                return new EnforcePasswordResult(r.Status);
+                return new EnforcePasswordResult(response.Status);
             }
             catch (Exception ex)
             {
