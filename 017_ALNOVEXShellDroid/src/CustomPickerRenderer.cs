@@ -59,8 +59,7 @@ namespace ALNOVEX.Shell.Droid
             // The cast assumes the drawable is a bitmap. Vector or shape drawables would throw
             // InvalidCastException here.
             Bitmap bitmap = ((BitmapDrawable)ContextCompat.GetDrawable(Context, resId)).Bitmap;
-            BitmapDrawable someDrawable = new BitmapDrawable(this.Resources, bitmap) { Gravity=GravityFlags.Right};
-            return someDrawable;
+            return new BitmapDrawable(this.Resources, bitmap) { Gravity=GravityFlags.Right};
         }  
     }
 }

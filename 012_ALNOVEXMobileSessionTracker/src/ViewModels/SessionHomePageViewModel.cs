@@ -404,8 +404,7 @@ namespace ALNOVEX.Mobile.SessionTracker.ViewModels
                             // Loading runs on the calling thread. The token passed here is what
                             // RenderFacilitiesAroundUser checks after its delay, so a newer
                             // HasFocus call can cancel this one before it touches any state.
-                            var task = RenderFacilitiesAroundUser(cancellationTokenSource.Token);
-                            await task;
+                            await RenderFacilitiesAroundUser(cancellationTokenSource.Token);
                         }
                         catch (OperationCanceledException e)
                         {

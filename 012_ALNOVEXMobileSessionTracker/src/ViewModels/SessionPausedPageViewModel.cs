@@ -267,8 +267,7 @@ namespace ALNOVEX.Mobile.SessionTracker.ViewModels
             // remainder yields negative components and a "-" inside the text.
             var seconds = (t.Seconds < 10 ? "0" + t.Seconds.ToString() : t.Seconds.ToString());
             var minutes = (t.Minutes < 10 ? "0" + t.Minutes.ToString() : t.Minutes.ToString());
-            var time = $"{minutes}:{seconds}";
-            return time;
+            return $"{minutes}:{seconds}";
         }
 
         private ICommand _resumeSessionCommand;

@@ -64,8 +64,7 @@ namespace ALNOVEX.Mobile.SessionTracking.Services.Helpers
         public string GetLogPath()
         {
             // Must stay in step with the FileName built in the constructor.
-            var path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments, Environment.SpecialFolderOption.Create), "Log.txt");
-            return path;
+            return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments, Environment.SpecialFolderOption.Create), "Log.txt");
         }
     }
 }

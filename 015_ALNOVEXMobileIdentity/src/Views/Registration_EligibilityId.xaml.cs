@@ -120,8 +120,7 @@ namespace ALNOVEX.MobileIdentity.Views
         /// </summary>
         async void _eligibilityId_Completed(object sender, System.EventArgs e)
         {
-            var validateTask = Validate();
-            if (await validateTask)
+            if (await Validate())
             {
                 NextBtn.Command.Execute(null);
             }

@@ -115,8 +115,7 @@ namespace ALNOVEX.Mobile.NetworkSearch.Core.Services.HttpService
                 parameters = parameters.Where(p => !p.EndsWith("=0")).ToList();
             }
 
-            var result = string.Join("&", parameters.ToArray());
-            return result;
+            return string.Join("&", parameters.ToArray());
         }
     }
 }

@@ -54,8 +54,7 @@ namespace ALNOVEX.Mobile.NetworkSearch.Core.Services.NetworkSearchApi
                 // rebuilding this service.
                 headers.Add("Authorization", "Bearer " + _accountContext.AccessToken);
 
-                var response = await _HttpService.SendRequestAsync<Locations>(uri, HttpMethod.Get, headers, null);
-                return response;
+                return await _HttpService.SendRequestAsync<Locations>(uri, HttpMethod.Get, headers, null);
             }
             catch (Exception ex)
             {

@@ -97,9 +97,7 @@ namespace ALNOVEX.Mobile.Common.Services.Services.Implementations
 
             var serializedResult = await responseMessage.Content.ReadAsStringAsync();
 
-            var result = JsonConvert.DeserializeObject<TResponse>(serializedResult, _serializerSettings);
-
-            return result;
+            return JsonConvert.DeserializeObject<TResponse>(serializedResult, _serializerSettings);
         }
 
         /// <summary>
