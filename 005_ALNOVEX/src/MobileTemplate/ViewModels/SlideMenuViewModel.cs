@@ -185,8 +185,9 @@ namespace ALNOVEX.MobileTemplate.ViewModels
             ShowBiometricIdSwitch = (_deviceInfo.BiometricIdType != EnumBiometricIdType.None) & authenticationAvailable;
             ModelName = _deviceInfo.ModelName;
             BiometricIdType = _deviceInfo.BiometricIdType;
-            // Sets the accepted state first, then the property, so the switch shows it. Accepted and current
-            // state start equal, so a Toggled caused by the initial binding counts as an echo.
+            // Sets the accepted state first, then the property, so the switch shows it. Accepted
+            // and current state start equal, so a Toggled caused by the initial binding counts as
+            // an echo.
             previousBiometricIdToggleState = _accountContext.BiometricIdEnabled;
             IsBiometricIdToggled = _accountContext.BiometricIdEnabled;
         }
