@@ -71,12 +71,12 @@ namespace ALNOVEX.Incentive.Mobile.Module.ViewModels
         public override void OnNavigatedTo(INavigationParameters parameters)
         {
             base.OnNavigatedTo(parameters);
-            // Set on every arrival, whether or not the page is reloaded.
-            IsNavigating = true;
             // The script and URL are reset only when the token has changed since the last load.
-            // Coming back with the same token keeps the page already loaded.
+            // Coming back with the same token keeps the page already loaded, so the loader shows
+            // only for a reload.
             if (!CurrentAccessToken.Equals(_accountContext.AccessToken))
             {
+                IsNavigating = true;
                 ScriptSource = string.Format(ON_LOADED_SCRIPT_TEMPLATE, _accountContext.AccessToken);
                 // The store must hold PLANSUMMARYPAGE_SOURCE_URL with a non-null value, because
                 // ToString is called on it.

@@ -67,12 +67,11 @@ namespace ALNOVEX.Incentive.Mobile.Module.ViewModels
         public override void OnNavigatedTo(INavigationParameters parameters)
         {
             base.OnNavigatedTo(parameters);
-            // Set on every arrival, reloaded or not.
-            IsNavigating = true;
             // The script and URL are reset only when the token has changed. Returning with the
-            // same token keeps the loaded page.
+            // same token keeps the loaded page, so the loader shows only for a reload.
             if (!CurrentAccessToken.Equals(_accountContext.AccessToken))
             {
+                IsNavigating = true;
                 ScriptSource = string.Format(ON_LOADED_SCRIPT_TEMPLATE, _accountContext.AccessToken);
                 // The store must hold REWARDPAGE_SOURCE_URL with a non-null value, because
                 // ToString is called on it.

@@ -300,6 +300,15 @@ namespace ALNOVEX.Tests.Jobs
             phone.Tap("link Redeem Rewards");
             phone.Wait("== RewardPage");
             Assert.Contains(Token(phone), Scripts(phone));
+            // The loaded page hides the loader; coming back to it with the same token, as Prism does when
+            // it navigates to the page already in front, reloads nothing and shows no loader.
+            var reward = phone.Loop.Invoke(() => (ALNOVEX.Incentive.Mobile.Module.ViewModels.RewardPageViewModel)
+                PageUtilities.GetCurrentPage(Application.Current.MainPage).BindingContext);
+            phone.Execute("js $$hideNativeLoader loaded");
+            for (var i = 0; i < 50 && reward.IsNavigating; i++)
+                System.Threading.Thread.Sleep(100);
+            phone.Loop.Invoke(() => reward.OnNavigatedTo(new Prism.Navigation.NavigationParameters()));
+            Assert.False(reward.IsNavigating);
 
             var anna = JobKit.Server.Store.FindByUsername("anna.active");
             var plans = anna.Plans.ToList();
