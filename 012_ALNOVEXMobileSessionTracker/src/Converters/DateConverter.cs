@@ -18,8 +18,9 @@ namespace ALNOVEX.Mobile.SessionTracker.Converters
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // Throws if the text is null or not a recognisable date.
-            return DateTime.Parse((string)value);
+            // Text that is not (yet) a date, such as an emptied or half-typed field, leaves the
+            // source as it is.
+            return DateTime.TryParse((string)value, out var dateTime) ? dateTime : Binding.DoNothing;
         }
     }
 }

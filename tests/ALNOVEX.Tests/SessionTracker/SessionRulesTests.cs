@@ -178,6 +178,26 @@ namespace ALNOVEX.Tests.SessionTracker
             })
         };
 
+        class Visit
+        {
+            public DateTime When { get; set; }
+        }
+
+        [Fact]
+        public void DateFieldKeepsItsDateWhileItsTextIsNoDate()
+        {
+            var when = new DateTime(2026, 3, 4, 7, 30, 0);
+            var visit = new Visit { When = when };
+            var field = new Xamarin.Forms.Entry { BindingContext = visit };
+            field.SetBinding(Xamarin.Forms.Entry.TextProperty, new Xamarin.Forms.Binding(nameof(Visit.When), Xamarin.Forms.BindingMode.TwoWay,
+                new ALNOVEX.Mobile.SessionTracker.Converters.DateConverter()));
+
+            field.Text = "";
+            Assert.Equal(when, visit.When);
+            field.Text = when.AddDays(1).ToString();
+            Assert.Equal(when.AddDays(1), visit.When);
+        }
+
         /// <summary>Runs start on the stand-in phone's main thread with its timers sped up, until done holds.</summary>
         static void RunOnPhone(Action start, Func<bool> done)
         {
