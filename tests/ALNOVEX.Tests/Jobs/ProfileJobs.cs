@@ -305,8 +305,7 @@ namespace ALNOVEX.Tests.Jobs
             var reward = phone.Loop.Invoke(() => (ALNOVEX.Incentive.Mobile.Module.ViewModels.RewardPageViewModel)
                 PageUtilities.GetCurrentPage(Application.Current.MainPage).BindingContext);
             phone.Execute("js $$hideNativeLoader loaded");
-            for (var i = 0; i < 50 && reward.IsNavigating; i++)
-                System.Threading.Thread.Sleep(100);
+            Assert.True(SessionTracker.SessionWorld.Eventually(() => !reward.IsNavigating));
             phone.Loop.Invoke(() => reward.OnNavigatedTo(new Prism.Navigation.NavigationParameters()));
             Assert.False(reward.IsNavigating);
 
